@@ -1,0 +1,10 @@
+namespace de.BrileTia.WELDELIO.WWS.Resources.Helper
+{
+	public enum EditGroup
+	{
+		Calculation,
+		Product,
+		SupplierFeedback,
+		ChildItems
+	}
+}

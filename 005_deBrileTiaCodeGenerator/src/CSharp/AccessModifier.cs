@@ -1,0 +1,9 @@
+namespace de.BrileTia.CodeGenerator.CSharp
+{
+	public enum AccessModifier
+	{
+		Public,
+		Internal,
+		Private
+	}
+}

@@ -1,0 +1,9 @@
+namespace de.BrileTia.CodeGenerator.Helpers
+{
+	public enum ArgumentSource
+	{
+		None,
+		CommandLineArgument,
+		EnvironmentVariable
+	}
+}

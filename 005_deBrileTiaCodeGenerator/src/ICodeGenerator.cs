@@ -1,0 +1,9 @@
+using System.Reflection.Emit;
+
+namespace de.BrileTia.CodeGenerator
+{
+	public interface ICodeGenerator
+	{
+		void Generate();
+	}
+}

@@ -1,0 +1,7 @@
+namespace de.BrileTia.CodeGenerator
+{
+	public interface IHaveNamespace
+	{
+		NamespaceDefinition Namespace { get; }
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace de.BrileTia.Printing
+{
+    partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,80 @@
+using de.BrileTia.Core;
+using de.BrileTia.WELDELIO.WWS.Objects;
+using de.BrileTia.WELDELIO.WWS.Resources;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+namespace de.BrileTia.WELDELIO.WWS.GUI
+{
+    /// <summary>
+    /// Interaktionslogik für AngebotPositionBearbeiten.xaml
+    /// </summary>
+    internal partial class AngebotPositionBearbeiten : MahApps.Metro.Controls.MetroWindow, IHaveItemEditResult
+    {
+        private readonly ICommand deleteCommand;
+        private readonly AngebotAuftragPositionBearbeitenViewModel vModel;
+
+        public AngebotPositionBearbeiten(AngebotAuftragBase parentItem, AngebotAuftragPosition ap, ICommand deleteCommand, IEnumerable<AngebotAuftragPosition> allItems, bool showKalkulationOnOpen)
+        {
+            InitializeComponent();
+            this.vModel = new AngebotAuftragPositionBearbeitenViewModel(parentItem, ap, allItems);
+            this.DataContext = this.vModel;
+            this.deleteCommand = deleteCommand;
+
+            // Selecting the costing tab is deferred until the window has loaded.
+            if (showKalkulationOnOpen)
+            {
+                TabControlHelper.SelectTabItemAfterLoad(this.tabControl, this.kalkulationTab);
+            }
+        }
+
+        public ItemEditResult EditResult => new ItemEditResult(DialogResult, vModel.UnsavedChanges, resultFlags);
+
+        ResultFlags resultFlags;
+        /// <summary>
+        /// Stores the flags for EditResult; a later call replaces earlier flags rather than
+        /// combining them.
+        /// </summary>
+        public void SetFlag(ResultFlags flags, bool closeDialog)
+        {
+            this.resultFlags = flags;
+            if (closeDialog) this.DialogResult = true;
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
+        }
+
+        private void Delte_Click(object sender, RoutedEventArgs e)
+        {
+            // The delete command runs on a worker thread and is not awaited, so the dialog closes
+            // with false right away and its result never reflects whether deletion succeeded.
+            Task.Run(() => this.deleteCommand.ExecuteIfEnabled(this.DataContext));
+            this.DialogResult = false;
+        }
+
+        private void ListBox_MouseEnter(object sender, MouseEventArgs e)
+        {
+            // Only the active window takes focus, so hovering over an inactive dialog does not
+            // steal focus.
+            if (IsActive) this.listBox.Focus();
+        }
+
+        private void MetroWindow_Closing(object sender, CancelEventArgs e)
+        {
+            // Runs on every close, including Cancel, so the flag on the item always matches
+            // whether any supplier inquiries exist.
+            this.vModel.Item.LieferantenanfragenGestellt = this.vModel.LieferantenAnfragen.Items.Count > 0;
+        }
+
+        private void Ok_Click(object sender, RoutedEventArgs e)
+        {
+            // OK only reports true when the view model has unsaved changes; with none it closes as
+            // false, like Cancel.
+            this.DialogResult = this.vModel.UnsavedChanges;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using ControlzEx.Theming;
+using de.BrileTia.Core;
+using de.BrileTia.WELDELIO.WWS.Objects;
+using de.BrileTia.WELDELIO.WWS.Resources;
+using MahApps.Metro.Controls;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI
+{
+    /// <summary>
+    /// Interaction logic for BestellungPositionBearbeiten.xaml
+    /// </summary>
+    internal partial class BestellungPositionBearbeiten : MetroWindow, IHaveItemEditResult
+    {
+        readonly System.Windows.Input.ICommand deleteCommand;
+        readonly BestellungPositionBearbeitenViewModel vModel;
+
+
+        ResultFlags resultFlags = ResultFlags.None;
+
+
+        /// <summary>
+        /// The delete command is held rather than run here; the dialog stays open after it runs,
+        /// and the command may call SetFlag to close it.
+        /// </summary>
+        public BestellungPositionBearbeiten(BestellungPosition item, IEnumerable<BestellungPosition> allOtherItems, ICommand deleteCommand)
+        {
+            InitializeComponent();
+
+            this.vModel = new BestellungPositionBearbeitenViewModel(item, allOtherItems);
+            this.DataContext = this.vModel;
+            this.deleteCommand = deleteCommand;
+        }
+
+        /// <summary>
+        /// DialogResult is null while the window is open and false after Cancel or after OK without
+        /// changes, so callers should also read the flags.
+        /// </summary>
+        public ItemEditResult EditResult => new ItemEditResult(this.DialogResult, this.vModel.UnsavedChanges, resultFlags);
+
+        /// <summary>
+        /// Setting DialogResult to true closes a dialog shown with ShowDialog; the flags are kept
+        /// either way.
+        /// </summary>
+        public void SetFlag(ResultFlags flags, bool closeDialog)
+        {
+            resultFlags = flags;
+            if (closeDialog)
+                DialogResult = true;
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
+        }
+
+        private void Delte_Click(object sender, RoutedEventArgs e)
+        {
+           this.deleteCommand.ExecuteIfEnabled(vModel.Item);
+        }
+
+        private void Ok_Click(object sender, RoutedEventArgs e)
+        {
+            // OK without changes yields false, the same result as Cancel.
+            this.DialogResult = this.vModel.UnsavedChanges;
+        }
+    }
+}

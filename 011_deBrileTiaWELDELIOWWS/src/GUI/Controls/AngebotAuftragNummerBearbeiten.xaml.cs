@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
+{
+    /// <summary>
+    /// Interaction logic for AngebotAuftragNummerBearbeiten.xaml
+    /// </summary>
+    internal partial class AngebotAuftragNummerBearbeiten : UserControl
+    {
+        #region Constructors
+        /// <summary>
+        /// Only loads the XAML; this class defines no properties or handlers.
+        /// </summary>
+        public AngebotAuftragNummerBearbeiten()
+        {
+            this.InitializeComponent();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using de.BrileTia.WELDELIO.WWS.Objects;
+using de.BrileTia.WELDELIO.WWS.WPF.Dialogs;
+using de.BrileTia.WPF;
+using de.BrileTia.WPF.Controls;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
+{
+    partial class LieferantenanfragenDruckenFormAuswahlFlyout : MahApps.Metro.Controls.Flyout
+    {
+        /// <summary>
+        /// The list of print forms comes from the XAML; InitializeComponent must run before
+        /// positionSelectListView is used.
+        /// </summary>
+        public LieferantenanfragenDruckenFormAuswahlFlyout()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI
+{
+    /// <summary>
+    /// Suppliers whose ID is in the given list are passed to an InBuilder on ID before the base
+    /// select runs.
+    /// </summary>
+    class LieferantListViewModelWithSupplierBlacklist : LieferantListViewModel
+    {
+        private readonly IEnumerable<long> supplierIDBlacklist;
+
+        public LieferantListViewModelWithSupplierBlacklist(IEnumerable<Objects.LieferantBase> suppliers)
+        {
+            // ToList takes the IDs once here, so later changes to the source sequence do not alter
+            // the filter.
+            supplierIDBlacklist = suppliers.Select(i => i.ID).ToList();
+        }
+
+        public LieferantListViewModelWithSupplierBlacklist(IEnumerable<long> supplierIDBlacklist)
+        {
+            // This sequence is kept as given and read each time the select is built.
+            this.supplierIDBlacklist = supplierIDBlacklist;
+        }
+
+        protected override Data.SQL.Builder.SelectBuilder GetBaseSelectCommand()
+        {
+            Data.SQL.Builder.SelectBuilder result = base.GetBaseSelectCommand();
+            result.GetWhereAsAnd().Add(Data.SQL.Builder.InBuilder<long>.CreateFromMappableObject<Objects.LieferantBase>("ID", supplierIDBlacklist, true));
+            return result;
+        }
+    }
+}

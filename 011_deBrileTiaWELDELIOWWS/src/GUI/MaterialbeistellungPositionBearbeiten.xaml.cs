@@ -1,0 +1,71 @@
+using ControlzEx.Theming;
+using de.BrileTia.Core;
+using de.BrileTia.WELDELIO.WWS.Objects;
+using de.BrileTia.WELDELIO.WWS.Resources;
+using MahApps.Metro.Controls;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI
+{
+    /// <summary>
+    /// Interaction logic for MaterialbeistellungPositionBearbeiten.xaml
+    /// </summary>
+    internal partial class MaterialbeistellungPositionBearbeiten : MetroWindow, IHaveItemEditResult
+    {
+        readonly System.Windows.Input.ICommand deleteCommand;
+        readonly MaterialberetistellungPositionBearbeitenViewModel vModel;
+
+
+        ResultFlags resultFlags = ResultFlags.None;
+
+
+        public MaterialbeistellungPositionBearbeiten(MaterialbeistellungPosition position, IEnumerable<MaterialbeistellungPosition> allOtherItems, ICommand deleteCommand)
+        {
+            InitializeComponent();
+
+            this.vModel = new MaterialberetistellungPositionBearbeitenViewModel(position, allOtherItems);
+            this.DataContext = this.vModel;
+            this.deleteCommand = deleteCommand;
+        }
+
+        public ItemEditResult EditResult => new ItemEditResult(this.DialogResult, this.vModel.UnsavedChanges, resultFlags);
+
+        public void SetFlag(ResultFlags flags, bool closeDialog)
+        {
+            resultFlags = flags;
+            if (closeDialog)
+                DialogResult = true;
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
+        }
+
+        /// <summary>
+        /// Unlike the order dialog, this one closes with false right after starting the delete, so
+        /// a later SetFlag cannot change the result.
+        /// </summary>
+        private void Delte_Click(object sender, RoutedEventArgs e)
+        {
+            // The data context is read on the UI thread before the task starts, since the task
+            // must not touch the window's dependency properties.
+            object dataContext = base.DataContext;
+            // The command runs on a pool thread and is not awaited; any UI work inside it has to
+            // marshal back to the dispatcher.
+            Task.Run(() => this.deleteCommand.ExecuteIfEnabled(dataContext));
+            this.DialogResult = false;
+        }
+
+        private void Ok_Click(object sender, RoutedEventArgs e)
+        {
+            // OK without changes yields false, the same result as Cancel.
+            this.DialogResult = this.vModel.UnsavedChanges;
+        }
+    }
+}
