@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using de.BrileTia.Core.Text;
+
+namespace de.BrileTia.Core
+{
+    public static class TextExtensions
+    {
+        /// <summary>
+        /// Writes the text count times; nothing for a count of 0 or less.
+        /// </summary>
+        public static void WriteRepeat(this TextWriter writer, int count, string text)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                writer.Write(text);
+            }
+        }
+
+        /// <summary>
+        /// Appends the values with the separator between them.
+        /// </summary>
+        public static StringBuilder Join<T>(this StringBuilder sb, string seperator, IEnumerable<T> values) => sb.Join(seperator, values, value => value);
+
+        public static StringBuilder Join<T, TOut>(this StringBuilder sb, string seperator, IEnumerable<T> values, Func<T, TOut> select)
+        {
+            JoinHelper.Join(values, () => sb.Append(seperator), value => sb.Append(select(value)));
+            return sb;
+        }
+    }
+}

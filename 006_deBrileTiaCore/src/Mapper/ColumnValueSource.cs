@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+namespace de.BrileTia.Core.Mapper
+{
+	/// <summary>
+	/// The column values of one row, by column name (case-insensitive), that a mapped object reads in
+	/// <see cref="IMappable.Map(ColumnValueSource)"/>.
+	/// </summary>
+	public class ColumnValueSource
+	{
+		private readonly Dictionary<string, object> values;
+
+		public ColumnValueSource(IDictionary<string, object> values)
+		{
+			this.values = new Dictionary<string, object>(values, StringComparer.OrdinalIgnoreCase);
+		}
+
+		public IEnumerable<string> Columns => this.values.Keys;
+
+		public object this[string column] => this.values[column];
+
+		public bool ContainsKey(string column) => this.values.ContainsKey(column);
+
+		public bool TryGet(string column, out object value) => this.values.TryGetValue(column, out value);
+
+		public static explicit operator ColumnValueSource(Dictionary<string, object> values) => new ColumnValueSource(values);
+	}
+}
