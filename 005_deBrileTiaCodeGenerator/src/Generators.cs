@@ -35,7 +35,7 @@ namespace de.BrileTia.CodeGenerator
     {
       // Under a debugger exceptions propagate so they break at the source; otherwise discovery
       // errors are handled.
-      var ehandling = (Debugger.IsAttached ? ErrorHandling.ThrowExceptions : ErrorHandling.HandleExceptions);
+      var ehandling = (Debugger.IsAttached ? ErrorHandling.Throw : ErrorHandling.Default);
 
       if (UseCodeToConsole == false)
       {
@@ -152,7 +152,7 @@ namespace de.BrileTia.CodeGenerator
       }
     }
 
-    public static void GetAllGeneratorsAndGeneratorProviders( out List<ICodeGenerator> generators, out List<ICodeGeneratorProvider> providers, ErrorHandling errorHandling = ErrorHandling.ThrowExceptions )
+    public static void GetAllGeneratorsAndGeneratorProviders( out List<ICodeGenerator> generators, out List<ICodeGeneratorProvider> providers, ErrorHandling errorHandling = ErrorHandling.Throw )
     {
       generators = new List<ICodeGenerator>();
       var tmpGenerators = generators;
@@ -176,7 +176,7 @@ namespace de.BrileTia.CodeGenerator
         {
           // Providers without a parameterless constructor are skipped only when errors are
           // handled; otherwise creating them is attempted.
-          if (!type.CanBeConstructedWithoutParameters() && errorHandling != ErrorHandling.ThrowExceptions)
+          if (!type.CanBeConstructedWithoutParameters() && errorHandling != ErrorHandling.Throw)
             return true;
 
           var gen = type.CreateInstance<ICodeGeneratorProvider>();

@@ -67,7 +67,7 @@ namespace de.BrileTia.CodeGenerator
 
     protected virtual void WriteHeaderBox( TextWriter writer, String headerText, Dictionary<String, String> headerTable )
     {
-      HeaderBox.WriteHeaderBox( writer, headerText, BorderCharacters.SourceCodeComment, minBoxWidth: 100, headerTable );
+      HeaderBox.WriteHeaderBox( writer, headerText, BorderCharacters.SourceCodeComment, maxWith: 100, headerTable );
     }
 
     private Dictionary<String, String> GetHeaderBoxTableValues()

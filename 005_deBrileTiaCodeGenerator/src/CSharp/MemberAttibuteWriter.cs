@@ -27,7 +27,7 @@ namespace de.BrileTia.CodeGenerator.CSharp
         writer.WriteIndents( indents.Value );
 
       JoinHelper.Join( attributes
-                     , seperator: () =>
+                     , writeSeperator: () =>
                      {
                        if (indents != null)
                        {
@@ -36,7 +36,7 @@ namespace de.BrileTia.CodeGenerator.CSharp
                        }
                        else
                          writer.Write( ' ' );
-                     }, action: item =>
+                     }, writeValue: item =>
                      {
                        writer.Write( '[' );
                        item.WriteValue( writer, indents ?? 0 );

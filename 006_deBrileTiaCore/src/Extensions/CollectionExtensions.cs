@@ -15,5 +15,15 @@ namespace de.BrileTia.Core
         /// True for null or for a sequence without items.
         /// </summary>
         public static bool IsEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
+
+        public static bool Contains<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Any(predicate);
+
+        public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<KeyValuePair<TKey, TValue>> items)
+        {
+            foreach (var item in items)
+            {
+                dictionary.Add(item.Key, item.Value);
+            }
+        }
     }
 }

@@ -20,6 +20,17 @@ namespace de.BrileTia.Core
         }
 
         /// <summary>
+        /// Writes count tabs.
+        /// </summary>
+        public static void WriteIndents(this TextWriter writer, int count) => writer.WriteRepeat(count, "\t");
+
+        /// <summary>
+        /// Writes the values with the separator between them.
+        /// </summary>
+        public static void Join<T>(this TextWriter writer, IEnumerable<T> values, string seperator, Func<T, string> select)
+            => JoinHelper.Join(values, () => writer.Write(seperator), value => writer.Write(select(value)));
+
+        /// <summary>
         /// Appends the values with the separator between them.
         /// </summary>
         public static StringBuilder Join<T>(this StringBuilder sb, string seperator, IEnumerable<T> values) => sb.Join(seperator, values, value => value);

@@ -8,7 +8,7 @@ namespace de.BrileTia.Core.Text
         /// <summary>
         /// Writes values with separators only between them; an empty list writes nothing.
         /// </summary>
-        public static void Join<T>(IEnumerable<T> list, Action writeSeperator, Action<T> writeValue)
+        public static void Join<T>(this IEnumerable<T> list, Action writeSeperator, Action<T> writeValue)
         {
             using (var e = list.GetEnumerator())
             {
