@@ -18,14 +18,6 @@ namespace de.BrileTia.Core.Diagnostics
 
         public Type Type => typeof(T);
 
-        public override string ToString()
-        {
-            if (this.Value == null)
-            {
-                return "null";
-            }
-
-            return this.Value is string text ? "\"" + text + "\"" : this.Value.ToString();
-        }
+        public override string ToString() => this.Value?.ToString() ?? "null";
     }
 }

@@ -48,10 +48,6 @@ namespace de.BrileTia.Core.Diagnostics
         public static void Exit(this TraceSource source, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null, [CallerLineNumber] int callerLineNumber = 0) => InternalExit(source, null, null, callerMemberName, callerFilePath, callerLineNumber);
         [Conditional("TRACE")]
         public static void ExitMessage(this TraceSource source, string message, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null, [CallerLineNumber] int callerLineNumber = 0) => InternalExit(source, null, message, callerMemberName, callerFilePath, callerLineNumber);
-        /// <summary>
-        /// The message is accepted and passed on but InternalExit never appends it, so it does not
-        /// show in the output.
-        /// </summary>
         [Conditional("TRACE")]
         public static void ExitReturn<R>(this TraceSource source, R returnValue, string message = null, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null, [CallerLineNumber] int callerLineNumber = 0) => InternalExit(source, ToArg(returnValue), message, callerMemberName, callerFilePath, callerLineNumber);
         /// <summary>
@@ -116,6 +112,12 @@ namespace de.BrileTia.Core.Diagnostics
             sb.Append(": ");
             // A null ret is appended as nothing, which leaves "Member: " for Exit and ExitMessage.
             sb.Append(ret);
+
+            if (message != null)
+            {
+                sb.Append(" info: ");
+                sb.Append(message);
+            }
 
             if (callerLineNumber != 0)
             {

@@ -24,6 +24,6 @@ namespace de.BrileTia.Core.Mapper
 
 		public bool TryGet(string column, out object value) => this.values.TryGetValue(column, out value);
 
-		public static explicit operator ColumnValueSource(Dictionary<string, object> values) => new ColumnValueSource(values);
+		public static implicit operator ColumnValueSource(Dictionary<string, object> values) => new ColumnValueSource(values);
 	}
 }

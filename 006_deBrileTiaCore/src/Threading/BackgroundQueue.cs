@@ -196,8 +196,8 @@ namespace de.BrileTia.Core.Threading
                     {
                         this.TraceSource.TraceInformation("No worker available!", this.coordinatorThread.Name);
                         this.OnNoWorkerAvailable(item);
-                        // With MemoryBackgroundQueue the item was dequeued already and is dropped
-                        // here unless OnNoWorkerAvailable stores it again.
+                        // The item was taken from the storage already; OnNoWorkerAvailable keeps
+                        // it (MemoryBackgroundQueue hands it out first again).
                         this.coordinatorWaitHandle.Reset();
                     }
                 }

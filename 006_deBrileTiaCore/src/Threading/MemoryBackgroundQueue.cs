@@ -26,9 +26,19 @@ namespace de.BrileTia.Core.Threading
             this.items.Enqueue(item);
         }
 
+        /// <summary>
+        /// Keeps an item that found no free worker; it is handed out first again.
+        /// </summary>
+        protected override void OnNoWorkerAvailable(IWorkItem work)
+        {
+            this.waitingItem = work;
+        }
+
         protected override bool TryGetNextWorkItem(out IWorkItem item)
         {
-            return this.items.TryDequeue(out item);
+            item = this.waitingItem;
+            this.waitingItem = null;
+            return item != null || this.items.TryDequeue(out item);
         }
 
         protected override void UpdateWorkItemInStorage(IWorkItem item)
@@ -38,6 +48,7 @@ namespace de.BrileTia.Core.Threading
         }
 
         private readonly ConcurrentQueue<IWorkItem> items = new ConcurrentQueue<IWorkItem>();
+        private IWorkItem waitingItem;
     }
     
 }
