@@ -15,7 +15,7 @@ fi
 
 if ! mysqladmin -uroot status >/dev/null 2>&1; then
   mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
-  (mysqld_safe --bind-address=127.0.0.1 >/dev/null 2>&1 &)
+  (mysqld_safe --bind-address=127.0.0.1 --lower-case-table-names=1 >/dev/null 2>&1 &)
   for _ in $(seq 60); do mysqladmin -uroot status >/dev/null 2>&1 && break; sleep 1; done
 fi
 mysql -uroot <<'SQL'

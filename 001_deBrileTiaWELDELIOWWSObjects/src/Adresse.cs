@@ -162,7 +162,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
     /// Adds the country's display name, which is read-only and so never written back.
     /// </summary>
     public class PersonenAdresse : PersonenAdresseBase {
-        [Mappable("LandName", Direction = MapDirection.ReadOnly)]
+        [Mappable("LandName", Direction = MapDirection.ToObject)]
         public string LandName {
             get => _LandName;
             set

@@ -7,7 +7,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
     /// Shared header of offers and orders. It holds request and document numbers, contact, due
     /// dates, creator and modifier, shipping method and an embedded address.
     /// </summary>
-    public abstract class AngebotAuftragBase : MappableObjectID, IHaveAddress, Mapping.ICreateChangeInfo {
+    public abstract class AngebotAuftragBase : MappableObjectID, IHaveAddress, ICreateChangeInfo {
         [Mappable("AnfrageNummer")]
         public string AnfrageNummer {
             get => _AnfrageNummer;

@@ -1,10 +1,10 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
-using de.BrileTia.Core.Collections;
+using de.BrileTia.Core.Collection;
 namespace de.BrileTia.WELDELIO.WWS.Objects
 {
     /// <summary>
-    /// Article with extra read-only figures; every added property is Direction = MapDirection.Get,
+    /// Article with extra read-only figures; every added property is Direction = MapDirection.ToObject,
     /// so it is loaded but never written back.
     /// </summary>
     public class Artikel : ArtikelBase			
@@ -17,7 +17,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Number of top items
         /// </summary>	
-        [MappableAttribute("AnzahlOberartikel", Direction = MapDirection.Get)]		
+        [MappableAttribute("AnzahlOberartikel", Direction = MapDirection.ToObject)]		
         public int AnzahlOberartikel
         {
             get
@@ -33,7 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Number of lower items
         /// </summary>	
-        [MappableAttribute("AnzahlUnterartikel", Direction = MapDirection.Get)]		
+        [MappableAttribute("AnzahlUnterartikel", Direction = MapDirection.ToObject)]		
         public int AnzahlUnterartikel
         {
             get
@@ -49,7 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Unit description 
         /// </summary>	
-        [MappableAttribute("MengeneinheitBezeichnung", Direction = MapDirection.Get)]		
+        [MappableAttribute("MengeneinheitBezeichnung", Direction = MapDirection.ToObject)]		
         public string MengeneinheitBezeichnung
         {
             get
@@ -66,7 +66,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// Name of the default supplier whose ID is ArtikelBase.StandartLieferant, loaded for
         /// display only.
         /// </summary>
-        [MappableAttribute("StandartLieferantName", Direction = MapDirection.Get)]		
+        [MappableAttribute("StandartLieferantName", Direction = MapDirection.ToObject)]		
         public string StandartLieferantName
         {
             get

@@ -14,7 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
         /// </summary>
         public int AktuellerBestand => Wareneingang - Warenausgang;
 
-        [Mappable("Warenausgang", Direction = MapDirection.ReadOnly)]
+        [Mappable("Warenausgang", Direction = MapDirection.ToObject)]
         public virtual int Warenausgang {
             get => _Warenausgang;
             set
@@ -28,7 +28,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
         }
         private int _Warenausgang;
 
-        [Mappable("Wareneingang", Direction = MapDirection.ReadOnly)]
+        [Mappable("Wareneingang", Direction = MapDirection.ToObject)]
         public virtual int Wareneingang {
             get => _Wareneingang;
             set

@@ -15,7 +15,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         private System.Nullable<System.DateTime> _LastDeliveryExpectedOn;
         private long _PositionCountChildPositions;
         private long _PositionCountMainPositions;
-        [MappableAttribute("AnsprechpartnerBezeichnung", Direction = MapDirection.Get)]		
+        [MappableAttribute("AnsprechpartnerBezeichnung", Direction = MapDirection.ToObject)]		
         public string AnsprechpartnerBezeichnung
         {
             get
@@ -32,7 +32,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// Earliest expected delivery; with LastDeliveryExpectedOn it gives the delivery range,
         /// both load-only.
         /// </summary>
-        [MappableAttribute("FirstDeliveryExpectedOn", Direction = MapDirection.Get)]		
+        [MappableAttribute("FirstDeliveryExpectedOn", Direction = MapDirection.ToObject)]		
         public System.Nullable<System.DateTime> FirstDeliveryExpectedOn
         {
             get
@@ -45,7 +45,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
                 RaisePropertyChanged("FirstDeliveryExpectedOn");
             }
         }
-        [MappableAttribute("KundeName", Direction = MapDirection.Get)]		
+        [MappableAttribute("KundeName", Direction = MapDirection.ToObject)]		
         public string KundeName
         {
             get
@@ -58,7 +58,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
                 RaisePropertyChanged("KundeName");
             }
         }
-        [MappableAttribute("LastDeliveryExpectedOn", Direction = MapDirection.Get)]		
+        [MappableAttribute("LastDeliveryExpectedOn", Direction = MapDirection.ToObject)]		
         public System.Nullable<System.DateTime> LastDeliveryExpectedOn
         {
             get
@@ -71,7 +71,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
                 RaisePropertyChanged("LastDeliveryExpectedOn");
             }
         }
-        [MappableAttribute("PositionCountChildPositions", Direction = MapDirection.Get)]		
+        [MappableAttribute("PositionCountChildPositions", Direction = MapDirection.ToObject)]		
         public long PositionCountChildPositions
         {
             get
@@ -88,7 +88,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
         // DB-Feld View-Feld - Daher nur Get
-        [MappableAttribute("PositionCountMainPositions", Direction = MapDirection.Get)]		
+        [MappableAttribute("PositionCountMainPositions", Direction = MapDirection.ToObject)]		
         public long PositionCountMainPositions
         {
             get

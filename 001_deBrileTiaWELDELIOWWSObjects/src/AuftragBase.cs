@@ -7,7 +7,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
     /// Order record in table Auftrag.
     /// </summary>
     [TableName("Auftrag")]									
-    public class AuftragBase : AngebotAuftragBase		
+    public class AuftragBase : AngebotAuftragBase, IOrder		
     {
         private System.Nullable<long> _AngebotID;
         private System.DateTime _Datum;

@@ -35,9 +35,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// </summary>
         private int? _Bestand;
         /// <summary>
-        /// FromColumn: read from the query result but never written back to the table.
+        /// ToObject: read from the query result but never written back to the table.
         /// </summary>
-        [Mappable("Bestand", Direction = MapDirection.FromColumn)]
+        [Mappable("Bestand", Direction = MapDirection.ToObject)]
         public virtual int? Bestand
         {
             get
@@ -57,7 +57,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// has a value.
         /// </summary>
         private int _MengeBenutzt;
-        [Mappable("MengeBenutzt", Direction = MapDirection.FromColumn)]
+        [Mappable("MengeBenutzt", Direction = MapDirection.ToObject)]
         public virtual int? MengeBenutzt
         {
             get

@@ -13,5 +13,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         InProduktion = 1,
         [LocalizedDescription("billCreated")]
         RechnungErstellt = 2,
+        [LocalizedDescription("delivered")]
+        Ausgeliefert = 3,
+        [LocalizedDescription("closed")]
+        Geschlossen = 4,
     }
 }

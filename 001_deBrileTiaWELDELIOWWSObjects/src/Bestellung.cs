@@ -11,7 +11,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Read-only column; setting it changes nothing in the database.
         /// </summary>
-        [Mappable("AngebotAuftragNummer", Direction = MapDirection.FromColumn)]
+        [Mappable("AngebotAuftragNummer", Direction = MapDirection.ToObject)]
         public long? AngebotAuftragNummer
         {
             get
@@ -26,7 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _LieferantName;
-        [Mappable("LieferantName", Direction = MapDirection.FromColumn)]
+        [Mappable("LieferantName", Direction = MapDirection.ToObject)]
         public string LieferantName
         {
             get

@@ -12,7 +12,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Column names here must match the query aliases exactly, including their mixed case.
         /// </summary>
-        [Mappable("ARtBez", Direction = MapDirection.FromColumn)]
+        [Mappable("ARtBez", Direction = MapDirection.ToObject)]
         public string ArtikelBezeichnung
         {
             get
@@ -27,7 +27,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _ArtikelTeilekennzeichnung;
-        [Mappable("ARtTKZ", Direction = MapDirection.FromColumn)]
+        [Mappable("ARtTKZ", Direction = MapDirection.ToObject)]
         public string ArtikelTeilekennzeichnung
         {
             get
@@ -42,7 +42,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _ArtikelVersorgungsnumer;
-        [Mappable("ARtVNum", Direction = MapDirection.FromColumn)]
+        [Mappable("ARtVNum", Direction = MapDirection.ToObject)]
         public string ArtikelVersorgungsnumer
         {
             get
@@ -60,7 +60,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// The spelling of the column and property names must match the query as they stand.
         /// </summary>
-        [Mappable("GutePruefeungKurzbeschreibung", Direction = MapDirection.FromColumn)]
+        [Mappable("GutePruefeungKurzbeschreibung", Direction = MapDirection.ToObject)]
         public string GutePruefeungKurzbeschreibung
         {
             get
@@ -75,7 +75,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _MengeneinheitBezeichnung;
-        [Mappable("MengeneinheitBezeichnung", Direction = MapDirection.FromColumn)]
+        [Mappable("MengeneinheitBezeichnung", Direction = MapDirection.ToObject)]
         public string MengeneinheitBezeichnung
         {
             get

@@ -17,5 +17,10 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         BestaetigungErhalten = 3,
         [LocalizedDescription("receivedOrder")]
         LieferungErhalten = 4,
+        /// <summary>
+        /// Closed although the received amount differs from the ordered one.
+        /// </summary>
+        [LocalizedDescription("closedAmountMismatch")]
+        ClosedAmountMismatch = 5,
     }
 }

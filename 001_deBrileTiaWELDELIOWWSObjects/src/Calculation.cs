@@ -203,7 +203,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
 
-        [Mappable("Zusatzkosten1Typ ")]
+        [Mappable("Zusatzkosten1Typ")]
         public EinzelpreisTyp Zusatzkosten1ValueType
         {
             get { return _Zusatzkosten1ValueType; }

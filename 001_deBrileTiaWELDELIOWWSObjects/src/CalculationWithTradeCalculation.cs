@@ -13,7 +13,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// This is mapped read-only, so the unit name is only filled in from the data, not mapped
         /// back.
         /// </summary>
-        [Mappable ("MengeneinheitBezeichnung",  Direction = MapDirection.ReadOnly)]
+        [Mappable ("MengeneinheitBezeichnung",  Direction = MapDirection.ToObject)]
         public string MengeneinheitBezeichnung
         {
             get => _MengeneinheitBezeichnung;

@@ -9,7 +9,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
     public class DruckFormular : DruckFormularBase
     {
         private string _AnhangName;
-        [Mappable("AnhangName", Direction = MapDirection.FromColumn)]
+        [Mappable("AnhangName", Direction = MapDirection.ToObject)]
         public string AnhangName
         {
             get
@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _FirmaName;
-        [Mappable("FirmaName", Direction = MapDirection.FromColumn)]
+        [Mappable("FirmaName", Direction = MapDirection.ToObject)]
         public string FirmaName
         {
             get

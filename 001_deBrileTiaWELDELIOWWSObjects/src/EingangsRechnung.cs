@@ -63,7 +63,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// ReadOnly mapping: filled by a joined select, never written back to the invoice table.
         /// </summary>
-        [Mappable(nameof(KostenstelleName), Direction = MapDirection.ReadOnly)]
+        [Mappable(nameof(KostenstelleName), Direction = MapDirection.ToObject)]
         public string KostenstelleName
         {
             get { return _KostenstelleName; }
@@ -75,7 +75,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         private string _LieferantName;
-        [Mappable(nameof(LieferantName), Direction = MapDirection.ReadOnly)]
+        [Mappable(nameof(LieferantName), Direction = MapDirection.ToObject)]
         public string LieferantName
         {
             get { return _LieferantName; }

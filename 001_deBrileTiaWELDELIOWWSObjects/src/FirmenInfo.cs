@@ -11,7 +11,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Column name is spelled ZuschalgName in the query and must stay that way.
         /// </summary>
-        [Mappable("ZuschalgName", Direction = MapDirection.FromColumn)]
+        [Mappable("ZuschalgName", Direction = MapDirection.ToObject)]
         public string ZuschlagName
         {
             get

@@ -17,10 +17,10 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         public static Lieferant StaticLieferant { get { return GetStaticPerson<Lieferant>(); } }
 
         /// <summary>
-        /// FromDatabase only: filled when loading and never written back, so setting it does not
+        /// ToObject only: filled when loading and never written back, so setting it does not
         /// persist.
         /// </summary>
-        [Mappable(nameof(AnfrageadresseBezeichnung), Direction = MapDirection.FromDatabase)]
+        [Mappable(nameof(AnfrageadresseBezeichnung), Direction = MapDirection.ToObject)]
         public string AnfrageadresseBezeichnung
         {
             get { return _AnfrageadresseBezeichnung; }
@@ -31,7 +31,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
 
-        [Mappable(nameof(AnfrageAnsprechpartnerBezeichnung), Direction = MapDirection.FromDatabase)]
+        [Mappable(nameof(AnfrageAnsprechpartnerBezeichnung), Direction = MapDirection.ToObject)]
         public string AnfrageAnsprechpartnerBezeichnung
         {
             get { return _AnfrageAnsprechpartnerBezeichnung; }
@@ -45,7 +45,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Read-only from the database, like the other two display fields.
         /// </summary>
-        [Mappable(nameof(StandardLetztSeiteName), Direction = MapDirection.FromDatabase)]
+        [Mappable(nameof(StandardLetztSeiteName), Direction = MapDirection.ToObject)]
         public string StandardLetztSeiteName
         {
             get { return _StandardLetztSeiteName; }

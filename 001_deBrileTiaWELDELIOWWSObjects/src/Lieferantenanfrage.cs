@@ -12,9 +12,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         string _LieferantName;
 
         /// <summary>
-        /// FromDatabase only, so a value set here is never saved.
+        /// ToObject only, so a value set here is never saved.
         /// </summary>
-        [Mappable(Direction = MapDirection.FromDatabase)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public DateTime? FaelligAm
         {
             get { return _FaelligAm; }
@@ -28,7 +28,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Supplier name loaded for display; changes are not written back.
         /// </summary>
-        [Mappable("LieferantName", Direction = MapDirection.FromDatabase)]
+        [Mappable("LieferantName", Direction = MapDirection.ToObject)]
         public string LieferantName
         {
             get { return _LieferantName; }

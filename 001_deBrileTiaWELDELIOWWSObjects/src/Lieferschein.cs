@@ -12,9 +12,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         string _VersandartBezeichnung;
 
         /// <summary>
-        /// FromDatabase only: offer or order number loaded with the note, never saved from here.
+        /// ToObject only: offer or order number loaded with the note, never saved from here.
         /// </summary>
-        [Mappable(nameof(AngebotAuftragNummer), Direction = MapDirection.FromDatabase)]
+        [Mappable(nameof(AngebotAuftragNummer), Direction = MapDirection.ToObject)]
         public long? AngebotAuftragNummer
         {
             get { return _AngebotAuftragNummer; }
@@ -28,7 +28,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Customer and shipping names are only read for display and are not written back.
         /// </summary>
-        [Mappable("KundeName", Direction = MapDirection.FromDatabase)]
+        [Mappable("KundeName", Direction = MapDirection.ToObject)]
         public string KundeName
         {
             get { return _KundeName; }
@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
 
-        [Mappable("VersandartBezeichnung", Direction = MapDirection.FromDatabase)]
+        [Mappable("VersandartBezeichnung", Direction = MapDirection.ToObject)]
         public string VersandartBezeichnung
         {
             get { return _VersandartBezeichnung; }

@@ -30,7 +30,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// ARtBez, ARtTKZ and ARtVNum are column aliases that the select for this class has to
         /// produce under exactly these names.
         /// </summary>
-        [Mappable("ARtBez", Direction = MapDirection.ToProperty)]
+        [Mappable("ARtBez", Direction = MapDirection.ToObject)]
         public string ArtikelBezeichnung
         {
             get => this._ArtikelBezeichnung;
@@ -44,7 +44,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Reads the column named Artikel, which holds the article's ID.
         /// </summary>
-        [Mappable(nameof(Artikel), Direction = MapDirection.ToProperty)]
+        [Mappable(nameof(Artikel), Direction = MapDirection.ToObject)]
         public long ArtikelID
         {
             get => this._ArtikelID;
@@ -55,7 +55,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
 
-        [Mappable("ARtTKZ", Direction = MapDirection.ToProperty)]
+        [Mappable("ARtTKZ", Direction = MapDirection.ToObject)]
         public string ArtikelTeilekennzeichnung
         {
             get => this._ArtikelTeilekennzeichnung;
@@ -66,7 +66,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
 
-        [Mappable("ARtVNum", Direction = MapDirection.ToProperty)]
+        [Mappable("ARtVNum", Direction = MapDirection.ToObject)]
         public string ArtikelVersorgungsnumer
         {
             get => this._ArtikelVersorgungsnumer;
@@ -80,7 +80,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// A NULL in the row becomes 0 instead of failing the int conversion.
         /// </summary>
-        [Mappable(nameof(MengeMax), Direction = MapDirection.ToProperty, FallbackValueIfNull = 0)]
+        [Mappable(nameof(MengeMax), Direction = MapDirection.ToObject, FallbackValueIfNull = 0)]
         public int MengeMax
         {
             get => this._MengeMax;
@@ -91,7 +91,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
 
-        [Mappable(nameof(MengeneinheitBezeichnung), Direction = MapDirection.ToProperty)]
+        [Mappable(nameof(MengeneinheitBezeichnung), Direction = MapDirection.ToObject)]
         public string MengeneinheitBezeichnung
         {
             get => this._MengeneinheitBezeichnung;

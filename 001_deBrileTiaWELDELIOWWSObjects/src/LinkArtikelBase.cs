@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// benötigte Menge/en
         /// </summary>
-        [Mappable(nameof(Menge), Direction = MapDirection.ToProperty)]
+        [Mappable(nameof(Menge), Direction = MapDirection.ToObject)]
         public virtual int? Menge
         {
             get => _Menge;
@@ -38,7 +38,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Sortierindex
         /// </summary>
-        [Mappable(nameof(SortIndex), Direction = MapDirection.ToProperty)]
+        [Mappable(nameof(SortIndex), Direction = MapDirection.ToObject)]
         public long SortIndex
         {
             get => _SortIndex;

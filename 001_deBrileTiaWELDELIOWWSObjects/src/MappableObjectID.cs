@@ -59,7 +59,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             {
                 Fields = Field.All,
                 From = TableName.FromMappableObject<T>(),
-                Where = FieldValueComparer.FromMappableObject<T>(nameof(ID), Operator.Equals, id)
+                Where = FieldValueComparer.FromMappableObject<T>(nameof(ID), Operator.Equal, id)
             };
         }
 

@@ -8,6 +8,7 @@ using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using System.Security.Permissions;
+using FieldInfo = de.BrileTia.Core.Mapper.FieldInfo;
 
 namespace de.BrileTia.WELDELIO.WWS.Objects
 {
@@ -61,11 +62,11 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             var result = new List<string>();
             foreach (FieldInfo field in MappableObject.GetMap(typeof(T)))
             {
-                if (!includePK && field.Flags.HasFlag(MapFlags.PrimaryKey))
+                if (!includePK && field.Flags.HasFlag(FieldFlags.PrimaryKey))
                 {
                     continue;
                 }
-                else if (!field.Flags.HasFlag(MapFlags.PrimaryKey) || (includePK && field.Flags.HasFlag(MapFlags.PrimaryKey)))
+                else if (!field.Flags.HasFlag(FieldFlags.PrimaryKey) || (includePK && field.Flags.HasFlag(FieldFlags.PrimaryKey)))
                 {
                     result.Add(field.Name);
                 }

@@ -10,14 +10,14 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
     {
         #region View
         /// <summary>
-        /// View values: the ObjectToColumn direction keeps them out of the Materialbeistellung
+        /// View values: the ToObject direction keeps them out of the Materialbeistellung
         /// table values and lets them be filled from joined columns.
         /// </summary>
         private long? _AngebotAuftragNummer;
         /// <summary>
         /// Die Nummer des Auftrages oder des Angebots
         /// </summary>
-        [Mappable(nameof(AngebotAuftragNummer), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(AngebotAuftragNummer), Direction = MapDirection.ToObject)]
         public long? AngebotAuftragNummer
         {
             get
@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Der Name des Lieferanten
         /// </summary>
-        [Mappable(nameof(LieferantName), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(LieferantName), Direction = MapDirection.ToObject)]
         public String LieferantName
         {
             get

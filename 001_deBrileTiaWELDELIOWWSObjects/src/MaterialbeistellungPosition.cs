@@ -16,7 +16,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Beschreibung des Artikels
         /// </summary>
-        [Mappable(Direction = MapDirection.ObjectToColumn)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public String ArtikelBezeichnung
         {
             get
@@ -34,7 +34,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// The article ID comes from the joined data, not from a column of the position table.
         /// </summary>
         private long _ArtikelID;
-        [Mappable(nameof(ArtikelID), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(ArtikelID), Direction = MapDirection.ToObject)]
         public long ArtikelID
         {
             get
@@ -53,7 +53,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Die Teilekennzeichnung eines Artikels
         /// </summary>
-        [Mappable(Direction = MapDirection.ObjectToColumn)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public String ArtikelTeilekennzeichnung
         {
             get
@@ -71,7 +71,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Die Versorgungsnummer eines Artikels
         /// </summary>
-        [Mappable(Direction = MapDirection.ObjectToColumn)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public String ArtikelVersorgungsnumer
         {
             get
@@ -92,7 +92,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Maximal angefragte Menge
         /// </summary>
-        [Mappable(nameof(MengeMax), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(MengeMax), Direction = MapDirection.ToObject)]
         public int MengeMax
         {
             get
@@ -113,7 +113,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// Bezeichnung Mengeneinheit
         /// </summary>
-        [Mappable(nameof(MengeneinheitBezeichnung), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(MengeneinheitBezeichnung), Direction = MapDirection.ToObject)]
         public String MengeneinheitBezeichnung
         {
             get
@@ -135,7 +135,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// <summary>
         /// De Name des Werkzeuges für die Anzeige in der Liste
         /// </summary>
-        [Mappable(nameof(Werkzeugname), Direction = MapDirection.ObjectToColumn)]
+        [Mappable(nameof(Werkzeugname), Direction = MapDirection.ToObject)]
         public string Werkzeugname
         {
             get

@@ -65,9 +65,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             builder.From = new JoinBuilder()
             {
                 Left = builder.From,
-                Join = isOptional ? Join.Left : Join.Default,
+                Join = isOptional ? Join.Left : Join.Inner,
                 Right = TableName.FromMappableObject<P>(),
-                On = FieldComparer.FromMappableObject<T, P>(nameofJoinProperty, Operator.Equals, nameof(Person.ID))
+                On = FieldComparer.FromMappableObject<T, P>(nameofJoinProperty, Operator.Equal, nameof(Person.ID))
             };
 
             return builder;

@@ -11,6 +11,12 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         None = 1,
         NoChildPositions = 2,
         OnlyWithPrice = 4,
+        CurrentForm = 8,
+        Positions = 16,
+        PositionBreaks = 32,
+        PREVIEW = 64,
+        PRINT = 128,
+        CUSTOM = 256,
         /// <summary>
         /// All combines only the two filter flags and excludes None.
         /// </summary>

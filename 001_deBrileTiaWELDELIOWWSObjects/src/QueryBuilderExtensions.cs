@@ -58,9 +58,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             builder.From = new JoinBuilder()
             {
                 Left = builder.From,
-                Join = isOptional ? Join.Left : Join.Default,
+                Join = isOptional ? Join.Left : Join.Inner,
                 Right = TableName.FromMappableObject<OParentObject>(),
-                On = FieldComparer.FromNestedMappableObject<TParentObject, TNested, OParentObject, ONested>(nameofTProperty, Operator.Equals, nameofOProperty)
+                On = FieldComparer.FromNestedMappableObject<TParentObject, TNested, OParentObject, ONested>(nameofTProperty, Operator.Equal, nameofOProperty)
             };
 
             return builder;

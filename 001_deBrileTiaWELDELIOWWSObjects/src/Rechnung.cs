@@ -11,9 +11,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 		private string _KundeName;
 
 		/// <summary>
-		/// FromDbOnly: filled when loading, left out when saving.
+		/// ToObject: filled when loading, left out when saving.
 		/// </summary>
-		[Mappable("AngebotAuftragNummer", Direction = MapDirection.FromDbOnly)]
+		[Mappable("AngebotAuftragNummer", Direction = MapDirection.ToObject)]
 		public long? AngebotAuftragNummer
 		{
 			get { return _AngebotAuftragNummer; }
@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 			}
 		}
 
-		[Mappable("KundeName", Direction = MapDirection.FromDbOnly)]
+		[Mappable("KundeName", Direction = MapDirection.ToObject)]
 		public string KundeName
 		{
 			get { return _KundeName; }

@@ -4,7 +4,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 {
 	/// <summary>
 	/// Article and supplier details are shown with the line item but kept on the article; all four
-	/// properties are FromDbOnly and are not written back on save.
+	/// properties are ToObject only and are not written back on save.
 	/// </summary>
 	public class RechnungPosition : RechnungPositionBase, IArtikelInfo, IMappable
 	{
@@ -20,7 +20,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 		/// Column names here must match the aliases in the loading query, casing included as
 		/// written.
 		/// </summary>
-		[Mappable("ARtBez", Direction = MapDirection.FromDbOnly)]
+		[Mappable("ARtBez", Direction = MapDirection.ToObject)]
 		public string ArtikelBezeichnung
 		{
 			get { return _ArtikelBezeichnung; }
@@ -31,7 +31,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 			}
 		}
 
-		[Mappable("ARtTKZ", Direction = MapDirection.FromDbOnly)]
+		[Mappable("ARtTKZ", Direction = MapDirection.ToObject)]
 		public string ArtikelTeilekennzeichnung
 		{
 			get { return _ArtikelTeilekennzeichnung; }
@@ -42,7 +42,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 			}
 		}
 
-		[Mappable("ARtVNum", Direction = MapDirection.FromDbOnly)]
+		[Mappable("ARtVNum", Direction = MapDirection.ToObject)]
 		public string ArtikelVersorgungsnumer
 		{
 			get { return _ArtikelVersorgungsnumer; }
@@ -52,7 +52,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
 				RaisePropertyChanged(nameof(ArtikelVersorgungsnumer));
 			}
 		}
-		[Mappable("LieferantName", Direction = MapDirection.FromDbOnly)]
+		[Mappable("LieferantName", Direction = MapDirection.ToObject)]
 		public string LieferantName
 		{
 			get { return _LieferantName; }

@@ -1,8 +1,8 @@
 namespace de.BrileTia.Core
 {
 	/// <summary>
-	/// Tells how a value that cannot be handled is treated: throw, use the type default, or use
-	/// null.
+	/// Tells how a value that cannot be handled is treated: throw, use the type default, use
+	/// null, or only log it.
 	/// </summary>
 	public enum ErrorHandling
 	{
@@ -18,5 +18,7 @@ namespace de.BrileTia.Core
 	    //     Assigns null for the value that cannot be converted; or uses an empty
 	    //     string for the value that cannot be converted to string.
 	    Null = 2,
+	    // Logs the error and goes on.
+	    LoggingOnly = 3,
 	}
 }

@@ -19,5 +19,10 @@ namespace de.BrileTia.Core
 		public T Value { get; }
 
 		object IValueReadOnly.Value => this.Value;
+
+		/// <summary>
+		/// Lets a handler be called with the bare value.
+		/// </summary>
+		public static implicit operator LSGenericEventArgs<T>(T value) => new LSGenericEventArgs<T>(value);
 	}
 }

@@ -17,11 +17,11 @@ namespace de.BrileTia.Metro
 	{
 		static TopmostToggle()
 		{
-			ShowProperty = DependencyProperty.RegisterAttached(nameof(Show), typeof(bool), typeof(TopmostToggle), new PropertyMetadata(false, ShowProperty_Changed));
+			ShowProperty = DependencyProperty.RegisterAttached("Show", typeof(bool), typeof(TopmostToggle), new PropertyMetadata(false, ShowProperty_Changed));
 
 			// Read-only attached key remembers the created button so it can be removed later when
 			// Show turns off.
-			ButtonPropertyKey = DependencyProperty.RegisterAttachedReadOnly(nameof(Button), typeof(ButtonBase), typeof(TopmostToggle), new PropertyMetadata());
+			ButtonPropertyKey = DependencyProperty.RegisterAttachedReadOnly("Button", typeof(ButtonBase), typeof(TopmostToggle), new PropertyMetadata());
 			ButtonProperty = TopmostToggle.ButtonPropertyKey.DependencyProperty;
 		}
 

@@ -1,10 +1,7 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
-using de.BrileTia.Core.TypeValueNormalizer;
 using de.BrileTia.Metro.Dialogs.ImportExport.DataSource;
 using de.BrileTia.Metro.Dialogs.ImportExport.Sources;
-using de.BrileTia.Metro.Dialogs.ImportExport.Validation;
-using de.BrileTia.Metro.Dialogs.Ressources;
 using de.BrileTia.UI.Dialogs;
 using System;
 using System.Collections.Generic;
@@ -100,6 +97,14 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport
 		{
 			// By default the cell value passes through unchanged.
 			return value;
+		}
+
+		/// <summary>
+		/// Closes the window of the dialog; callable from any thread.
+		/// </summary>
+		public void Close()
+		{
+			Window?.Dispatcher.BeginInvoke(new Action(Window.Close));
 		}
 
 		protected override MetroWindow GetDialogInstance()

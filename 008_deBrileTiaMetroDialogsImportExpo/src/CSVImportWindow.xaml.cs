@@ -43,11 +43,10 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport
 		protected override void ApplySetting(de.BrileTia.UI.Dialogs.IDialogSettings settings)
 		{
 			base.ApplySetting(settings);
-			// SaveWindowStates.Get returns a value that is tested as a condition; the events are
-			// hooked only when it tests true.
-			var saveState = SaveWindowStates.Get(this, true);
+			// The events are hooked only when the dialog saves its window states.
+			var saveState = settings.SaveWindowStates ? SaveWindowStates.GetSaveWindowStates(this) : null;
 
-			if (saveState)
+			if (saveState != null)
 			{
 				saveState.PreviewSaveEvent += SaveWindowStates_PreviewSaveEvent;
 				saveState.AdditionalDataLoadedEvent += SaveWindowStates_AdditionalDataLoadedEvent;

@@ -456,7 +456,7 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport {
 										bool skip = false;
 										// A source that sets skip leaves the key out of the row
 										// entirely, rather than adding a null value.
-										object val = assignment.Source.GetResult(line, assignment.Target, out skip);
+										object val = assignment.Source.GetResult(line, assignment.Target, ref skip);
 										if (!skip) {
 											val = Dialog.ConvertCellValue(val, assignment.Target);
 											row.Add(assignment.Target.Key, val);

@@ -205,7 +205,7 @@ namespace ODBCImporter
                      var selectBuilder = new SelectBuilder()
                      {
                          Fields = Field.FromMappableObject<PersonenAdresse>(nameof(PersonenAdresse.ID), true),
-                         From = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(Join.InnerJoin),
+                         From = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(Join.Inner),
                          Where = new AndWhere()
                          {
                              FieldValueComparer.FromMappableObject<T>("ID", Operator.Equal, dataentry.Item1, true),

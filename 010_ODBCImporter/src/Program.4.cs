@@ -10,7 +10,7 @@ using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Objects.Permissions;
 using MySqlConnector;
-using static de.BrileTia.Data.ConnectionHandler<MySqlConnector.MySqlConnection, MySqlConnector.MySqlCommand, MySqlConnector.MySqlDataReader, MySqlConnector.MySqlTransaction, MySqlConnector.MySqlConnectionStringBuilder>;
+using static de.BrileTia.Data.ConnectionHandler;
 
 namespace ODBCImporter
 {
@@ -93,12 +93,12 @@ namespace ODBCImporter
                                 // The row's total price is stored as a flat net price, replacing
                                 // whatever calculation the order line had.
                                 bestellungPosition.Kalkulation.PriceValue = reader["WEMGES_B"].ChangeType<double?>();
-                                bestellungPosition.Kalkulation.PriceUnitType = KalkulationZuschlagTyp.pauschal;
-                                bestellungPosition.Kalkulation.PriceValueType = EinzelpreisTyp.netto;
+                                bestellungPosition.Kalkulation.PriceUnitType = KalkulationZuschlagTyp.Total;
+                                bestellungPosition.Kalkulation.PriceValueType = EinzelpreisTyp.Netto;
                                 bestellungPosition.Kalkulation.Zusatzkosten1Value = reader["WEMBZK_B"].ChangeType<double?>();
-                                bestellungPosition.Kalkulation.Zusatzkosten1ValueType = EinzelpreisTyp.netto;
+                                bestellungPosition.Kalkulation.Zusatzkosten1ValueType = EinzelpreisTyp.Netto;
                                 bestellungPosition.Kalkulation.Zusatzkosten2Value = reader["WEMWZK_B"].ChangeType<double?>();
-                                bestellungPosition.Kalkulation.Zusatzkosten2ValueType = EinzelpreisTyp.netto;
+                                bestellungPosition.Kalkulation.Zusatzkosten2ValueType = EinzelpreisTyp.Netto;
                                 var menge = reader["WEMANZ"].ChangeType<int?>();
                                 // A null quantity keeps the line's existing quantity.
                                 if (menge != null)

@@ -3,7 +3,6 @@ using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.Tools;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
-using de.BrileTia.Data.SQL.Attributes;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -145,14 +144,14 @@ namespace ODBCImporter
                             ((decimal)(lieferantenanfrage.Kalkulation.Menge == 0 ? 1 : lieferantenanfrage.Kalkulation.Menge));
                     }
 
-                    // Status is set only once a request date exists: Beantwortet when a reply date
-                    // is also present, Gesendet when it is not.
+                    // Status is set only once a request date exists: RueckmeldungMitAngebotErhalten when a reply date
+                    // is also present, KeineRueckmeldungErhalten when it is not.
                     if (lieferantenanfrage.AnfrageDatum != null)
                     {
                         lieferantenanfrage.Status =
                           lieferantenanfrage.RueckmeldeDatum == null
-                            ? LieferantenanfrageStatus.Gesendet
-                            : LieferantenanfrageStatus.Beantwortet;
+                            ? LieferantenanfrageStatus.KeineRueckmeldungErhalten
+                            : LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten;
                     }
 
                     // The calculation is saved before the field list is built, so that list
@@ -469,12 +468,12 @@ namespace ODBCImporter
                     // order line's calculation, otherwise a partial delivery.
                     lf.Typ = ConnectionHandler.SqlExecuteScalar<int>("SELECT Kalkulation.Menge FROM AngebotAuftragPosition INNER JOIN Kalkulation ON Kalkulation.idKalkulation = AngebotAuftragPosition.Kalkulation WHERE idAngebotAuftragPosition = " + lf.AngebotAuftragPositionID) == lf.Menge ? LieferscheinPositionTyp.
 #pragma warning restore CS0618 // Typ oder Element ist veraltet
-                        Normal
+                        Total
                         :
 #pragma warning disable CS0618 // Typ oder Element ist veraltet
                         LieferscheinPositionTyp.
 #pragma warning restore CS0618 // Typ oder Element ist veraltet
-                        Teillieferung;
+                        Teil;
                     if (lf.ID == 0)
                     {
                         // The value that SqlExecuteNonQuery returns for the insert becomes the

@@ -79,34 +79,34 @@ namespace ODBCImporter
                         };
 
                         // Legacy STATUS is folded into quote statuses. Null and unlisted codes
-                        // fall back to Angebotserfasst.
+                        // fall back to Erstellt.
                         if (status.HasValue)
                             switch (status)
                             {
                                 case 1:
                                 case 2:
                                 case 10:
-                                    angebot.Status = AngebotStatus.Angebotserfasst;
+                                    angebot.Status = AngebotStatus.Erstellt;
                                     break;
                                 case 3:
-                                    angebot.Status = AngebotStatus.Anfrageerfasst;
+                                    angebot.Status = AngebotStatus.AnfragenErstellt;
                                     break;
                                 case 4:
-                                    angebot.Status = AngebotStatus.angebotOhneAntwort;
+                                    angebot.Status = AngebotStatus.AngebotVersendet;
                                     break;
                                 case 5:
                                 case 6:
                                 case 7:
                                 case 8:
                                 case 9:
-                                    angebot.Status = AngebotStatus.angebotGespeichert;
+                                    angebot.Status = AngebotStatus.AngebotAngenommen;
                                     break;
                                 default:
-                                    angebot.Status = AngebotStatus.Angebotserfasst;
+                                    angebot.Status = AngebotStatus.Erstellt;
                                     break;
                             }
                         else
-                            angebot.Status = AngebotStatus.Angebotserfasst;
+                            angebot.Status = AngebotStatus.Erstellt;
 
                         var kundenummber = reader["KUNDNUM"].ChangeType<long?>();
                         if (kundenummber is not null)
@@ -146,7 +146,7 @@ namespace ODBCImporter
                                             auftrag.Status = AuftragStatus.Geschlossen;
                                             break;
                                         default:
-                                            auftrag.Status = AuftragStatus.AuftragOffen;
+                                            auftrag.Status = AuftragStatus.Erstellt;
                                             break;
                                     }
                                 }
@@ -231,17 +231,17 @@ namespace ODBCImporter
                                 switch (status)
                                 {
                                     case 6:
-                                        ap.Produktionsstatus = AuftragPositonStatus.VorProduitonStatusBestätigt;
+                                        ap.Produktionsstatus = AuftragPositonStatus.AufVerarbeitungWarten;
                                         break;
                                     case 7:
-                                        ap.Produktionsstatus = AuftragPositonStatus.IstInProduktion;
+                                        ap.Produktionsstatus = AuftragPositonStatus.InProuktion;
                                         break;
                                     case 8:
                                     case 9:
-                                        ap.Produktionsstatus = AuftragPositonStatus.AuftragErledigt;
+                                        ap.Produktionsstatus = AuftragPositonStatus.Fertig;
                                         break;
                                     default:
-                                        ap.Produktionsstatus = AuftragPositonStatus.AuftragAlsAngebotErfasst;
+                                        ap.Produktionsstatus = AuftragPositonStatus.Erstellt;
                                         break;
                                 }
 
@@ -276,12 +276,12 @@ namespace ODBCImporter
 
                     var angebot = entry.Item1;
                     TrySetICreateInfo(angebot);
-                    // A quote that has positions is always stored as Angebotserfasst, overriding
+                    // A quote that has positions is always stored as Erstellt, overriding
                     // the status read from STATUS.
                     if (entry.Item3.Count > 0)
-                        angebot.Status = AngebotStatus.Angebotserfasst;
+                        angebot.Status = AngebotStatus.Erstellt;
                     if (entry.Item3 is null)
-                        angebot.Status = AngebotStatus.Anfrageerfasst;
+                        angebot.Status = AngebotStatus.AnfragenErstellt;
                     if (angebot.InsertOrUpdate() && !insertCounted)
                     {
                         Interlocked.Increment(ref insertCount);
@@ -316,7 +316,7 @@ namespace ODBCImporter
                             auftrag.Datum = entry.Item2.Datum;
                             angebot.CopyAdresseTo(auftrag);
 
-                            if (entry.Item3.Count(i => i.Produktionsstatus != AuftragPositonStatus.AuftragAlsAngebotErfasst) > 1)
+                            if (entry.Item3.Count(i => i.Produktionsstatus != AuftragPositonStatus.Erstellt) > 1)
                                 auftrag.Status = AuftragStatus.Ausgeliefert;
 
                             if (auftrag.InsertOrUpdate() && !insertCounted)

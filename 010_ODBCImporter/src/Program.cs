@@ -265,9 +265,9 @@ namespace ODBCImporter
 					return guetePruefungen[gpcode];
 				else
 				{
-					long? id = ConnectionHandler.Current.SqlExecuteScalar<long?>($"SELECT idGuetepruefung FROM Guetepruefung WHERE Bezeichnung={gpcode.ToSQLValueString()}");
+					long? id = ConnectionHandler.Current.ExecuteScalar<long?>($"SELECT idGuetepruefung FROM Guetepruefung WHERE Bezeichnung={gpcode.ToSQLValueString()}");
 					if(id == null)
-						id = ConnectionHandler.Current.SqlExecuteNonQuery($"INSERT INTO Guetepruefung (Bezeichnung, Text) VALUES ({gpcode.ToSQLValueString()}, 'Autoimport')");
+						id = ConnectionHandler.Current.ExecuteNonQuery($"INSERT INTO Guetepruefung (Bezeichnung, Text) VALUES ({gpcode.ToSQLValueString()}, 'Autoimport')");
 					guetePruefungen.Add(gpcode, id.Value);
 					return id;
 				}
@@ -291,7 +291,7 @@ namespace ODBCImporter
 
 			// An upsert, so repeated names are safe. A later name with the same four-character key
 			// overwrites the stored Name.
-			ConnectionHandler.Current.SqlExecuteNonQuery($"INSERT INTO Land (Kuerzel, Name) VALUES ({key.ToSQLValueString()}, {sourceName.ToSQLValueString()}) ON DUPLICATE KEY UPDATE Name={sourceName.ToSQLValueString()}");
+			ConnectionHandler.Current.ExecuteNonQuery($"INSERT INTO Land (Kuerzel, Name) VALUES ({key.ToSQLValueString()}, {sourceName.ToSQLValueString()}) ON DUPLICATE KEY UPDATE Name={sourceName.ToSQLValueString()}");
 			return key;
 		}
 		/// <summary>
@@ -404,7 +404,7 @@ namespace ODBCImporter
 
 									 // Only statements reporting a nonzero affected-row count are
 									 // counted. Interlocked keeps the total exact across threads.
-									 if (ConnectionHandler.Current.SqlExecuteNonQuery(SQL) != 0)
+									 if (ConnectionHandler.Current.ExecuteNonQuery(SQL) != 0)
 										 Interlocked.Increment(ref importCount);
 								 });
 

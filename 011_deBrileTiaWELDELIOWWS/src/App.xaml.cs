@@ -661,7 +661,7 @@ namespace de.BrileTia.WELDELIO.WWS
 			{
 				Fields = Count.All,
 				From = TableName.FromMappableObject<DruckFormular>(),
-				Where = FieldValueComparer.FromMappableObject<DruckFormular>("ID", Operator.Equals, id, true)
+				Where = FieldValueComparer.FromMappableObject<DruckFormular>("ID", Operator.Equal, id, true)
 			}).GetValueOrDefault())
 				errors.Add(FindString("configErrorDefaultPrintSetting", EnumExtension.GetDescription(key), AppEx.AppFindString(fieldTypeKey)));
 		}
@@ -689,7 +689,7 @@ namespace de.BrileTia.WELDELIO.WWS
 					ValidateCount(errors, "configErrorDefaultUnitType", new SelectBuilder()
 					{
 						From = TableName.FromMappableObject<Mengeneinheit>(),
-						Where = FieldValueComparer.FromMappableObject<Mengeneinheit>("ID", Operator.Equals, Config.SoftwareUsage.DefaultUnitType, true)
+						Where = FieldValueComparer.FromMappableObject<Mengeneinheit>("ID", Operator.Equal, Config.SoftwareUsage.DefaultUnitType, true)
 					});
 				else
 					errors.Add(AppEx.AppFindString("configErrorSettingXForWasNotSet", AppEx.AppFindString("defaultÚnit")));
@@ -698,7 +698,7 @@ namespace de.BrileTia.WELDELIO.WWS
 					ValidateCount(errors, "configErrorDefaultVat", new SelectBuilder()
 					{
 						From = TableName.FromMappableObject<MwStSatz>(),
-						Where = FieldValueComparer.FromMappableObject<MwStSatz>("Kuerzel", Operator.Equals, Config.SoftwareUsage.DefaultVatRate, true)
+						Where = FieldValueComparer.FromMappableObject<MwStSatz>("Kuerzel", Operator.Equal, Config.SoftwareUsage.DefaultVatRate, true)
 					});
 				else
 					errors.Add(AppEx.AppFindString("configErrorSettingXForWasNotSet", AppEx.AppFindString("defaultVatRate")));
@@ -707,7 +707,7 @@ namespace de.BrileTia.WELDELIO.WWS
 					ValidateCount(errors, "configErrorDefaultCompany", new SelectBuilder()
 					{
 						From = TableName.FromMappableObject<FirmenInfo>(),
-						Where = FieldValueComparer.FromMappableObject<FirmenInfo>("ID", Operator.Equals, Config.SoftwareUsage.StandartFirma, true)
+						Where = FieldValueComparer.FromMappableObject<FirmenInfo>("ID", Operator.Equal, Config.SoftwareUsage.StandartFirma, true)
 					});
 				else
 					errors.Add(AppEx.AppFindString("configErrorSettingXForWasNotSet", AppEx.AppFindString("defaultCompany")));

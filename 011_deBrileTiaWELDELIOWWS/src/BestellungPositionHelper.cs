@@ -18,7 +18,7 @@ namespace de.BrileTia.WELDELIO.WWS
                 Fields = new MultiFunction()
                 {
                     Left = Sum.FromNestedMappableObject<BestellungPosition, Calculation>(nameof(Calculation.Menge)),
-                    Operator = MathSymbol.Minus,
+                    Operator = MathSymbol.Subtract,
                     Right = Sum.FromMappableObject<BestellungPosition>(nameof(BestellungPosition.MengeErhalten))
                 },
                 From = TableName.FromMappableObject<BestellungPosition>(),
@@ -56,7 +56,7 @@ namespace de.BrileTia.WELDELIO.WWS
             var status = AuftragPositonStatus.Bestellt;
 
             if(position.MengeErhalten == position.Kalkulation.Menge)
-                status = AuftragPositonStatus.Erhalten;
+                status = AuftragPositonStatus.AufVerarbeitungWarten;
 
             var updateBuilder = new UpdateBuilder()
             {
@@ -65,7 +65,7 @@ namespace de.BrileTia.WELDELIO.WWS
                 Where = new AndWhere()
                 {
                     FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, position.AngebotAuftragPositionID),
-                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.Less, status)
+                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.LessThan, status)
                 }
             };
 

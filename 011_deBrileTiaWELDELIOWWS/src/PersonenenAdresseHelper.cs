@@ -19,7 +19,7 @@ namespace de.BrileTia.WELDELIO.WWS
                 From = new JoinBuilder()
                 {
                     Left = TableName.FromMappableObject<T>(),
-                    Join = Join.InnerJoin,
+                    Join = Join.Inner,
                     Right = TableName.FromMappableObject<PersonenAdresse>(),
                     On = FieldComparer.FromMappableObject<T, PersonenAdresse>(nameof(Person.Standartadresse), Operator.Equal, "ID")
                 },

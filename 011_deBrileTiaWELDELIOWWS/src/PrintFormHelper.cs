@@ -458,10 +458,10 @@ namespace de.BrileTia.WELDELIO.WWS
 
       switch (df.InhalTyp)
       {
-        case DruckInhaltType.Content:
+        case DruckInhaltType.Direkt:
           return new MemoryStream(Encoding.Unicode.GetBytes(df.Inhalt));
 
-        case DruckInhaltType.Pfad:
+        case DruckInhaltType.Datei:
           return File.OpenRead(df.Inhalt);
       }
 
@@ -593,7 +593,7 @@ namespace de.BrileTia.WELDELIO.WWS
                 From = Data.SQL.Builder.TableName.FromMappableObject<DruckFormular>(),
                 Where = Data.SQL.Builder.FieldComparer.FromMappableObject<DruckFormular, DruckFormular>(nameof(DruckFormular.ID), Data.SQL.Builder.Operator.Equal, nameof(DruckFormular.Anhang)),
               },
-              Alias = (Data.SQL.Builder.FieldReference)MappableObject.GetFieldByPropertyName<DruckFormular>(nameof(DruckFormular.AnhangName), false),
+              Alias = MappableObject.GetFieldByPropertyName<DruckFormular>(nameof(DruckFormular.AnhangName), false),
             },
           },
           From = new Data.SQL.Builder.JoinBuilder()

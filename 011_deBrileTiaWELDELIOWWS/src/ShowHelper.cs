@@ -61,7 +61,7 @@ namespace de.BrileTia.WELDELIO.WWS
 			{
 				Fields = Field.FromMappableObject<T, Dummy>(nameof(MappableObjectID.ID), nameof(MappableObjectID.ID)),
 				From = TableName.FromMappableObject<T>(),
-				Where = FieldValueComparer.FromMappableObject<T>(nameofSearchProperty, Operator.Equals, searchValue)
+				Where = FieldValueComparer.FromMappableObject<T>(nameofSearchProperty, Operator.Equal, searchValue)
 			};
 
 			return CheckIfSingleElementExists(sb, out multiple);

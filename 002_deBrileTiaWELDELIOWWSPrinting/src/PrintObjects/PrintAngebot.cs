@@ -1,5 +1,3 @@
-using de.BrileTia.Core.Extension;
-using de.BrileTia.Core.Helper;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Objects.Permissions;

@@ -11,7 +11,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
     public class PrintLieferantenanfragePosition : Artikel, IIncludeInPrint, IPosiiton, IComparable, IComparable<IPosiiton>, IComparable<PrintLieferantenanfragePosition>
     {
         private int? _AnfrageMengeAngebot;
-        [Mappable("AnfrageMengeAngebot", Direction = MapDirection.FromDB)]
+        [Mappable("AnfrageMengeAngebot", Direction = MapDirection.ToObject)]
         public int? AnfrageMengeAngebot
         {
             get { return _AnfrageMengeAngebot; }
@@ -21,7 +21,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private int? _AnfrageMengeLiferantenanfrage;
-        [Mappable("AnfrageMengeLiferantenanfrage", Direction = MapDirection.FromDB)]
+        [Mappable("AnfrageMengeLiferantenanfrage", Direction = MapDirection.ToObject)]
         public int? AnfrageMengeLiferantenanfrage
         {
             get { return _AnfrageMengeLiferantenanfrage; }
@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private DateTime? _DateOfLastPrint;
-        [Mappable("DateOfLastPrint", Direction = MapDirection.FromDB)]
+        [Mappable("DateOfLastPrint", Direction = MapDirection.ToObject)]
         public DateTime? DateOfLastPrint
         {
             get { return _DateOfLastPrint; }
@@ -48,7 +48,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private string _FreitextLieferantenanfrage;
-        [Mappable("FreitextLieferantenanfrage", Direction = MapDirection.FromDB)]
+        [Mappable("FreitextLieferantenanfrage", Direction = MapDirection.ToObject)]
         public string FreitextLieferantenanfrage
         {
             get { return _FreitextLieferantenanfrage; }
@@ -56,7 +56,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
 
         private long _IDAnfragePosition;
-        [Mappable("IDAnfragePosition", Direction = MapDirection.FromDB)]
+        [Mappable("IDAnfragePosition", Direction = MapDirection.ToObject)]
         public long IDAnfragePosition
         {
             get { return _IDAnfragePosition; }
@@ -77,7 +77,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private long _LieferantenanfrageID;
-        [Mappable("LieferantenanfrageID", Direction = MapDirection.FromDB)]
+        [Mappable("LieferantenanfrageID", Direction = MapDirection.ToObject)]
         public long LieferantenanfrageID
         {
             get { return _LieferantenanfrageID; }
@@ -85,7 +85,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private long _LieferantID; 
-        [Mappable("LieferantID", Direction = MapDirection.FromDB)]
+        [Mappable("LieferantID", Direction = MapDirection.ToObject)]
         public long LieferantID
         {
             get { return _LieferantID; }
@@ -102,7 +102,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
     
         private int? _MengeKalkulation;
-        [Mappable("MengeKalkulation", Direction = MapDirection.FromDB)]
+        [Mappable("MengeKalkulation", Direction = MapDirection.ToObject)]
         public int? MengeKalkulation
         {
             get { return _MengeKalkulation; }
@@ -124,7 +124,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         string IPosiiton.Freitext { get { return base.Freitext; } set { base.Freitext = value; } }
     
         private int _Position;
-        [Mappable("Position", Direction = MapDirection.FromDB)]
+        [Mappable("Position", Direction = MapDirection.ToObject)]
         public int Position
         {
             get { return _Position; }

@@ -15,7 +15,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         /// The property name differs from the source column "Datum"; the Mappable attribute is what
         /// links them.
         /// </summary>
-        [Mappable("Datum", Direction = MapDirection.FromDB)]
+        [Mappable("Datum", Direction = MapDirection.ToObject)]
         public DateTime? LieferscheinDatum
         {
             get { return _LieferscheinDatum; }
@@ -26,7 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         /// <summary>
         /// Filled from the delivery note ID column, so the number printed is the record ID.
         /// </summary>
-        [Mappable("idLieferschein", Direction = MapDirection.FromDB)]
+        [Mappable("idLieferschein", Direction = MapDirection.ToObject)]
         public long Lieferscheinnummer
         {
             get { return _Lieferscheinnummer; }
@@ -34,7 +34,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
 
         private int _Menge;
-        [Mappable("Menge", Direction = MapDirection.FromDB)]
+        [Mappable("Menge", Direction = MapDirection.ToObject)]
         public int Menge
         {
             get { return _Menge; }
@@ -42,7 +42,7 @@ namespace de.BrileTia.WELDELIO.WWS.Printing.PrintObjects
         }
         
         private DateTime? _Versanddatum;
-        [Mappable("Versanddatum", Direction = MapDirection.FromDB)]
+        [Mappable("Versanddatum", Direction = MapDirection.ToObject)]
         public DateTime? Versanddatum
         {
             get { return _Versanddatum; }

@@ -16,6 +16,16 @@ namespace de.BrileTia.Core
         /// </summary>
         public static bool IsEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
+        /// <summary>
+        /// The first item that matches, or default.
+        /// </summary>
+        public static T FindItem<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.FirstOrDefault(predicate);
+
+        /// <summary>
+        /// All items that match, as a new list.
+        /// </summary>
+        public static List<T> FindItems<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Where(predicate).ToList();
+
         public static bool Contains<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Any(predicate);
 
         public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<KeyValuePair<TKey, TValue>> items)

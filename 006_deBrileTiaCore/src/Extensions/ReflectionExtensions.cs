@@ -44,5 +44,26 @@ namespace de.BrileTia.Core
             => !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null);
 
         public static T CreateInstance<T>(this Type type) => (T)Activator.CreateInstance(type);
+
+        /// <summary>
+        /// default(type): null for reference types.
+        /// </summary>
+        public static object GetDefaultValue(this Type type) => type.IsValueType ? Activator.CreateInstance(type) : null;
+
+        /// <summary>
+        /// Sets each public writable property of target to the value of the readable property of
+        /// source with the same name and type.
+        /// </summary>
+        public static void UpdateProperties(this object target, object source)
+        {
+            foreach (var property in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.GetIndexParameters().Length == 0))
+            {
+                var from = source.GetType().GetProperty(property.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (from != null && from.CanRead && from.PropertyType == property.PropertyType && from.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(target, from.GetValue(source));
+                }
+            }
+        }
     }
 }

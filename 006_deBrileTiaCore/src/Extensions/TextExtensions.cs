@@ -40,5 +40,10 @@ namespace de.BrileTia.Core
             JoinHelper.Join(values, () => sb.Append(seperator), value => sb.Append(select(value)));
             return sb;
         }
+
+        /// <summary>
+        /// The text cut to maxLength characters; null stays null.
+        /// </summary>
+        public static string ClampStringLength(this string text, int maxLength) => text == null || text.Length <= maxLength ? text : text.Substring(0, maxLength);
     }
 }

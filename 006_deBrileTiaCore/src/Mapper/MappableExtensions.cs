@@ -11,7 +11,7 @@ namespace de.BrileTia.Core.Mapper
 		public static string ClampStringLengthToMappableMaxLength(this string value, object owner, [CallerMemberName] string propertyName = null)
 		{
 			var max = MappableObject.GetMap(owner.GetType()).GetByPropertyName(propertyName)?.Attribute?.MaxStringLength ?? 0;
-			return value != null && max > 0 && value.Length > max ? value.Substring(0, max) : value;
+			return max > 0 ? value.ClampStringLength(max) : value;
 		}
 	}
 }

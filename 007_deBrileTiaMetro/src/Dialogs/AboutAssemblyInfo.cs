@@ -1,6 +1,5 @@
 using System;
 using de.BrileTia.Core;
-using de.BrileTia.Core.Properties;
 using de.BrileTia.Core.UI;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Resources;

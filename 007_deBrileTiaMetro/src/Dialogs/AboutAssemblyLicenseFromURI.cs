@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Security.Policy;
 using de.BrileTia.Core;
-using de.BrileTia.Metro.Properties;
 using de.BrileTia.UI;
 
 namespace de.BrileTia.Metro.Dialogs

@@ -20,13 +20,13 @@ namespace de.BrileTia.Metro.Dialogs
 
 		}
 
-		private AsyncLazy<IEnumerable<Core.IAboutAssembly>> _Libraries;
+		private AsyncLazy<IEnumerable<Core.UI.IAboutAssembly>> _Libraries;
 
 		/// <summary>
 		/// Lazy loads all referenced assemblys.
 		/// <para>This may take a couple of seconds</para>
 		/// </summary>
-		public AsyncLazyBase<IEnumerable<Core.IAboutAssembly>> Libraries
+		public AsyncLazyBase<IEnumerable<Core.UI.IAboutAssembly>> Libraries
 		{
 			get
 			{
@@ -34,7 +34,7 @@ namespace de.BrileTia.Metro.Dialogs
 				{
 					// Breadth-first walk of references from the main assembly, kept to files under
 					// its own folder.
-					_Libraries = new AsyncLazy<IEnumerable<Core.IAboutAssembly>>(() =>
+					_Libraries = new AsyncLazy<IEnumerable<Core.UI.IAboutAssembly>>(() =>
 					{
 						String rootDir = Path.GetDirectoryName(MainAssembly.Assembly.Location);
 

@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Collections.Specialized;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Dialogs;
-using de.BrileTia.UI.Commands;
 using de.BrileTia.UI.Converter;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
@@ -209,6 +208,19 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
             }
             rootSnapshot.Output=value;
             return rootSnapshot;
+        }
+        /// <summary>
+        /// Prepares the childs for synchronizing
+        /// </summary>
+        /// <param name="file">The file to work with</param>
+        /// <param name="target">The target field</param>
+        public override void Prepare(IDataSourceReader file, TargetField target)
+        {
+            base.Prepare(file, target);
+            foreach (var child in ChildTransformations)
+            {
+                child.Prepare(file, target);
+            }
         }
         /// <summary>
         /// Transforms the value using the transformation chain

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Xml.Serialization;
 using de.BrileTia.UI.Dialogs;
-using de.BrileTia.UI.Commands;
 using de.BrileTia.UI.Converter;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;

@@ -1,3 +1,4 @@
+using de.BrileTia.UI;
 namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources {
 	/// <summary>
 	/// Number round type.

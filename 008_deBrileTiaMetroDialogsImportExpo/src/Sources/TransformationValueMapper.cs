@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using de.BrileTia.UI.Dialogs;
-using de.BrileTia.UI.Commands;
 using de.BrileTia.UI.Converter;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
@@ -15,6 +14,7 @@ using de.BrileTia.Metro.Dialogs.ImportExport.DataSource;
 using de.BrileTia.UI.Resources;
 using System.Collections.Specialized;
 using de.BrileTia.Core.Mapper;
+using de.BrileTia.UI;
 namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
 {
     /// <summary>

@@ -30,6 +30,8 @@ namespace de.BrileTia.Printing
             // generation.
             this.IsDirty = true;
             layoutThread = new Thread(LayoutThreadEntry);
+            // A paginator nobody disposes must not keep the program from ending.
+            layoutThread.IsBackground = true;
             UpdateLayoutThreadName();
             // WPF visuals need an STA thread, so the layout thread is STA before it starts.
             layoutThread.SetApartmentState(ApartmentState.STA);

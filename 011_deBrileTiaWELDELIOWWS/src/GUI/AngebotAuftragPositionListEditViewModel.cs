@@ -157,17 +157,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             bool doContinue = true;
             // The status question appears only while the inquiry is still open. It asks whether
             // the supplier's reply is recorded now.
-            if (lieferantenanfrage.Status == LieferantenanfrageStatus.Angefragt || lieferantenanfrage.Status == LieferantenanfrageStatus.ManuelleAnfragestellung)
+            if (lieferantenanfrage.Status == LieferantenanfrageStatus.KeineRueckmeldungErhalten || lieferantenanfrage.Status == LieferantenanfrageStatus.Erstellt)
             {
                 var r = MetroMessageBox.Show(AppEx.AppFindString("changeSupplierFeedbackStatusAndDate"), AppEx.AppFindString("status"), MessageBoxButton.YesNoCancel, MessageBoxImage.Question, noButtonText: AppEx.AppFindString("receivedFeedbackWithOffer"), yesButtonText: AppEx.AppFindString("receivedFeedbackWithCancellation"), cancelButtonText: AppEx.AppFindString("doNotChange"));
                 if (r == MessageBoxResult.Yes)
                 {
-                    lieferantenanfrage.Status = LieferantenanfrageStatus.RueckmeldungMitAngebot;
+                    lieferantenanfrage.Status = LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten;
                     lieferantenanfrage.RueckmeldeDatum = DateTime.Now;
                 }
                 else if (r == MessageBoxResult.No)
                 {
-                    lieferantenanfrage.Status = LieferantenanfrageStatus.AbsageZulieferer;
+                    lieferantenanfrage.Status = LieferantenanfrageStatus.RueckmeldungMitAbsageErhalten;
                     lieferantenanfrage.RueckmeldeDatum = DateTime.Now;
                     // A supplier cancellation skips the edit dialog, but the new status and date
                     // are still saved below.
@@ -200,7 +200,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
             // Take-over is offered only for replies with an offer. The position clone is passed so
             // nothing changes if the take-over is declined.
-            if (lieferantenanfrage.Status == LieferantenanfrageStatus.RueckmeldungMitAngebot)
+            if (lieferantenanfrage.Status == LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten)
             {
                 if (MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("takeSpullierRequestQuestion"), AppEx.CurrentAppEx.FindString("take"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {

@@ -2,8 +2,6 @@ using MahApps.Metro.IconPacks;
 
 using de.BrileTia.Core.Data;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.SQL.Connector;
-using de.BrileTia.Data.SQL.Source;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;

@@ -10,7 +10,6 @@ using de.BrileTia.WELDELIO.WWS.Factories;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Printing;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
-using de.BrileTia.MySQLConnector;
 using de.BrileTia.Printing;
 using de.BrileTia.Printing.Controls;
 using de.BrileTia.Metro.Dialogs;
@@ -74,9 +73,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             auftragID = a.ID;
                             // The quote is saved afterwards only when its status really changed,
                             // so an already converted quote is not saved again.
-                            if (Item.Status != AngebotStatus.in_Auftrag)
+                            if (Item.Status != AngebotStatus.AngebotAngenommen)
                             {
-                                Item.Status = AngebotStatus.in_Auftrag;
+                                Item.Status = AngebotStatus.AngebotAngenommen;
                                 save = true;
                             }
                             // Clears the loaded positions after the order has been created from
@@ -250,13 +249,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             }, true);
 
             // The question is asked after the progress dialog has closed, and only for quotes
-            // still in status erstellt.
-            if (askForStatusUpdate && Item.Status == AngebotStatus.erstellt)
+            // still in status Erstellt.
+            if (askForStatusUpdate && Item.Status == AngebotStatus.Erstellt)
             {
-                if (MetroMessageBox.Show(AppEx.AppFindString("changeStatusOnXFromYToZQuestion", AppEx.AppFindString("offer"), Item.Status.GetDescription(), AngebotStatus.erfasst.GetDescription()), AppEx.AppFindString("status"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                if (MetroMessageBox.Show(AppEx.AppFindString("changeStatusOnXFromYToZQuestion", AppEx.AppFindString("offer"), Item.Status.GetDescription(), AngebotStatus.AngebotVersendet.GetDescription()), AppEx.AppFindString("status"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    Item.Status = AngebotStatus.erfasst;
-                    // Saves right away so the status change to erfasst is stored without a
+                    Item.Status = AngebotStatus.AngebotVersendet;
+                    // Saves right away so the status change to AngebotVersendet is stored without a
                     // separate save.
                     SaveCommand.ExecuteIfEnabled();
                 }

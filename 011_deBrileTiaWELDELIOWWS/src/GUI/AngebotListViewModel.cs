@@ -1,7 +1,6 @@
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.SQL.Builder.Types;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI.Dialogs;
 using System.Linq;
@@ -135,10 +134,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			andWhere.Add(base.GetAdditionalSelectWhere());
 
 			if (SelectedKunde != null)
-				andWhere.Add(FieldValueComparer.FromMappableObject<Angebot>("KundeID", Operator.Equals, SelectedKunde.ID, true));
+				andWhere.Add(FieldValueComparer.FromMappableObject<Angebot>("KundeID", Operator.Equal, SelectedKunde.ID, true));
 
 			if (SelectedType.HasValue)
-				andWhere.Add(FieldValueComparer.FromMappableObject<Angebot>("Type", Operator.Equals, SelectedType, true));
+				andWhere.Add(FieldValueComparer.FromMappableObject<Angebot>("Type", Operator.Equal, SelectedType, true));
 
 			andWhere.Add(SelectedStatusFilter.GetWhereFilter<Angebot>());
 			// The request-date range maps to AnfrageDatum, the entry-date range to ErfassungsDatum
@@ -174,7 +173,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				Left = TableName.FromMappableObject<Angebot>(),
 				Join = Join.Right,
 				Right = TableName.FromMappableObject<Kunde>(),
-				On = FieldComparer.FromMappableObject<Angebot, Kunde>("KundeID", Operator.Equals, "ID")
+				On = FieldComparer.FromMappableObject<Angebot, Kunde>("KundeID", Operator.Equal, "ID")
 			};
 
 

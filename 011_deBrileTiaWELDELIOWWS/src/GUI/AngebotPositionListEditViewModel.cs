@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
+using de.BrileTia.Data;
+using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.GUI.AngebotsUndAuftragtsverwaltung;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -91,9 +93,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 		public void AskUpdateParentStatusToReceivedOrder(AngebotAuftragPosition oldItem, AngebotAuftragPosition newItem, bool writeChange, ProgressDialog progress, System.Windows.Threading.Dispatcher dispatcher)
 		{
-			// Once the offer is Accepted no prompt is shown, and the status is never moved back
+			// Once the offer is AngebotAngenommen no prompt is shown, and the status is never moved back
 			// when an order is unmarked.
-			if (this.ParentItem.Status == AngebotStatus.Accepted)
+			if (this.ParentItem.Status == AngebotStatus.AngebotAngenommen)
 			{
 				return;
 			}
@@ -112,7 +114,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 					MetroMessageBox.Show(
 							AppEx.AppFindString("changeStatusOnXFromYToZQuestion", AppEx.AppFindString("offer"),
 									this.ParentItem.Status.GetDescription(),
-									AngebotStatus.Accepted.GetDescription()),
+									AngebotStatus.AngebotAngenommen.GetDescription()),
 							AppEx.AppFindString("offer"), System.Windows.MessageBoxButton.YesNo,
 							System.Windows.MessageBoxImage.Question, owner: progress?.Window);
 
@@ -121,7 +123,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				return;
 			}
 
-			this.ParentItem.Status = AngebotStatus.Accepted;
+			this.ParentItem.Status = AngebotStatus.AngebotAngenommen;
 
 			// The switch command passes true because it writes positions directly; PostUpdate
 			// passes false because the dialog flow saves elsewhere.
@@ -182,20 +184,20 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 		private void AskUpdateParentStatusToCreatedSupplierRequests(AngebotAuftragPosition item, ProgressDialog progress, System.Windows.Threading.Dispatcher dispatcher)
 		{
-			// Only an offer still in New is moved to Creating; later statuses are left alone.
-			if (!item.LieferantenanfragenGestellt || this.ParentItem.Status != AngebotStatus.New)
+			// Only an offer still in Erstellt is moved to AnfragenErstellt; later statuses are left alone.
+			if (!item.LieferantenanfragenGestellt || this.ParentItem.Status != AngebotStatus.Erstellt)
 			{
 				return;
 			}
 			var result =
 							MetroMessageBox.Show(
 									AppEx.CurrentAppEx.FindString("changeStatusOnXFromYToZQuestion", AppEx.AppFindString("offer"),
-											this.ParentItem.Status.GetDescription(), AngebotStatus.Creating.GetDescription()),
+											this.ParentItem.Status.GetDescription(), AngebotStatus.AnfragenErstellt.GetDescription()),
 									AppEx.CurrentAppEx.FindString("take"), System.Windows.MessageBoxButton.YesNo, owner: progress?.Window);
 
 			if (result == System.Windows.MessageBoxResult.Yes)
 			{
-				this.ParentItem.Status = AngebotStatus.Creating;
+				this.ParentItem.Status = AngebotStatus.AnfragenErstellt;
 			}
 		}
 
@@ -209,7 +211,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 			// The request is inserted already marked as sent and needs the position's ID, so this
 			// must run after the position has been stored.
-			var lieferantenanfrage = new Lieferantenanfrage() { AngebotAuftragPositionsID = position.ID, LieferantID = position.Lieferant.Value, Status = LieferantenanfrageStatus.Send };
+			var lieferantenanfrage = new Lieferantenanfrage() { AngebotAuftragPositionsID = position.ID, LieferantID = position.Lieferant.Value, Status = LieferantenanfrageStatus.KeineRueckmeldungErhalten };
 
 			ConnectionHandler.SqlExecuteNonQuery(lieferantenanfrage.ToInsertBuilder());
 		}

@@ -70,7 +70,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 Fields = TableName.FromMappableObject<Ansprechpartner>(),
                 From = JoinBuilder.FromMappableRelation<Ansprechpartner, T>(),
-                Where = FieldValueComparer.FromMappableObject<T>("ID", Operator.Equals, Person.ID),
+                Where = FieldValueComparer.FromMappableObject<T>("ID", Operator.Equal, Person.ID),
             };
         }
 

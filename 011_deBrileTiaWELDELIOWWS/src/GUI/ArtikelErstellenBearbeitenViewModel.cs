@@ -213,7 +213,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                         From = TableName.FromMappableObject<Artikel>(),
                         Where = where
                       };
-        if (SqlExecuteMapAll<Artikel>(sql).Count > 0)
+        if (ConnectionHandler.SqlExecuteMapAll<Artikel>(sql).Count > 0)
         {
           // For a new product (ID 0) a duplicate cancels the save with an exception; an existing
           // product only shows a notice and is still saved.

@@ -185,7 +185,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             Fields = Field.FromMappableObject<Artikel>(nameof(Artikel.Freitext), true),
             From = TableName.FromMappableObject<Artikel>(),
-            Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equals, Item.ArtikelID, true)
+            Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equal, Item.ArtikelID, true)
         };
 
         #endregion
@@ -199,7 +199,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 Fields = Field.FromMappableObject<Artikel>(nameof(Artikel.GuetePruefung), true),
                 From = TableName.FromMappableObject<Artikel>(),
-                Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equals, Item.ArtikelID, true)
+                Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equal, Item.ArtikelID, true)
             };
         }
         /// <summary>
@@ -215,8 +215,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     Field.FromMappableObject<Lieferant>(nameof(Lieferant.ID), true),
                     Field.FromMappableObject<Lieferant>(nameof(Lieferant.Name), true),
                 },
-                From = JoinBuilder.FromMappableObject<Artikel, Lieferant>(Join.Inner, nameof(Artikel.StandartLieferant), Operator.Equals, nameof(Lieferant.ID)),
-                Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equals, Item.ArtikelID, true)
+                From = JoinBuilder.FromMappableObject<Artikel, Lieferant>(Join.Inner, nameof(Artikel.StandartLieferant), Operator.Equal, nameof(Lieferant.ID)),
+                Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equal, Item.ArtikelID, true)
             };
             return builder;
         }

@@ -33,7 +33,7 @@ class ArtikelPositionItemEditResult<T> : NotifyBase, IArtikelPositionItemEditRes
             RaisePropertyChanged();
         }
     }
-    public ResultFlags Flags => ResultFlags.Updated;
+    public ResultFlags Flags => ResultFlags.WriteChanges;
     /// <summary>
     /// Created on first access and then cached: one count query on ArtikelLinks for rows whose
     /// Oberartikel equals this article's ID. A null count is treated as 0, so no linked rows gives
@@ -43,7 +43,7 @@ class ArtikelPositionItemEditResult<T> : NotifyBase, IArtikelPositionItemEditRes
     {
         Fields = Count.All,
         From = TableName.FromMappableObject<ArtikelLinks>(),
-        Where = FieldValueComparer.FromMappableObject<ArtikelLinks>("Oberartikel", Operator.Equals, ((ArtikelPositionBase)Item).ArtikelID, true)
+        Where = FieldValueComparer.FromMappableObject<ArtikelLinks>("Oberartikel", Operator.Equal, ((ArtikelPositionBase)Item).ArtikelID, true)
     }).GetValueOrDefault() > 0));
     public bool HasSucceeded => Item is not null && Item.Kalkulation.Menge > 0;
     public T Item { get; }

@@ -1,7 +1,6 @@
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.SQL.Builder.Types;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI.Dialogs;
 using System;
@@ -127,12 +126,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // The customer condition is built against the Kunde table's ID. That column is only
             // reachable through the join in GetBaseSelectCommand.
             if (SelectedKunde != null)
-                andWhere.Add(FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equals, SelectedKunde.ID, true));
+                andWhere.Add(FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equal, SelectedKunde.ID, true));
 
             andWhere.Add(SelectedStatusFilter.GetWhereFilter<Auftrag>());
 
             if (SelectedType.HasValue)
-                andWhere.Add(FieldValueComparer.FromMappableObject<Auftrag>("Type", Operator.Equals, SelectedType, true));
+                andWhere.Add(FieldValueComparer.FromMappableObject<Auftrag>("Type", Operator.Equal, SelectedType, true));
 
             // The entry-date range maps to the Datum column and the due range to FaelligAm.
             andWhere.Add(Datum.GetWhereFromMappableObject<Auftrag>("Datum"));
@@ -181,7 +180,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 Left = TableName.FromMappableObject<Auftrag>(),
                 Join = Join.Left,
                 Right = TableName.FromMappableObject<Kunde>(),
-                On = FieldComparer.FromMappableObject<Auftrag, Kunde>("KundeID", Operator.Equals, "ID")
+                On = FieldComparer.FromMappableObject<Auftrag, Kunde>("KundeID", Operator.Equal, "ID")
             };
 
 

@@ -10,7 +10,6 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Printing;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.WELDELIO.WWS.Testing;
-using de.BrileTia.Sql.SqlObjectHandling.Helper;
 using de.BrileTia.UI;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

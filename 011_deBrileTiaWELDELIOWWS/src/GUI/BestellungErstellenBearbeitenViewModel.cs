@@ -121,7 +121,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 SetList = KeyValuePair.FromMappableObject<BestellungPosition>(nameof(BestellungPosition.DatumAuftragsbestaetigung), date),
                 TableName = TableName.FromMappableObject<BestellungPosition>(),
-                Where = FieldValueComparer.FromMappableObject<BestellungPosition>(nameof(BestellungPosition.ID), Operator.Equals, pos.ID)
+                Where = FieldValueComparer.FromMappableObject<BestellungPosition>(nameof(BestellungPosition.ID), Operator.Equal, pos.ID)
             };
         }
 
@@ -219,7 +219,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             select.Where = new AndWhere()
             {
                 select.Where,
-                FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Lieferant), Operator.Equals, Item.LieferantID)
+                FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Lieferant), Operator.Equal, Item.LieferantID)
             };
 
             return select;

@@ -79,7 +79,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             select.From = new JoinBuilder()
             {
                 Left = select.From,
-                Join = Join.LeftOuterJoin,
+                Join = Join.Left,
                 Right = TableName.FromMappableObject<Auftrag>(),
                 On = FieldComparer.FromMappableRelation<Bestellung, Auftrag>()
             };

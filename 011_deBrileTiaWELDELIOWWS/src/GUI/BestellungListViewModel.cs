@@ -132,12 +132,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 // Compares the supplier ID on the joined supplier table, which the base select
                 // joins in.
-                result.Add(FieldValueComparer.FromMappableObject<Lieferant>(nameof(SelectedLieferant.ID), Operator.EQUALS, SelectedLieferant.ID));
+                result.Add(FieldValueComparer.FromMappableObject<Lieferant>(nameof(SelectedLieferant.ID), Operator.Equal, SelectedLieferant.ID));
             }
             result.Add(SelectedStatusFilter.GetWhereFilter<Objects.Bestellung>());
             if (AuftragID.HasValue)
             {
-                result.Add(FieldValueComparer.FromMappableObject<Objects.Bestellung>(nameof(Objects.Bestellung.AuftragID), Operator.EQUALS, AuftragID));
+                result.Add(FieldValueComparer.FromMappableObject<Objects.Bestellung>(nameof(Objects.Bestellung.AuftragID), Operator.Equal, AuftragID));
             }
             if (BestellungenWhiteList != null)
             {

@@ -196,7 +196,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				{
 					// Only the in-memory order status changes here; the order itself is not saved
 					// in this method.
-					Bestellung.Status = BestellungStatus.erhalten;
+					Bestellung.Status = BestellungStatus.LieferungErhalten;
 				}
 			}
 		}
@@ -215,7 +215,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			builder.SetList = new KeyValuePairCollection()
 			{
 				KeyValuePair.FromMappableObject<AngebotAuftragPosition>("ZwischenlagerOrt",location),
-				KeyValuePair.FromMappableObject<AngebotAuftragPosition>("Produktionsstatus", AuftragPositonStatus.Eingelagert)
+				KeyValuePair.FromMappableObject<AngebotAuftragPosition>("Produktionsstatus", AuftragPositonStatus.Zwischenlagerung)
 			};
 			builder.TableName = TableName.FromMappableObject<AngebotAuftragPosition>();
 			builder.Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("ID", Operator.Equal, bestpos.AngebotAuftragPositionID);

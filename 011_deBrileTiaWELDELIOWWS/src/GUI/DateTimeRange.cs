@@ -67,10 +67,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             var where = new AndWhere();
 
             if (StartDate != null)
-                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.greaterequal, StartDate, true));
+                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.GreaterThanOrEqual, StartDate, true));
 
             if (EndDate != null)
-                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.lessequal, EndDate, true));
+                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.SmallerThanOrEqual, EndDate, true));
 
             return where;
         }

@@ -95,7 +95,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 directSelectedForm = new DruckFormular()
                 {
                     Bezeichnung = open.SafeFileName,
-                    InhalTyp = DruckInhaltType.File,
+                    InhalTyp = DruckInhaltType.Datei,
                     Inhalt = open.FileName
                 };
                 // Accepts and closes at once, without needing OK.

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using TextFormatException = de.BrileTia.Data.TextFormatException;
 using UI = de.BrileTia.UI;
 using Objects = de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Core;
@@ -109,7 +108,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI {
                         From = TableName.FromMappableObject<DruckFormular>(),
                         Alias = MappableObject.GetTableName<DruckFormularAnhang>(),
                     },
-                    On = FieldComparer.FromMappableObject<DruckFormular, DruckFormularAnhang>("Anhang", Operator.Equals, nameof(DruckFormularAnhang.ID)),
+                    On = FieldComparer.FromMappableObject<DruckFormular, DruckFormularAnhang>("Anhang", Operator.Equal, nameof(DruckFormularAnhang.ID)),
                 },
             };
             // Adds the company table to the select so FirmaName is filled from FirmenInfoID.

@@ -171,12 +171,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 {
                     Left = new JoinBuilder()
                     {
-                        Left = JoinBuilder.FromMappableRelation<CoreObjects.EingangsRechnung, Lieferant>(Join.LeftJoin),
-                        Join = Join.LeftJoin,
+                        Left = JoinBuilder.FromMappableRelation<CoreObjects.EingangsRechnung, Lieferant>(Join.Left),
+                        Join = Join.Left,
                         Right = TableName.FromMappableObject<Bestellung>(),
                         On = FieldComparer.FromMappableRelation<CoreObjects.EingangsRechnung, Bestellung>(),
                     },
-                    Join = Join.LeftJoin,
+                    Join = Join.Left,
                     Right = TableName.FromMappableObject<Kostenstelle>(),
                     On = FieldComparer.FromMappableRelation<Kostenstelle, CoreObjects.EingangsRechnung>(),
                 },

@@ -1,6 +1,4 @@
 using de.BrileTia.Core.UI;
-using de.BrileTia.Data.Connector;
-using de.BrileTia.Data.ORM;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;

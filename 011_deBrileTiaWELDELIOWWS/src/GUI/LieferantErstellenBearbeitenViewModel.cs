@@ -1,8 +1,6 @@
 using de.BrileTia.Core.Comparer;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
-using de.BrileTia.Data.Connector;
-using de.BrileTia.Data.ORM;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -175,7 +173,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             });
             // LEFT join so suppliers without a last print page are still found; their form name
             // stays null.
-            searchItemcommand.From = JoinBuilder.FromMappableObject<DruckFormular>(Join.LEFT, searchItemcommand.From, FieldComparer.FromMappableObject<DruckFormular, Lieferant>("ID", Operator.EQUAL, "StandardLetztSeite"));
+            searchItemcommand.From = JoinBuilder.FromMappableObject<DruckFormular>(Join.Left, searchItemcommand.From, FieldComparer.FromMappableObject<DruckFormular, Lieferant>("ID", Operator.Equal, "StandardLetztSeite"));
             searchItemcommand.Fields = new FieldCollection(new ISelectField[]
             {
                 searchItemcommand.Fields,
@@ -183,7 +181,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             });
             // Also a LEFT join: suppliers lacking a request contact must not drop out of the
             // results.
-            searchItemcommand.From = JoinBuilder.FromMappableObject<Ansprechpartner>(Join.LEFT, searchItemcommand.From, FieldComparer.FromMappableObject<Ansprechpartner, Lieferant>("ID", Operator.EQUAL, "AnfrageAnsprechpartner"));
+            searchItemcommand.From = JoinBuilder.FromMappableObject<Ansprechpartner>(Join.Left, searchItemcommand.From, FieldComparer.FromMappableObject<Ansprechpartner, Lieferant>("ID", Operator.Equal, "AnfrageAnsprechpartner"));
             return searchItemcommand;
         }
 

@@ -32,7 +32,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				{
 					Fields = Sum.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.Menge)),
 					From = TableName.FromMappableObject<LieferscheinPosition>(),
-					Where = FieldComparer.FromMappableObject<LieferscheinPosition, AngebotAuftragPosition>(nameof(LieferscheinPosition.AngebotAuftragPositionID), Operator.Equals, nameof(AngebotAuftragPosition.ID))
+					Where = FieldComparer.FromMappableObject<LieferscheinPosition, AngebotAuftragPosition>(nameof(LieferscheinPosition.AngebotAuftragPositionID), Operator.Equal, nameof(AngebotAuftragPosition.ID))
 				},
 				Alias = MappableObject.GetFieldByPropertyName<AuftragPositionMengeUsed>(nameof(AuftragPositionMengeUsed.MengeBenutzt))
 			});

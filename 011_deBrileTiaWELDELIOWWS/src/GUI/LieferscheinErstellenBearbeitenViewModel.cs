@@ -11,6 +11,7 @@ using de.BrileTia.UI;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data;
+using static de.BrileTia.Data.ConnectionHandler;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.Metro.Dialogs.Printing;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
@@ -294,7 +295,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             // as it is.
                             if (save)
                             {
-                                Item.Status = LieferscheinStatus.Teilberechnet;
+                                Item.Status = LieferscheinStatus.ZwischenrechnungErstellt;
                                 SaveCommand.ExecuteIfEnabled();
                             }
 
@@ -384,9 +385,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                             // The first print of an open note makes it effective. Other statuses
                             // are kept.
-                            if(Item.Status == LieferscheinStatus.Offen)
+                            if(Item.Status == LieferscheinStatus.Erstellt)
                             {
-                                Item.Status = LieferscheinStatus.Effektiv;
+                                Item.Status = LieferscheinStatus.Gedruckt;
                             }
 
                         }, true);
@@ -527,7 +528,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             // Any change of status to shipped stamps the current time, and it overwrites a date
             // set earlier.
-            if (name == nameof(Lieferschein.Status) && Item.Status == LieferscheinStatus.Versendet)
+            if (name == nameof(Lieferschein.Status) && Item.Status == LieferscheinStatus.Gesendet)
             {
                 Item.Versanddatum = DateTime.Now;
             }

@@ -122,13 +122,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 			if (this.Kunde != null)
 			{
-				retValue.Add(FieldValueComparer.FromMappableObject<Kunde>(nameof(Kunde.ID), Operator.Equals, this.Kunde.ID, true));
+				retValue.Add(FieldValueComparer.FromMappableObject<Kunde>(nameof(Kunde.ID), Operator.Equal, this.Kunde.ID, true));
 			}
 
 			if (this.Auftragnummer != null)
 			{
 				// The order number is compared with the delivery note's AuftragID column.
-				retValue.Add(FieldValueComparer.FromMappableObject<Lieferschein>(nameof(Lieferschein.AuftragID), Operator.Equals, this.Auftragnummer, true));
+				retValue.Add(FieldValueComparer.FromMappableObject<Lieferschein>(nameof(Lieferschein.AuftragID), Operator.Equal, this.Auftragnummer, true));
 			}
 
 			retValue.Add(this.SelectedStatusFilter.GetWhereFilter<Lieferschein>());

@@ -20,16 +20,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI {
             //select Angebotsmenge of the right angebot
             SelectBuilder angebotsMenge = new SelectBuilder() {
                 Fields = Field.FromMappableObject<CalculationWithTradeCalculation>(nameof(CalculationWithTradeCalculation.Menge), true),
-                From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Inner, nameof(CalculationWithTradeCalculation.ID), Operator.Equals, nameof(CalculationWithTradeCalculation.KalkulationID)),
-                Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equals, Item.AngebotAuftragPositionID)
+                From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Inner, nameof(CalculationWithTradeCalculation.ID), Operator.Equal, nameof(CalculationWithTradeCalculation.KalkulationID)),
+                Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, Item.AngebotAuftragPositionID)
             };
             //subtract already delivered amount
             SelectBuilder gelieferteMenge = new SelectBuilder() {
                 Fields = Sum.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.Menge)),
                 From = TableName.FromMappableObject<LieferscheinPosition>(),
                 Where = new AndWhere {
-                    FieldValueComparer.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.AngebotAuftragPositionID), Operator.Equals, Item.AngebotAuftragPositionID),
-                    FieldValueComparer.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.ID), Operator.NotEquals, Item.ID),
+                    FieldValueComparer.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.AngebotAuftragPositionID), Operator.Equal, Item.AngebotAuftragPositionID),
+                    FieldValueComparer.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.ID), Operator.NotEqual, Item.ID),
                 },
             };
             return new SelectBuilder() {

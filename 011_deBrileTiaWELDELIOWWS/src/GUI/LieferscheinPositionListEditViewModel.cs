@@ -51,10 +51,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
             // Taking the full calculated quantity marks the position fully delivered. Anything
             // else marks a partial one. Example: Kalkulation.Menge 10 and TakeFromMenge 10 give
-            // VollstGeliefert, while TakeFromMenge 4 gives TeilSeparieren.
+            // Total, while TakeFromMenge 4 gives Teil.
             item.Typ = pos.Kalkulation.Menge == pos.TakeFromMenge
-                ? LieferscheinPositionTyp.VollstGeliefert
-                : LieferscheinPositionTyp.TeilSeparieren;
+                ? LieferscheinPositionTyp.Total
+                : LieferscheinPositionTyp.Teil;
 
             item.Fremdposition = pos.Fremdposition;
             return item;

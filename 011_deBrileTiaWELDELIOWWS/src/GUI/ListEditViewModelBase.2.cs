@@ -76,7 +76,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 									foreach (var addItemResult in succeededItems)
 									{
 										long insertID = 0;
-										SqlConnectionHandler.SqlUseTransaction((conntrans) =>
+										MySqlHandler.SqlUseTransaction((conntrans) =>
 																 {
 																	 PreInsert(addItemResult, conntrans, progress, d);
 																	 var insertCmd = GetInsertIntoCommand(addItemResult.Item);
@@ -91,15 +91,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 										if (InsertUsesAutoIncrementKey)
 										{
-											// With an auto-increment key, the id is read back in a
-											// separate call after the transaction has committed.
-											// It replaces the value from ExecuteNonQuery, and only
+											// With an auto-increment key, insertID is the id that
+											// ExecuteNonQuery returned for the insert, and only
 											// then does the item get its primary key.
-											SqlConnectionHandler.SqlExecuteScalar((Command)CreateGetLastInsertedIdCommand(), r => insertID = r.GetInt64(0));
 											{
 												void UpdateItemID()
 												{
-													addItemResult.Item.SetPrimaryKey(insertID);
+													addItemResult.Item.SetIdentifyingValue(insertID);
 												}
 
 												d.Invoke(UpdateItemID);
@@ -117,7 +115,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 											{
 												void SetSelectedValue()
 												{
-													SelectedValue = (TSelectedValue)addItemResult.Item.GetPrimaryKey();
+													SelectedValue = (TSelectedValue)addItemResult.Item.GetIdentifyingValue();
 												}
 
 												d.Invoke(SetSelectedValue);
@@ -162,7 +160,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							{
 								ProgressDialog.Show((dlg, d) =>
 								{
-									SqlConnectionHandler.SqlUseTransaction(delegate(ITransactionCommandExecutor<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction> conntrans)
+									MySqlHandler.SqlUseTransaction(delegate(ITransactionCommandExecutor<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction> conntrans)
 									{
 										PreUpdate(oldItem, newItem, conntrans, dlg, d);
 
@@ -215,7 +213,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							PreDelete(item, progress, d);
 
 							var deleteCmd = GetDeleteCommand(item);
-							SqlConnectionHandler.SqlExecuteNonQuery(deleteCmd);
+							MySqlHandler.SqlExecuteNonQuery(deleteCmd);
 							// The removal is queued on the dispatcher. PostDelete and the event
 							// may run before it completes.
 							d.InvokeAsync(() => { return this.Items.Remove(item); });
@@ -325,12 +323,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		{
 			if (item == null || res == null)
 				return;
-			// If both flags are set, MovePrevious wins. The neighbour is opened for editing
+			// If both flags are set, EditPrevious wins. The neighbour is opened for editing
 			// through ChangeCommand, so a chain of edits steps through the list.
-			if (res.Flags.HasFlag(ResultFlags.MovePrevious) || res.Flags.HasFlag(ResultFlags.MoveNext))
+			if (res.Flags.HasFlag(ResultFlags.EditPrevious) || res.Flags.HasFlag(ResultFlags.EditNext))
 			{
 				var idx = this.Items.IndexOf(item);
-				if (res.Flags.HasFlag(ResultFlags.MovePrevious))
+				if (res.Flags.HasFlag(ResultFlags.EditPrevious))
 					idx--;
 				else
 					idx++;

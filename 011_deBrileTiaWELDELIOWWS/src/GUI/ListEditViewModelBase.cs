@@ -1,13 +1,11 @@
 using de.BrileTia.Core.UI;
-using de.BrileTia.Data.Connector;
-using de.BrileTia.Data.ORM;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Print;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Dialogs;
-using de.BrileTia.UI.Dialogs.ImportExport;
+using de.BrileTia.Metro.Dialogs.ImportExport;
 using MahApps.Metro.IconPacks;
 using System.Windows;
 

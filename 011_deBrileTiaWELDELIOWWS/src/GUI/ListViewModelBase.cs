@@ -2,7 +2,6 @@ using de.BrileTia.Core;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.Util;
 using de.BrileTia.WELDELIO.WWS.Notifications;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
@@ -278,7 +277,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // the rest.
                 query.Fields = Count.All;
             }
-            return DataCommands.SqlExecuteScalar<long>(query);
+            return ConnectionHandler.SqlExecuteScalar<long>(query);
         }
 
         protected virtual T CreateDummyItem()
@@ -314,7 +313,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     allItems = new List<T>();
                     allItems.Capacity = (int)totalItemCount + 1;
 
-                    DataCommands.SqlExecuteMap<T>(builder, item =>
+                    ConnectionHandler.SqlExecuteMap<T>(builder, item =>
                     {
                         // Progress counts every row read, including rows that ItemPreAdd drops.
                         dlg.Increment();
@@ -375,7 +374,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             totalItemsCount = CountTotalItems(builder);
 
             ObservableCollection<T> tmp = new ObservableCollection<T>();
-            DataCommands.SqlExecuteMap<T>(builder, (T e) =>
+            ConnectionHandler.SqlExecuteMap<T>(builder, (T e) =>
             {
                 if (ItemPreAdd(e))
                 {

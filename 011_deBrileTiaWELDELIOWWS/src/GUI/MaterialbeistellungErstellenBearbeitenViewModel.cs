@@ -94,9 +94,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							data.ShowListPageDocumentPaginatorPeview<de.BrileTia.Printing.Controls.XAMLListPage>(DateTime.Now);
 							// Printing an open record marks it as completed and saves it; a record
 							// in any other status is printed without change.
-							if (Item.Status == MaterialbeistellungStatus.Offen)
+							if (Item.Status == MaterialbeistellungStatus.Erstellt)
 							{
-								Item.Status = MaterialbeistellungStatus.Abgeschlossen;
+								Item.Status = MaterialbeistellungStatus.Gedruckt;
 								// The save runs only if the save command is enabled at that
 								// moment.
 								SaveCommand.ExecuteIfEnabled();

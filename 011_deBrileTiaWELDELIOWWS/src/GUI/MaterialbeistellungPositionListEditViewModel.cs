@@ -84,11 +84,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 Left = new JoinBuilder
                 {
                     Left = TableName.FromMappableObject<MaterialbeistellungPosition>(),
-                    Join = Join.InnerJoin,
+                    Join = Join.Inner,
                     Right = TableName.FromMappableObject<AngebotAuftragPosition>(),
                     On = FieldComparer.FromMappableObject<MaterialbeistellungPosition, AngebotAuftragPosition>(nameof(MaterialbeistellungPosition.AngebotAuftragPositionID), Operator.Equal, nameof(AngebotAuftragPosition.ID))
                 },
-                Join = Join.InnerJoin,
+                Join = Join.Inner,
                 Right = TableName.FromMappableObject<Lieferant>(),
                 On = FieldComparer.FromMappableObject<Lieferant, AngebotAuftragPosition>(nameof(Lieferant.ID), Operator.Equal, nameof(AngebotAuftragPosition.Lieferant))
             };

@@ -61,8 +61,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			return new()
 			{
 				Fields = Field.FromMappableObject<CalculationWithTradeCalculation>(nameof(CalculationWithTradeCalculation.Menge)),
-				From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Left, nameof(CalculationWithTradeCalculation.ID), Operator.Equals, nameof(AngebotAuftragPosition.KalkulationID)),
-				Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equals, this.Item.AngebotAuftragPositionID, true)
+				From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Left, nameof(CalculationWithTradeCalculation.ID), Operator.Equal, nameof(AngebotAuftragPosition.KalkulationID)),
+				Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, this.Item.AngebotAuftragPositionID, true)
 			};
 		}
 

@@ -49,7 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			{
 				Fields = Field.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Freitext)),
 				From = TableName.FromMappableObject<AngebotAuftragPosition>(),
-				Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equals, this.Item.AngebotAuftragPositionID, true)
+				Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, this.Item.AngebotAuftragPositionID, true)
 			};
 		}
 

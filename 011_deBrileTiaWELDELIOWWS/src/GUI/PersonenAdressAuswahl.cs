@@ -36,7 +36,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
           Fields = TableName.FromMappableObject<PersonenAdresse>(),
           From = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(),
-          Where = FieldValueComparer.FromMappableObject<T>("ID", Operator.EqualTo, personenid),
+          Where = FieldValueComparer.FromMappableObject<T>("ID", Operator.Equal, personenid),
           Limit = new Limit(2)
         };
 

@@ -55,8 +55,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // of the list.
             command.From = new JoinBuilder
             {
-                Left = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(Join.InnerJoin),
-                Join = Join.InnerJoin,
+                Left = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(Join.Inner),
+                Join = Join.Inner,
                 Right = TableName.FromMappableObject<Land>(),
                 On = FieldComparer.FromMappableRelation<Land, PersonenAdresse>()
             };

@@ -59,7 +59,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override Data.SQL.Builder.IOrderByBuilder GetDefaultOrderBy()
         {
             // Default sort is by person name in ascending order, used when no other order is set.
-            return OrderBy.FromMappableObject<T>(nameof(Person.Name), SortDirection.ASC, true);
+            return OrderBy.FromMappableObject<T>(nameof(Person.Name), SortDirection.Ascending, true);
         }
     }
 }

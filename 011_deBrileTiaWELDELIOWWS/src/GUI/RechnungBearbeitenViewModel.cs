@@ -161,7 +161,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                   // Collects the delivery-note quantities and dates for this line. It is limited
                   // to the invoice's delivery note when one is linked, otherwise covering all
                   // delivery notes of that order line.
-                  ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMap(GetPrintBillSelectPositionSelectBuilder(position), i =>
+                  ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMap<PrintRechnungLieferscheinPositionPosition>(GetPrintBillSelectPositionSelectBuilder(position), i =>
                   {
                     position.LieferscheinPositionen.Add(i);
                     return true;

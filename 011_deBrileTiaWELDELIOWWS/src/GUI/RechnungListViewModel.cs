@@ -181,19 +181,19 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             if (SelectedStatus != null)
             {
                 additionalWhere.Add(FieldValueComparer.FromMappableObject<Rechnung>(
-                    nameof(Rechnung.Status), Operator.equal, SelectedStatus, true));
+                    nameof(Rechnung.Status), Operator.Equal, SelectedStatus, true));
             }
 
             if (SelectedKunde != null)
             {
                 additionalWhere.Add(FieldValueComparer.FromMappableObject<Rechnung>(
-                    nameof(Rechnung.KundeID), Operator.equal, SelectedKunde.ID, true));
+                    nameof(Rechnung.KundeID), Operator.Equal, SelectedKunde.ID, true));
             }
 
             if (AuftragID != null)
             {
                 additionalWhere.Add(FieldValueComparer.FromMappableObject<Rechnung>(
-                    nameof(Rechnung.AuftragID), Operator.equal, AuftragID, true));
+                    nameof(Rechnung.AuftragID), Operator.Equal, AuftragID, true));
             }
 
 

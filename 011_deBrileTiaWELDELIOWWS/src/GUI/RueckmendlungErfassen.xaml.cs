@@ -1,7 +1,6 @@
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.SQL.Connector;
 using MahApps.Metro.Controls;
 using de.BrileTia.WELDELIO.WWS.Objects;
 

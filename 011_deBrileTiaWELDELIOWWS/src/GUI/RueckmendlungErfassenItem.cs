@@ -1,7 +1,5 @@
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.Data.SQL.Convert;
-using de.BrileTia.Data.SQL.Connector;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
 
@@ -19,20 +17,20 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// These columns are mapped ReadOnly. Each setter raises PropertyChanged so the bound list
         /// cells refresh.
         /// </summary>
-        [Mappable(Direction = MapDirection.ReadOnly)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public string ArtikelBezeichnung { get => _ArtikelBezeichnung; set { _ArtikelBezeichnung = value; RaisePropertyChanged(nameof(ArtikelBezeichnung)); } }
 
-        [Mappable(Direction = MapDirection.ReadOnly)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public string ArtikelTeilekennzeichnung { get => _ArtikelTeilekennzeichnung; set { _ArtikelTeilekennzeichnung = value; RaisePropertyChanged(nameof(ArtikelTeilekennzeichnung)); } }
 
-        [Mappable(Direction = MapDirection.ReadOnly)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public string ArtikelVersorgungsnumer { get => _ArtikelVersorgungsnumer; set { _ArtikelVersorgungsnumer = value; RaisePropertyChanged(nameof(ArtikelVersorgungsnumer)); } }
 
 
         /// <summary>
         /// Nullable, so a row without a commission number maps to null rather than zero.
         /// </summary>
-        [Mappable(Direction = MapDirection.ReadOnly)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public long? Kommissionsnummer { get => _Kommissionsnummer; set { _Kommissionsnummer = value; RaisePropertyChanged(nameof(Kommissionsnummer)); } }
 
         #endregion

@@ -122,7 +122,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 						{
 							Fields = TableName.FromMappableObject<AngebotAuftragPosition>(),
 							From = TableName.FromMappableObject<AngebotAuftragPosition>(),
-							Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("ID", Operator.Equals, copy.AngebotAuftragPositionsID)
+							Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("ID", Operator.Equal, copy.AngebotAuftragPositionsID)
 						}.AddKalkulationSelectAndJoin<AngebotAuftragPosition>());
 					});
 					// The position is needed for the dialog's calculation. If it was not found,
@@ -148,7 +148,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							//Objekt updaten
 							p.UpdateWWSProperties(copy);
 							// Counts the inquiries for this position that are still open, meaning
-							// every status except KeinInteresse and Erhalten. It runs after the
+							// every status except RueckmeldungMitAbsageErhalten and RueckmeldungMitAngebotErhalten. It runs after the
 							// transaction has committed, so the inquiry just saved is already
 							// counted with its new status.
 							long n = ConnectionHandler.SqlExecuteScalar<long>(new SelectBuilder()
@@ -158,9 +158,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 								Where =
 									new AndWhere
 									{
-									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("AngebotAuftragPositionsID", Operator.Equals, p.AngebotAuftragPositionsID),
-									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("Status", Operator.NotEquals, LieferantenanfrageStatus.KeinInteresse),
-									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("Status", Operator.NotEquals, LieferantenanfrageStatus.Erhalten),
+									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("AngebotAuftragPositionsID", Operator.Equal, p.AngebotAuftragPositionsID),
+									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("Status", Operator.NotEqual, LieferantenanfrageStatus.RueckmeldungMitAbsageErhalten),
+									FieldValueComparer.FromMappableObject<Lieferantenanfrage>("Status", Operator.NotEqual, LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten),
 									}
 							});
 							// Zero means no inquiry for the position is still waiting, so the user
@@ -256,15 +256,15 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 			if (this.LieferantFilter != null)
 			{
-				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.LieferantID), Operator.Equals, this.LieferantFilter.ID));
+				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.LieferantID), Operator.Equal, this.LieferantFilter.ID));
 			}
 			if (this.AngebotFilter != null)
 			{
-				A.Add(FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AngebotID), Operator.Equals, this.AngebotFilter.ID));
+				A.Add(FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AngebotID), Operator.Equal, this.AngebotFilter.ID));
 			}
 			if (this.AuftragFilter != null)
 			{
-				A.Add(FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragID), Operator.Equals, this.AuftragFilter.ID));
+				A.Add(FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragID), Operator.Equal, this.AuftragFilter.ID));
 			}
 			// The date condition is always added, because the date range object always exists and
 			// has a default.
@@ -273,8 +273,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			// statuses as the completion count when a reply is entered.
 			if (this.OnlyWithoutFeedbackFilter)
 			{
-				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.Status), Operator.NotEquals, LieferantenanfrageStatus.Erhalten));
-				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.Status), Operator.NotEquals, LieferantenanfrageStatus.KeinInteresse));
+				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.Status), Operator.NotEqual, LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten));
+				A.Add(FieldValueComparer.FromMappableObject<Lieferantenanfrage>(nameof(Lieferantenanfrage.Status), Operator.NotEqual, LieferantenanfrageStatus.RueckmeldungMitAbsageErhalten));
 			}
 			return A;
 		}
@@ -299,7 +299,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 					{
 						Field = Field.FromMappableObject<Auftrag>(nameof(Auftrag.AngebotAuftragNummer)),
 						AltenativeValue = Field.FromMappableObject<Angebot>(nameof(Angebot.AngebotAuftragNummer)),
-						Alias = Mapper.MappableObject.GetFieldByPropertyName<RueckmendlungErfassenItem>(nameof(RueckmendlungErfassenItem.Kommissionsnummer))
+						Alias = Core.Mapper.MappableObject.GetFieldByPropertyName<RueckmendlungErfassenItem>(nameof(RueckmendlungErfassenItem.Kommissionsnummer))
 					},
 				},
 				From = JoinBuilder.FromMappableRelation<Lieferantenanfrage, AngebotAuftragPosition>(Join.Left)

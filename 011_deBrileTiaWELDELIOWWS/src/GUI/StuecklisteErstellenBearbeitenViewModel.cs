@@ -258,8 +258,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				From = TableName.FromMappableObject<AngebotAuftragPosition>(),
 				Where = new AndWhere()
 				{
-					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.Greater, rootPosition, true),
-					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.SmallerEqual, rootPosition.Position, true)
+					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.GreaterThan, rootPosition, true),
+					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.SmallerThanOrEqual, rootPosition.Position, true)
 				}
 			};
 
@@ -358,7 +358,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			undervonquery.From = new JoinBuilder()
 			{
 				Left = TableName.FromMappableObject<LinkArtikel>(),
-				Join = Join.Normal,
+				Join = Join.Inner,
 				Right = TableName.FromMappableObject<ArtikelLinks>(),
 				On = FieldComparer.FromMappableObject<LinkArtikel, ArtikelLinks>(nameof(LinkArtikel.ID), Operator.Equal, nameof(ArtikelLinks.Unterartikel))
 			};

@@ -88,9 +88,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     Left = TableName.FromMappableObject<Objects.Textbaustein>(),
                     Join = Join.Inner,
                     Right = TableName.FromMappableObject<TTextBausteinInBase>(),
-                    On = FieldComparer.FromMappableObject<Objects.Textbaustein, TTextBausteinInBase>(nameof(Objects.Textbaustein.ID), Operator.Equals, nameof(Objects.TextbausteinInBase.TextbausteinID)),
+                    On = FieldComparer.FromMappableObject<Objects.Textbaustein, TTextBausteinInBase>(nameof(Objects.Textbaustein.ID), Operator.Equal, nameof(Objects.TextbausteinInBase.TextbausteinID)),
                 },
-                Where = FieldValueComparer.FromMappableObject<TTextBausteinInBase>(nameof(Objects.TextbausteinInBase.ForeignKey), Operator.Equals, this.Parent.ID),
+                Where = FieldValueComparer.FromMappableObject<TTextBausteinInBase>(nameof(Objects.TextbausteinInBase.ForeignKey), Operator.Equal, this.Parent.ID),
             };
         }
 

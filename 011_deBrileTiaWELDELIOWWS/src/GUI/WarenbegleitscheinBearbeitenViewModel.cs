@@ -14,7 +14,6 @@ using de.BrileTia.Data;
 using de.BrileTia.UI.Dialogs;
 using MySqlConnector;
 using MahApps.Metro.Controls;
-using de.BrileTia.Data.SQL.Builder.MySQL;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {

@@ -197,9 +197,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // received or received beyond the ordered amount (Menge > MengeErhalten).
                 var where = new AndWhere();
 
-                where.Add(FieldValueComparer.FromMappableObject<Bestellung>("Status", Operator.UnEqual, BestellungStatus.ClosedAmountMismatch));
+                where.Add(FieldValueComparer.FromMappableObject<Bestellung>("Status", Operator.NotEqual, BestellungStatus.ClosedAmountMismatch));
 
-                where.Add(FieldComparer.FromNestedMappableObject<BestellungPosition, Calculation, BestellungPosition, BestellungPosition>("Menge", Operator.BiggerThan, "MengeErhalten"));
+                where.Add(FieldComparer.FromNestedMappableObject<BestellungPosition, Calculation, BestellungPosition, BestellungPosition>("Menge", Operator.GreaterThan, "MengeErhalten"));
 
                 builder.Where = where;
 
@@ -233,7 +233,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             public override IEnumerable<KeyValuePair<string, IQueryBuilder>> GetCommandsForTesting()
             {
                 return base.GetCommandsForTesting().Add("GetLoadItemsSelectBuilder", GetLoadItemsSelectBuilder(new WareneingangBuchenViewModel()))
-                                                   .Add("GetSetAngebotAuftragPositionStatusUpdateBuilder", GetSetAngebotAuftragPositionStatusUpdateBuilder(AuftragPositonStatus.Offen, new MaterialbeistellungPosition()))
+                                                   .Add("GetSetAngebotAuftragPositionStatusUpdateBuilder", GetSetAngebotAuftragPositionStatusUpdateBuilder(AuftragPositonStatus.Erstellt, new MaterialbeistellungPosition()))
                                                    .Add("GetSetMaterialbeistellungStatusOpenPositionsSelectBuilder", GetSetMaterialbeistellungStatusOpenPositionsSelectBuilder(new MaterialbeistellungPosition()))
                                                    .Add("GetSetMaterialbeistellungStatusSetStatusUpdateBuilder", GetSetMaterialbeistellungStatusSetStatusUpdateBuilder(new MaterialbeistellungPosition()));
             }
@@ -250,14 +250,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 MaterialbeistellungPosition mbp = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<MaterialbeistellungPosition>(o.PositionID);
                 mbp.MengeErhalten = amount;
                 ConnectionHandler.SqlExecuteNonQuery(mbp.ToUpdateBuilder(false));
-                // The production status becomes Geliefert only when the received amount is exactly
+                // The production status becomes AufVerarbeitungWarten only when the received amount is exactly
                 // Menge. Any other amount, including more than Menge, gives
-                // NO_Produktionsvorschlag.
-                var newStatus = AuftragPositonStatus.NO_Produktionsvorschlag;
+                // InMaterialbeistellung.
+                var newStatus = AuftragPositonStatus.InMaterialbeistellung;
 
                 if (mbp.MengeErhalten == mbp.Menge)
                 {
-                    newStatus = AuftragPositonStatus.Geliefert;
+                    newStatus = AuftragPositonStatus.AufVerarbeitungWarten;
                 }
 
                 // The header status is checked only after the position update above has been
@@ -302,8 +302,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // than MengeErhalten.
                 builder.Where = new AndWhere()
                 {
-                    FieldValueComparer.FromMappableObject<Materialbeistellung>("Status", Operator.UnEqual, MaterialbeistellungStatus.Geschlossen),
-                    FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("Menge", Operator.BiggerThan, "MengeErhalten")
+                    FieldValueComparer.FromMappableObject<Materialbeistellung>("Status", Operator.NotEqual, MaterialbeistellungStatus.Fertig),
+                    FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("Menge", Operator.GreaterThan, "MengeErhalten")
                 };
 
                 SelectBuilder tb = builder;
@@ -333,7 +333,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 builder.Where = new AndWhere()
                 {
                     FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("ID", Operator.Equal, position.AngebotAuftragPositionID),
-                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("Produktionsstatus", Operator.UnEqual, newStatus)
+                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("Produktionsstatus", Operator.NotEqual, newStatus)
                 };
 
                 return builder;
@@ -355,7 +355,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             Field = Sum.FromMappableObject<MaterialbeistellungPosition>("Menge"),
                             AltenativeValue = 0
                         },
-                        Operator = MathSymbol.Minus,
+                        Operator = MathSymbol.Subtract,
                         Right = new IfNull()
                         {
                             Field = Sum.FromMappableObject<MaterialbeistellungPosition>("MengeErhalten"),
@@ -372,7 +372,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 return new UpdateBuilder()
                 {
                     TableName = TableName.FromMappableObject<Materialbeistellung>(),
-                    SetList = KeyValuePair.FromMappableObject<Materialbeistellung>("Status", MaterialbeistellungStatus.Geschlossen),
+                    SetList = KeyValuePair.FromMappableObject<Materialbeistellung>("Status", MaterialbeistellungStatus.Fertig),
                     Where = FieldValueComparer.FromMappableObject<Materialbeistellung>("ID", Operator.Equal, position.MaterialbeistellungID)
                 };
             }
@@ -475,10 +475,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // on NULL values.
                 builder.Where = new AndWhere()
                 {
-                    FieldValueComparer.FromMappableObject<Materialbeistellung>("Status", Operator.UnEqual, MaterialbeistellungStatus.Geschlossen),
-                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMenge", Operator.UnEqual, null),
-                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMengeErhalten", Operator.UnEqual, null),
-                    FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("WerkzeugMenge", Operator.BiggerThan, "WerkzeugMengeErhalten")
+                    FieldValueComparer.FromMappableObject<Materialbeistellung>("Status", Operator.NotEqual, MaterialbeistellungStatus.Fertig),
+                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMenge", Operator.NotEqual, null),
+                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMengeErhalten", Operator.NotEqual, null),
+                    FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("WerkzeugMenge", Operator.GreaterThan, "WerkzeugMengeErhalten")
                 };
 
                 SelectBuilder tb = builder;

@@ -14,7 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.Helper
 			{
 				return true;
 			}
-			if (flags.Value.HasFlag(PrintFlags.NoSubPosition) && item.IsUnterposition)
+			if (flags.Value.HasFlag(PrintFlags.NoChildPositions) && item.IsUnterposition)
 			{
 				return false;
 			}
@@ -22,7 +22,7 @@ namespace de.BrileTia.WELDELIO.WWS.Helper
 			{
 				// With NoInternalPrice, positions whose calculated price is missing or zero are
 				// left out.
-				if (flags.Value.HasFlag(PrintFlags.NoInternalPrice) && (pbc.Kalkulation.PriceValue == null || pbc.Kalkulation.PriceValue == 0.0M))
+				if (flags.Value.HasFlag(PrintFlags.OnlyWithPrice) && (pbc.Kalkulation.PriceValue == null || pbc.Kalkulation.PriceValue == 0.0M))
 				{
 					return false;
 				}

@@ -7,12 +7,12 @@ namespace de.BrileTia.WELDELIO.WWS.Helper
 {
     static class Static
     {
-        public static Kunde GetStaticCustomer(ICommandExecutor transaction)
+        public static Kunde GetStaticCustomer(this ICommandExecutor transaction)
         {
             return GetStaticPerson<Kunde>(transaction);
         }
 
-        public static Lieferant GetStaticSupplier(ICommandExecutor transaction)
+        public static Lieferant GetStaticSupplier(this ICommandExecutor transaction)
         {
             return GetStaticPerson<Lieferant>(transaction);
         }
@@ -28,7 +28,7 @@ namespace de.BrileTia.WELDELIO.WWS.Helper
             {
                 Fields = Field.FromMappableObject<T>(nameof(Person.ID)),
                 From = TableName.FromMappableObject<T>(),
-                Where = FieldValueComparer.FromMappableObject<T>(nameof(Person.Name), Operator.Equals, p.Name)
+                Where = FieldValueComparer.FromMappableObject<T>(nameof(Person.Name), Operator.Equal, p.Name)
             };
 
             // A missing row reads as 0, which triggers the insert below.

@@ -5,7 +5,6 @@ using Microsoft.Win32;
 
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
-using de.BrileTia.Data.SQL.Connector;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;

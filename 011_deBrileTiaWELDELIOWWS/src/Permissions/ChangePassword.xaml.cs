@@ -59,7 +59,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                         {
                             TableName = TableName.FromMappableObject<User>(),
                             SetList = new KeyValuePair("Kennwort", PermissionManager.GeneratePasswordHash(newPw)),
-                            Where = FieldValueComparer.FromMappableObject<User>("ID", Operator.Equals, user.ID, true)
+                            Where = FieldValueComparer.FromMappableObject<User>("ID", Operator.Equal, user.ID, true)
                         });
                     }
                     finally

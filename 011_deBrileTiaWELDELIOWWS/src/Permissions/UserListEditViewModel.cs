@@ -71,7 +71,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                                         {
                                             Fields = TableName.FromMappableObject<UserRecht>(),
                                             From = TableName.FromMappableObject<UserRecht>(),
-                                            Where = FieldValueComparer.FromMappableObject<UserRecht>(nameof(UserRecht.ID), Operator.Equals, p.ID),
+                                            Where = FieldValueComparer.FromMappableObject<UserRecht>(nameof(UserRecht.ID), Operator.Equal, p.ID),
                                         });
                                         if (urights.Count > 0)
                                         {
@@ -87,7 +87,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                                         {
                                             Fields = TableName.FromMappableObject<MitarbeiterInGruppe>(),
                                             From = TableName.FromMappableObject<MitarbeiterInGruppe>(),
-                                            Where = FieldValueComparer.FromMappableObject<MitarbeiterInGruppe>(nameof(MitarbeiterInGruppe.IDUser), Operator.Equals, p.ID),
+                                            Where = FieldValueComparer.FromMappableObject<MitarbeiterInGruppe>(nameof(MitarbeiterInGruppe.IDUser), Operator.Equal, p.ID),
                                         });
                                         if (mts.Count > 0)
                                         {
@@ -143,7 +143,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
             var retval = new AndWhere(base.GetAdditionalSelectWhere());
             if (this.IsEnabledFilter.HasValue)
             {
-                retval.Add(FieldValueComparer.FromMappableObject<User>(nameof(User.IsEnabled), Operator.Equals, IsEnabledFilter));
+                retval.Add(FieldValueComparer.FromMappableObject<User>(nameof(User.IsEnabled), Operator.Equal, IsEnabledFilter));
             }
             return retval;
         }

@@ -132,7 +132,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
                 {
                     // SelectedItem is assigned from the worker thread, so property-changed
                     // notifications are raised off the UI thread.
-                    SelectedItem = WWSConnectionHandler.SqlExecuteMapSingle<Artikel>(new SelectBuilder()
+                    SelectedItem = MySqlHandler.SqlExecuteMapSingle<Artikel>(new SelectBuilder()
                     {
                         Fields = Field.All,
                         From = TableName.FromMappableObject<Artikel>(),
@@ -189,7 +189,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
                         From = new JoinBuilder()
                         {
                             Left = JoinBuilder.FromMappableRelation<TBaseItemType, TPositionType>(),
-                            Join = Join.InnerJoin,
+                            Join = Join.Inner,
                             Right = TableName.FromMappableObject<TPerson>(),
                             On = FieldComparer.FromMappableRelation<TBaseItemType, TPerson>()
                         },
@@ -322,11 +322,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
                         Left = new JoinBuilder()
                         {
                             Left = JoinBuilder.FromMappableRelation<Lieferantenanfrage, AngebotAuftragPosition>(),
-                            Join = Join.InnerJoin,
+                            Join = Join.Inner,
                             Right = TableName.FromMappableObject<Lieferant>(),
                             On = FieldComparer.FromMappableRelation<Lieferantenanfrage, Lieferant>()
                         },
-                        Join = Join.InnerJoin,
+                        Join = Join.Inner,
                         Right = TableName.FromMappableObject<Angebot>(),
                         On = FieldComparer.FromMappableRelation<AngebotAuftragPosition, Angebot>()
                     },

@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
             // filter applies and null rows are already included.
             if (originBuilder != null && originBuilder.HasValues && IncludeEmpty)
             {
-                var orWhere = new OrWhere() { originBuilder, IsNull.FromMappableObject<T>(nameOfProperty, includeValue: false, onlyPrimitiveValues: true) };
+                var orWhere = new OrWhere() { originBuilder, IsNull.FromMappableObject<T>(nameOfProperty, false, true) };
                 originBuilder = orWhere;
             }
             return originBuilder;

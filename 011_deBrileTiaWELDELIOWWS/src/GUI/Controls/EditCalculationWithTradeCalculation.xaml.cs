@@ -130,8 +130,8 @@ using System.Windows.Input;
                                                                                      SelectBuilder qb = new SelectBuilder()
                                                                                      {
                                                                                          Fields = TableName.FromMappableObject<Kalkulationszuschlag>(),
-                                                                                         From = JoinBuilder.FromMappableObject<FirmenInfo, Kalkulationszuschlag>(Join.Left, "ZuschlagID", Operator.Equals, "ID"),
-                                                                                         Where = FieldValueComparer.FromMappableObject<FirmenInfo>("ID", Operator.Equals, LocalApplicationSettings.Current.SoftwareUsage.StandartFirma, true)
+                                                                                         From = JoinBuilder.FromMappableObject<FirmenInfo, Kalkulationszuschlag>(Join.Left, "ZuschlagID", Operator.Equal, "ID"),
+                                                                                         Where = FieldValueComparer.FromMappableObject<FirmenInfo>("ID", Operator.Equal, LocalApplicationSettings.Current.SoftwareUsage.StandartFirma, true)
                                                                                      };
                                                                                      Kalkulationszuschlag kz = ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMapSingle<Kalkulationszuschlag>(qb);
                                                                                      // If no row is mapped, the current surcharges stay
@@ -273,7 +273,7 @@ using System.Windows.Input;
                                                                                      {
                                                                                          Fields = Field.FromMappableObject<Kunde>("MwStKuerzel", true),
                                                                                          From = TableName.FromMappableObject<Kunde>(),
-                                                                                         Where = FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equals, this.KundeID, true)
+                                                                                         Where = FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equal, this.KundeID, true)
                                                                                      };
                                                                                      // Overwrites any VAT code chosen earlier with the
                                                                                      // customer's stored code.

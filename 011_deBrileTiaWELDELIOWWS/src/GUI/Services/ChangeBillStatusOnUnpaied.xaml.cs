@@ -35,8 +35,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
                     SetList = KeyValuePair.FromMappableObject<Rechnung>("Status", RechnungStatus.Bezahlt, true),
                     TableName = TableName.FromMappableObject<Rechnung>(),
                     Where = new AndWhere() {
-                        FieldValueComparer.FromMappableObject<Rechnung>("Status", Operator.SmallerEquals, RechnungStatus.Bezahlt, true),
-                        FieldValueComparer.FromMappableObject<Rechnung>("FaelligAm", Operator.SmallerEquals, dt, true)
+                        FieldValueComparer.FromMappableObject<Rechnung>("Status", Operator.SmallerThanOrEqual, RechnungStatus.Bezahlt, true),
+                        FieldValueComparer.FromMappableObject<Rechnung>("FaelligAm", Operator.SmallerThanOrEqual, dt, true)
                     }
                 };
                 ConnectionHandler.SqlExecuteNonQuery(update);

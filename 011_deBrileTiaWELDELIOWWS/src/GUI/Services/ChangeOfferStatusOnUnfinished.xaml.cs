@@ -27,14 +27,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
                 dlg.Title = UI.AppEx.CurrentAppEx.FindString("pleaseWait");
                 // SelectedDate is nullable; an empty picker makes .Value throw here.
                 DateTime dt = this.datepicker.SelectedDate.Value;
-                // "At most Verfallen" includes offers already Verfallen, so those are rewritten
+                // "At most AngebotAbgelehnt" includes offers already AngebotAbgelehnt, so those are rewritten
                 // with the same value.
                 UpdateBuilder update = new UpdateBuilder() {
-                    SetList = KeyValuePair.FromMappableObject<Angebot>("Status", AngebotStatus.Verfallen, true),
+                    SetList = KeyValuePair.FromMappableObject<Angebot>("Status", AngebotStatus.AngebotAbgelehnt, true),
                     TableName = TableName.FromMappableObject<Angebot>(),
                     Where = new AndWhere() {
-                        FieldValueComparer.FromMappableObject<Angebot>("Status", Operator.SmallerEquals, AngebotStatus.Verfallen, true),
-                        FieldValueComparer.FromMappableObject<Angebot>("FaelligAm", Operator.SmallerEquals, dt, true)
+                        FieldValueComparer.FromMappableObject<Angebot>("Status", Operator.SmallerThanOrEqual, AngebotStatus.AngebotAbgelehnt, true),
+                        FieldValueComparer.FromMappableObject<Angebot>("FaelligAm", Operator.SmallerThanOrEqual, dt, true)
                     }
                 };
                 ConnectionHandler.SqlExecuteNonQuery(update);

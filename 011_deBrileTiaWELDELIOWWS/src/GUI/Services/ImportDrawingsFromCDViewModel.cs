@@ -181,7 +181,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
 										// The row is written only after the copy has finished, and
 										// the copied file is deleted if the insert fails, so
 										// storage never keeps a file without its record.
-										zeich.ToInsertBuilder().ExecuteNonQuery();
+										zeich.ToInsertBuilder().SqlExecuteNonQuery();
 									}
 									catch (Exception ex)
 									{
@@ -530,7 +530,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
 						Where = FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.TeilKennzeichnung), Operator.Equal, tmp[0])
 					};
 
-					artikel = select.ExecuteMapSingle<Artikel>();
+					artikel = select.SqlExecuteMapSingle<Artikel>();
 				}
 				else
 					artikel = null;
@@ -555,7 +555,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
 
 					// True when the article with this ID already has a Bezeichnung equal to the
 					// part code.
-					zeichnungSchonVorhanden = select.ExecuteScalar<int>() > 0;
+					zeichnungSchonVorhanden = select.SqlExecuteScalar<int>() > 0;
 					return true;
 				}
 				else

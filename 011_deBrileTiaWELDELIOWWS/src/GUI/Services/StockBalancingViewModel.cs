@@ -101,7 +101,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
                                             ArtikelID = item.ID,
                                             Position = (int) dlg.Value,
                                             AuftragErhalten = true,
-                                            Produktionsstatus = AuftragPositonStatus.WarenEingang,
+                                            Produktionsstatus = AuftragPositonStatus.AufVerarbeitungWarten,
                                             Kalkulation =
                                             {
                                                 Menge = diff
@@ -122,7 +122,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
                                                 AngebotAuftragPositionID = ap.ID,
                                                 Menge = item.ZielBestandDifferenz,
                                                 Position = ap.Position,
-                                                Typ = LieferscheinPositionTyp.Artikel
+                                                Typ = LieferscheinPositionTyp.Total
                                             };
                                             transaction.ExecuteNonQuery(lp.ToInsertBuilder());
                                         }
@@ -217,7 +217,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
         #endregion Properties
 
         /// <summary>
-        /// Written with status Versendet and the order's date and customer, so the surplus counts
+        /// Written with status Gesendet and the order's date and customer, so the surplus counts
         /// as already shipped.
         /// </summary>
         private static Lieferschein CreateBalanceDeliveryNote(Auftrag auf, ICommandExecutor transaction)
@@ -226,7 +226,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
             {
                 AuftragID = auf.ID,
                 Datum = auf.Datum,
-                Status = LieferscheinStatus.Versendet,
+                Status = LieferscheinStatus.Gesendet,
                 KundeID = auf.KundeID
             };
             ls.SetCreateInfo();
@@ -235,7 +235,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
         }
 
         /// <summary>
-        /// Written with status Versendet against the fixed supplier, so shortfalls count as already
+        /// Written with status Gesendet against the fixed supplier, so shortfalls count as already
         /// ordered.
         /// </summary>
         private static Bestellung CreateBalanceOrder(Auftrag auf, Lieferant lief, ICommandExecutor transaction)
@@ -245,7 +245,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
                 AuftragID = auf.ID,
                 Datum = auf.Datum,
                 LieferantID = lief.ID,
-                Status = BestellungStatus.Versendet
+                Status = BestellungStatus.Gesendet
             };
             bst.SetCreateInfo();
             bst.ID = transaction.ExecuteNonQuery(bst.ToInsertBuilder());
@@ -260,7 +260,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
             {
                 KundeID = kunde.ID,
                 Datum = DateTime.Now,
-                Status = AuftragStatus.Angelegt,
+                Status = AuftragStatus.Erstellt,
                 AnfrageNummer = "Balance",
                 ExterneAuftragsnummer = "Balance",
                 Freitext = $"Stock Balance {DateTime.Now}"

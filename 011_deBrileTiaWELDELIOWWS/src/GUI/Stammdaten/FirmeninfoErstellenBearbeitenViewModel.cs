@@ -163,7 +163,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
             b.Where = new Data.SQL.Builder.AndWhere
             {
                 b.Where,
-                Data.SQL.Builder.FieldValueComparer.FromMappableObject<FirmenInfoFeld>(nameof(FirmenInfoFeld.FirmaInfoID), Data.SQL.Builder.Operator.Eq, Info.ID, true)
+                Data.SQL.Builder.FieldValueComparer.FromMappableObject<FirmenInfoFeld>(nameof(FirmenInfoFeld.FirmaInfoID), Data.SQL.Builder.Operator.Equal, Info.ID, true)
             };
             return b;
         }

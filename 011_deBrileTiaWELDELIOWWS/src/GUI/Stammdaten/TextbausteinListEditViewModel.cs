@@ -68,7 +68,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
             if(!Blacklist.IsEmpty())
             {
                 // Joined with AND to any WHERE the base already built.
-                result.GetWhereAsAnd().Add(InBuilder<long>.CreateFromMappableObject<Textbaustein>(nameof(Textbaustein.ID), Blacklist).IsNot());
+                result.GetWhereAsAnd().Add(InBuilder<long>.CreateFromMappableObject<Textbaustein>(nameof(Textbaustein.ID), Blacklist, isNot: true));
             }
 
 

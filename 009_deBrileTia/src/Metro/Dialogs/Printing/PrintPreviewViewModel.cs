@@ -512,8 +512,8 @@ namespace de.BrileTia.Metro.Dialogs.Printing
         {
             if (this.SelectedFormat == null)
             {
-                // With no format yet, the size is Size.Empty. UpdateViewBoxSize then multiplies it
-                // by the zoom.
+                // With no format yet, the size is Size.Empty, which UpdateViewBoxSize keeps as it
+                // is.
                 return Size.Empty;
             }
             Size result = new Size(
@@ -618,8 +618,11 @@ namespace de.BrileTia.Metro.Dialogs.Printing
         UpdateViewBoxSize()
         {
             var targetSize = this.GetTargetSize();
-            targetSize.Width *= this.Zoom;
-            targetSize.Height *= this.Zoom;
+            if (!targetSize.IsEmpty)
+            {
+                targetSize.Width *= this.Zoom;
+                targetSize.Height *= this.Zoom;
+            }
 
             // A margin of 10 on each side adds 20 to each dimension. For example, 794 x 1123 at
             // zoom 0.5 becomes 417 x 581.5.

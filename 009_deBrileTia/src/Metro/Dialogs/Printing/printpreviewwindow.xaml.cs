@@ -75,6 +75,7 @@ namespace de.BrileTia.Metro.Dialogs.Printing
             PrintPreviewWindow.windows.Add(this);
 
             this.eventTraceListener = new EventTraceListener();
+            this.eventTraceListener.WriteEvent += this.EventTraceListener_WriteEvent;
             PresentationTraceSources.Refresh();
             // Saved before the Error flag is OR-ed in, so a level the application set itself is
             // kept and later restored.
@@ -144,9 +145,9 @@ namespace de.BrileTia.Metro.Dialogs.Printing
             string text = ((System.Windows.Controls.TextBox)sender).Text;
             if (text != this.vModel.CurrentPageNumber?.ToString())
             {
-                // A null page number counts as page 1, and it is clamped to PageCount; with page
-                // height 500 and page 3, the offset is 1000.
-                int index = Math.Min(this.vModel.CurrentPageNumber ?? 1, this.vModel.PageCount) - 1;
+                // The typed page, or page 1 for text that is no number, clamped to PageCount; with
+                // page height 500 and page 3, the offset is 1000.
+                int index = Math.Min(int.TryParse(text, out int typedPage) ? typedPage : 1, this.vModel.PageCount) - 1;
                 double verticalOffset = this.vModel.PageItemSize.Height * index;
                 this.listBoxScrollViewer.ScrollToVerticalOffset(verticalOffset);
             }

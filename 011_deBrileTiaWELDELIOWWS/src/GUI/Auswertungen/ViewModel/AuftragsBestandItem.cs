@@ -13,7 +13,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
         private string _Kommissiosnnummer;
         private AuftragStatus _StatusAuftrag;
 
-        [Mappable(Direction = MapDirection.FromSource)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public DateTime? AuftragDatum {
             get { return _AuftragDatum; }
             set {
@@ -22,7 +22,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
             }
         }
 
-        [Mappable(Direction = MapDirection.FromSource)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public long? GelieferteMenge {
             get { return _GelieferteMenge; }
             set {
@@ -31,7 +31,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
             }
         }
 
-        [Mappable(Direction = MapDirection.FromSource)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public string Kommissiosnnummer {
             get { return _Kommissiosnnummer; }
             set {
@@ -40,7 +40,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
             }
         }
 
-        [Mappable(Direction = MapDirection.FromSource)]
+        [Mappable(Direction = MapDirection.ToObject)]
         public AuftragStatus StatusAuftrag {
             get { return _StatusAuftrag; }
             set {

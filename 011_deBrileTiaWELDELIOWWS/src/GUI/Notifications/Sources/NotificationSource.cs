@@ -120,7 +120,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
             AddOrderBy(sb);
             AddLimit(sb);
 
-            return ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMap<List<TNotification>, TNotification>((Command)sb, item =>
+            return ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMap<List<TNotification>, TNotification>(sb, item =>
             {
                 // Every loaded notification keeps its source, which Notification.Equals compares.
                 item.Source = this;
@@ -146,12 +146,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
             // negated and so goes back in time.
             DateTime withOffsetD = endOfTodayD.AddDays(GetWarnOffsetInDays * -1);
 
-            andWhere.Add(FieldValueComparer.FromMappableObject<TItem>(DueOnPropertyName, Operator.LessOrEquals, withOffsetD));
+            andWhere.Add(FieldValueComparer.FromMappableObject<TItem>(DueOnPropertyName, Operator.SmallerThanOrEqual, withOffsetD));
         
             if(LocalApplicationSettings.Current.Notification.IgnoreOlderthan != null)
             {
                 // Optional lower bound, so very old items can be hidden.
-                andWhere.Add(FieldValueComparer.FromMappableObject<TItem>(DueOnPropertyName, Operator.GreaterOrEquals, LocalApplicationSettings.Current.Notification.IgnoreOlderthan));
+                andWhere.Add(FieldValueComparer.FromMappableObject<TItem>(DueOnPropertyName, Operator.GreaterThanOrEqual, LocalApplicationSettings.Current.Notification.IgnoreOlderthan));
             }
         }
 
@@ -201,7 +201,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
                     Right = TableName.FromMappableObject<Kunde>(),
                     On = FieldComparer.FromMappableRelation<Rechnung, Kunde>(),
                 },
-                Where = FieldValueComparer.FromMappableObject<Rechnung>(nameof(Rechnung.Status), Operator.Equal, RechnungStatus.Issued),
+                Where = FieldValueComparer.FromMappableObject<Rechnung>(nameof(Rechnung.Status), Operator.Equal, RechnungStatus.AufZahlungWarten),
             };
 
             return sb;
@@ -209,7 +209,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
     }
 
     /// <summary>
-    /// Orders not closed, with accepted positions below the status FinishedAndShipped.
+    /// Orders not closed, with accepted positions up to the status Versendet.
     /// </summary>
     internal class NotificationSourceOverdueAssignments : NotificationSourceMappableObjectID<Auftrag, AuftragErstellenBearbeiten>
     {
@@ -250,8 +250,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
                 },
                 Where = new AndWhere()
                 {
-                    FieldValueComparer.FromMappableObject<Auftrag>(nameof(Auftrag.Status), Operator.NotEqual, AngebotStatus.Closed),
-                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.LessOrEquals, AuftragPositonStatus.FinishedAndShipped),
+                    FieldValueComparer.FromMappableObject<Auftrag>(nameof(Auftrag.Status), Operator.NotEqual, AuftragStatus.Geschlossen),
+                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.SmallerThanOrEqual, AuftragPositonStatus.Versendet),
                     FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragErhalten), Operator.Is, true),
                 }
             };

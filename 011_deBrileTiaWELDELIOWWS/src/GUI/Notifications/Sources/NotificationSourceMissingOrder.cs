@@ -7,8 +7,6 @@ using static de.BrileTia.Data.SQL.Builder.FieldComparer;
 using static de.BrileTia.Data.SQL.Builder.FieldValueComparer;
 using static de.BrileTia.Data.SQL.Builder.JoinBuilder;
 using static de.BrileTia.Data.SQL.Builder.TableName;
-using static de.BrileTia.Data.SQL.Builder.TypeConverter;
-using static de.BrileTia.Data.SQL.Builder.ValueBuilder;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
 {
@@ -49,7 +47,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
                 {
                     Left = new JoinBuilder()
                     {
-                        Left = FromMappableRelation<Bestellung, BestellungPosition>(),
+                        Left = JoinBuilder.FromMappableRelation<Bestellung, BestellungPosition>(),
                         Join = Join.Inner,
                         Right = TableName.FromMappableObject<Artikel>(),
                         On = FieldComparer.FromMappableRelation<BestellungPosition, Artikel>()
@@ -64,7 +62,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
             },
             Where = new AndWhere()
             {
-                FromMappableObject<Bestellung>(nameof(Bestellung.Status), Operator.LessThan, BestellungStatus.Fertig, true),
+                FromMappableObject<Bestellung>(nameof(Bestellung.Status), Operator.LessThan, BestellungStatus.LieferungErhalten, true),
                 FieldComparer.FromNestedMappableObject<BestellungPosition, Calculation, BestellungPosition, BestellungPosition>(nameof(BestellungPosition.Menge), Operator.GreaterThan, nameof(BestellungPosition.MengeErhalten))
             }
         };

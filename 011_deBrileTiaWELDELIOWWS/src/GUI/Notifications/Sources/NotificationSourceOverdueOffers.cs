@@ -7,8 +7,6 @@ using static de.BrileTia.Data.SQL.Builder.FieldComparer;
 using static de.BrileTia.Data.SQL.Builder.FieldValueComparer;
 using static de.BrileTia.Data.SQL.Builder.JoinBuilder;
 using static de.BrileTia.Data.SQL.Builder.TableName;
-using static de.BrileTia.Data.SQL.Builder.TypeConverter;
-using static de.BrileTia.Data.SQL.Builder.ValueBuilder;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
 {
@@ -41,8 +39,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
                 FromMappableObject<Angebot, Notification>(nameof(Angebot.AngebotAuftragNummer), nameof(Notification.Kommissionsnummer)),
                 FromMappableObject<Kunde, Notification>(nameof(Kunde.Name), nameof(Notification.Name))
             },
-            From = FromMappableRelation<Angebot, Kunde>(),
-            Where = FromMappableObject<Angebot>(nameof(Angebot.Status), Operator.NotIn, AngebotStatus.Ausgefertigt, true)
+            From = JoinBuilder.FromMappableRelation<Angebot, Kunde>(),
+            Where = FromMappableObject<Angebot>(nameof(Angebot.Status), Operator.NotIn, AngebotStatus.AngebotVersendet, true)
         };
     }
 }

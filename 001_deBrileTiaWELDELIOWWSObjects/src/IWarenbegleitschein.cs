@@ -1,0 +1,7 @@
+namespace de.BrileTia.WELDELIO.WWS.Objects
+{
+    public interface IWarenbegleitschein
+    {
+        long ID { get; set; }
+    }
+}
