@@ -27,13 +27,5 @@ namespace de.BrileTia.Core
         public static List<T> FindItems<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Where(predicate).ToList();
 
         public static bool Contains<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Any(predicate);
-
-        public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<KeyValuePair<TKey, TValue>> items)
-        {
-            foreach (var item in items)
-            {
-                dictionary.Add(item.Key, item.Value);
-            }
-        }
     }
 }
