@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
-
+using de.BrileTia.Metro.Dialogs.ImportExport;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
