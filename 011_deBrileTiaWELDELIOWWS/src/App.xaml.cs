@@ -1,7 +1,5 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Diagnostics;
-using de.BrileTia.Core.IO;
-using de.BrileTia.Core.IO.Dates;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;

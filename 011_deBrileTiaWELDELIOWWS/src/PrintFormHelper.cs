@@ -2,7 +2,6 @@ using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.Text;
 using de.BrileTia.Core.Threading;
-using de.BrileTia.Helper;
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.Helper;
 using de.BrileTia.WELDELIO.WWS.Objects;

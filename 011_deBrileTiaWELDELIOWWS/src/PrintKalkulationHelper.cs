@@ -2,7 +2,6 @@ using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Printing;
-using de.BrileTia.LSDOTNETUI.Dialogs;
 
 
 namespace de.BrileTia.WELDELIO.WWS

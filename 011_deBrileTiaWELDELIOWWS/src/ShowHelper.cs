@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
-using de.BrileTia.Core.Utils;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;

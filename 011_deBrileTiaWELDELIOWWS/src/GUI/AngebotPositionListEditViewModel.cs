@@ -4,7 +4,6 @@ using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI;
-using de.BrileTia.WELDELIO.WWS.GUI.AngebotsUndAuftragtsverwaltung;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.Metro.Dialogs;

@@ -6,7 +6,6 @@ using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.LSDOTNETUIMETRO.Dialogs;
 using de.BrileTia.UI;
 using MahApps.Metro.Controls;
 

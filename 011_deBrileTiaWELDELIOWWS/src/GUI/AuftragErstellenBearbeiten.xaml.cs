@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.Core.XAML;
 using de.BrileTia.UI;
 using de.BrileTia.UI.SaveWindowState;
 using de.BrileTia.WELDELIO.WWS.Permissions;

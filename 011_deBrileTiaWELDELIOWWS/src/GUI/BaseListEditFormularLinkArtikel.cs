@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.Client;
 using de.BrileTia.WELDELIO.WWS.Helper;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Printing;

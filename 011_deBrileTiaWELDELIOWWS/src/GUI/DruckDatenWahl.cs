@@ -1,7 +1,6 @@
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
     using System.Windows;
-    using de.BrileTia.WELDELIO.WWS.Printing.Defaults;
 
     internal partial class DruckDatenWahl
     {

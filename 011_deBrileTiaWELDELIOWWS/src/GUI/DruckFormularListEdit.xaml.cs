@@ -3,10 +3,9 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using de.BrileTia.Core.UI;
-using de.BrileTia.WELDELIO.WWS.BL;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
-using de.BrileTia.UI.AppEx;
+using de.BrileTia.UI;
 using MahApps.Metro.Controls;
 using Microsoft.Win32;
 

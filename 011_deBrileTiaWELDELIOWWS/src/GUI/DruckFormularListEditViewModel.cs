@@ -3,7 +3,6 @@ using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Programm;
 using de.BrileTia.Metro.Dialogs;
 using MySqlConnector;
 using System;

@@ -1,7 +1,6 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Programm;
 using de.BrileTia.Metro.Dialogs;
 using System;
 using System.Threading.Tasks;

@@ -1,8 +1,6 @@
 using de.BrileTia.Core;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.Printing.FormPrinter;
 using de.BrileTia.UI;
-using de.BrileTia.UI.LocalizationAttributes;
 using System.Windows.Input;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

@@ -1,4 +1,3 @@
-using de.BrileTia.Core.Comparer;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;

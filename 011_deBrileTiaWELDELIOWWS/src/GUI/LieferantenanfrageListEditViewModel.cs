@@ -1,12 +1,8 @@
-using de.BrileTia.Controls;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.Settings;
-using de.BrileTia.WELDELIO.WWS.GUI.View;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.LSDotNETUIMetro;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using System.Collections;

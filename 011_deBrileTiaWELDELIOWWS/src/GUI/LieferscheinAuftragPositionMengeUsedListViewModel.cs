@@ -1,7 +1,6 @@
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.SQL.Resolver;
 using System;
 using System.Collections.Generic;
 

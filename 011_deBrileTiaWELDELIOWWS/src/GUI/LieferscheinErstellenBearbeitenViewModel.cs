@@ -20,8 +20,6 @@ using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.Core;
 using de.BrileTia.Printing.Controls;
-using de.BrileTia.Printing.Pagination.FormatModels;
-using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects.Positions;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {

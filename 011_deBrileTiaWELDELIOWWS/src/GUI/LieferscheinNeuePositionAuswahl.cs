@@ -1,5 +1,4 @@
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Resources.ViewModels.OrderPositionUser;
 using de.BrileTia.Metro.Dialogs;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.WELDELIO.WWS.BL;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.UI;

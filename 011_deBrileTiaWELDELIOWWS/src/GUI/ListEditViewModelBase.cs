@@ -1,7 +1,6 @@
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Print;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Dialogs;

@@ -2,7 +2,6 @@ using de.BrileTia.Core;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.Notifications;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using System;

@@ -1,6 +1,5 @@
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.SQL.Resolver;
 using System.Collections.Generic;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

@@ -1,4 +1,3 @@
-using de.BrileTia.WELDELIO.WWS.Resources.ViewModels.OrderPositionUser;
 using System.Collections.Generic;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

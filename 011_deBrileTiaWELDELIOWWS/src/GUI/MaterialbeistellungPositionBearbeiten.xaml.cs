@@ -1,4 +1,3 @@
-using ControlzEx.Theming;
 using de.BrileTia.Core;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;

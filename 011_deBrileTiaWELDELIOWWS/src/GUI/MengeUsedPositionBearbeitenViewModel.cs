@@ -1,7 +1,6 @@
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.SQL.Resolver;
 using de.BrileTia.UI;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using de.BrileTia.Core.UI;
-using de.BrileTia.WELDELIO.WWS.GUI.Addin;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.UI.Dialogs;

@@ -1,7 +1,6 @@
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.UI;
-using de.BrileTia.UI.WPF;
 using System.Windows;
 using System.Windows.Input;
 

@@ -11,7 +11,6 @@ using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.Properties;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.GUI.ViewModel;
 using de.BrileTia.WELDELIO.WWS.Objects;

@@ -3,7 +3,6 @@ using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
-using de.BrileTia.UI.Dialogs.WPF;
 using System.Windows.Input;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

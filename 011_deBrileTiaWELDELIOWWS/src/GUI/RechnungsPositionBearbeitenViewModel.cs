@@ -4,7 +4,6 @@ using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Factories;
-using de.BrileTia.WELDELIO.WWS.GUI.Besteller;
 using de.BrileTia.Core;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

@@ -1,6 +1,5 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
-using de.BrileTia.Core.Utilities;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;

@@ -1,6 +1,5 @@
 using de.BrileTia.Core.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {

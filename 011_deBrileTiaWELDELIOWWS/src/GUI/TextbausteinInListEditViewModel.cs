@@ -5,7 +5,6 @@ using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.LSDOTNETUIMETRO.Dialogs.TextEdit;
 using de.BrileTia.UI;
 using MahApps.Metro.Controls;
 using Objects = de.BrileTia.WELDELIO.WWS.Objects;

@@ -5,7 +5,6 @@ using de.BrileTia.WELDELIO.WWS.Printing;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.Printing.Controls;
-using de.BrileTia.Printing.ViewModel;
 using de.BrileTia.UI;
 using System;
 using System.Collections.Generic;

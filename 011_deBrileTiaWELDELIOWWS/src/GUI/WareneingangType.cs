@@ -1,7 +1,6 @@
 using de.BrileTia.Core;
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.UI;
-using de.BrileTia.UI.LocalizationAttributes;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {

@@ -1,5 +1,4 @@
 using de.BrileTia.WELDELIO.WWS.Objects.Permissions;
-using de.BrileTia.WELDELIO.WWS.ViewModel.Permissions;
 using System.Windows;
 using System.Windows.Controls;
 

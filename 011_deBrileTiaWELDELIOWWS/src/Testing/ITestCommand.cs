@@ -1,4 +1,3 @@
-using de.BrileTia.Core.Serialization;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;

@@ -1,5 +1,4 @@
 using System;
-using de.BrileTia.WELDELIO.WWS.GUI.AuftragViews;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
 

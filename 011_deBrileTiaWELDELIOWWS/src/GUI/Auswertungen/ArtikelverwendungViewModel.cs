@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.ErstellenBearbeiten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Testing;
 using de.BrileTia.Metro.Dialogs;

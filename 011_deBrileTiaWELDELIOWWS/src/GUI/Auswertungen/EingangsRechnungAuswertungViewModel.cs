@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.WELDELIO.WWS.GUI.ErstellenBearbeiten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen

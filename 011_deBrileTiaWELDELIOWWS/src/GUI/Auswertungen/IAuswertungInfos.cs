@@ -1,7 +1,5 @@
-using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModels;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.UI.Commands;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
 {

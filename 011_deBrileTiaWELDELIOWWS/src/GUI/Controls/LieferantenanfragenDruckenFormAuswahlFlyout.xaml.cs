@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.WPF.Dialogs;
-using de.BrileTia.WPF;
-using de.BrileTia.WPF.Controls;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
 {

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.WPF.Dialogs;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
 {

@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using de.BrileTia.Core.Windows;
 using de.BrileTia.WELDELIO.WWS.Permissions;
-using de.BrileTia.UI.AppEx;
+using de.BrileTia.UI;
 using MahApps.Metro.Controls;
 using System;
 using System.Diagnostics;

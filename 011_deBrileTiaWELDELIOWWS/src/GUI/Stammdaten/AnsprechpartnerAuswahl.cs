@@ -1,7 +1,6 @@
 using de.BrileTia.Core.Data;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.Dialogs;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.Metro.Controls;

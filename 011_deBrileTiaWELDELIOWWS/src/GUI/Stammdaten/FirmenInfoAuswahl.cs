@@ -7,10 +7,8 @@ using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.GUI.Controls;
-using de.BrileTia.WELDELIO.WWS.GUI.Dialogs;
 using de.BrileTia.UI.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.WELDELIO.WWS.GUI.Document;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 

@@ -4,7 +4,7 @@ using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.UI.AppEx;
+using de.BrileTia.UI;
 using System.Collections.Generic;
 using System.Windows;
 

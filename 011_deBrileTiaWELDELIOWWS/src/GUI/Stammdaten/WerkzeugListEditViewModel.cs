@@ -2,13 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.Data;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos;
-using de.BrileTia.WELDELIO.WWS.GUI.ListenBearbeiten;
 using de.BrileTia.WELDELIO.WWS.Permissions;
-using de.BrileTia.WELDELIO.WWS.GUI.Basis;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 {

@@ -4,7 +4,6 @@ using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.WELDELIO.WWS.GUI.Basis;
 using de.BrileTia.Metro.Dialogs;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten

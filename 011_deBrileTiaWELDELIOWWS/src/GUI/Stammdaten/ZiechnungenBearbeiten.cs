@@ -1,10 +1,8 @@
 using de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos;
-using de.BrileTia.WELDELIO.WWS.GUI.ListenBearbeiten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.WELDELIO.WWS.GUI.Basis;
 using System.Windows;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten

@@ -1,7 +1,6 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.Lager.ViewModel;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.GUI.Controllers;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
 using static de.BrileTia.Data.SQL.Builder.Field;
