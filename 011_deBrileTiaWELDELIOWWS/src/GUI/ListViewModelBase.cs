@@ -20,7 +20,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
     internal abstract partial class ListViewModelBase<T, TSelectedValue> :
         WELDELIOSearchableItemsList<T, TSelectedValue>,
-        IWWSItemsList<T, TSelectedValue>
+        IWWSItemsList<T, TSelectedValue>, Testing.ICommandTest
         where T : IMappableWWSObject, new()
     {
         #region loadedEvent
@@ -52,6 +52,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         #endregion
 
         private Data.SQL.Builder.IOrderByBuilder _DefaultOrderBy;
+        protected static AppEx CurrentAppEx => AppEx.CurrentAppEx;
         private bool _DisableLoadingItem;
         private T _DummyItem;
         private T _LoadingItem;
@@ -90,7 +91,18 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             get { return base.SelectedItem; }
             // The event fires on every assignment, including null and an unchanged value.
-            set { base.SelectedItem = value; SelectedItemChangedEvent?.Invoke(this, value); }
+            set
+            {
+                var oldItem = base.SelectedItem;
+                if (oldItem != null)
+                    oldItem.PropertyChanged -= SelectedItem_PropertyChanged;
+                base.SelectedItem = value;
+                if (value != null)
+                    value.PropertyChanged += SelectedItem_PropertyChanged;
+                SelectedItemPropertyDidChange = false;
+                SelectedItemChanged(oldItem, value);
+                SelectedItemChangedEvent?.Invoke(this, value);
+            }
         }
 
         public bool SelectedItemPropertyDidChange
@@ -132,6 +144,28 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         #endregion
 
         #region props getter
+        /// <summary>
+        /// Sort order used when the query sets none: the primary key of T unless a subclass sets
+        /// another one.
+        /// </summary>
+        protected Data.SQL.Builder.IOrderByBuilder DefaultOrderBy
+        {
+            get
+            {
+                if (_DefaultOrderBy == null)
+                {
+                    var orderBy = new OrderByCollecion();
+                    foreach (var key in Core.Mapper.MappableObject.GetPrimaryKeyInfos(typeof(T)))
+                        orderBy.Add(OrderBy.FromMappableObject<T>(key.Property.Name));
+                    if (orderBy.Count > 0)
+                        _DefaultOrderBy = orderBy;
+                }
+
+                return _DefaultOrderBy;
+            }
+            set { _DefaultOrderBy = value; }
+        }
+
         protected T DummyItem
         {
             get
@@ -341,6 +375,41 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             });
 
             return allItems;
+        }
+
+        /// <summary>
+        /// Search condition for SearchText: with no search text none, otherwise a LIKE on any of
+        /// the columns that T stores in its table.
+        /// </summary>
+        protected virtual IWhereBuilder GetAdditionalSelectWhere()
+        {
+            if (string.IsNullOrWhiteSpace(SearchText))
+            {
+                return null;
+            }
+
+            var where = new OrWhere();
+            foreach (var field in Core.Mapper.MappableObject.GetFields<T>())
+            {
+                if (field.Direction.HasFlag(Core.Mapper.MapDirection.FromObject))
+                {
+                    where.Add(LikeWhereFrontBackWhitespaceBuilder.FromMappableObject<T>(field.Property.Name, SearchText));
+                }
+            }
+
+            return where;
+        }
+
+        /// <summary>
+        /// The query without search, limit and default order: all columns of T's table.
+        /// </summary>
+        protected virtual SelectBuilder GetBaseSelectCommand()
+        {
+            return new SelectBuilder()
+            {
+                Fields = TableName.FromMappableObject<T>(),
+                From = TableName.FromMappableObject<T>()
+            };
         }
 
         protected virtual Data.SQL.Builder.IOrderByBuilder GetDefaultOrderBy()
