@@ -30,6 +30,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       AuswahlInfos = new AuswahlInfos.BestellungAuswahlInfos(auftragID, whiteList);
     }
-    public override AuswahlInfos AuswahlInfos { get; }
+    public override Metro.Dialogs.AuswahlInfos AuswahlInfos { get; }
   }
 }

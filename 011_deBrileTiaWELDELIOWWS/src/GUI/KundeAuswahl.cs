@@ -15,6 +15,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       AuswahlInfos = new AuswahlInfos.KundeAuswahlInfos();
     }
-    public override AuswahlInfos AuswahlInfos { get; }
+    public override Metro.Dialogs.AuswahlInfos AuswahlInfos { get; }
   }
 }

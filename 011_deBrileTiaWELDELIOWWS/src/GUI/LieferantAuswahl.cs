@@ -49,6 +49,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       this.AuswahlInfos = new AuswahlInfos.LieferantAuswahlInfos(viewModel);
     }
-    public override AuswahlInfos AuswahlInfos { get; }
+    public override Metro.Dialogs.AuswahlInfos AuswahlInfos { get; }
   }
 }

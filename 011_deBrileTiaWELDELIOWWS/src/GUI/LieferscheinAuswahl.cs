@@ -19,6 +19,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       AuswahlInfos = new AuswahlInfos.LieferscheinAuswahlInfos(auftragnummer);
     }
-    public override AuswahlInfos AuswahlInfos { get; }
+    public override Metro.Dialogs.AuswahlInfos AuswahlInfos { get; }
   }
 }

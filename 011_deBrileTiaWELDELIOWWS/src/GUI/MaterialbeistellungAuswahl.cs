@@ -30,7 +30,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             AuswahlInfos = new MaterialbeistellungAuswahlInfos(iD);
         }
 
-        public override AuswahlInfos AuswahlInfos
+        public override Metro.Dialogs.AuswahlInfos AuswahlInfos
         {
             get;
         }

@@ -13,7 +13,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
   class PersonenAdressAuswahl<T> : AuswahlDialog<PersonenAdresse>
     where T : Person
   {
-    public override AuswahlInfos AuswahlInfos { get; }
+    public override Metro.Dialogs.AuswahlInfos AuswahlInfos { get; }
     public PersonenAdressAuswahl(T person)
       : base(AppEx.AppFindString("addresses"), false, WindowStartupLocation.CenterOwner, true)
     {

@@ -26,7 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             AuswahlInfos = new RechnungAuswahlInfos(auftrag);
         }
 
-        public override AuswahlInfos AuswahlInfos
+        public override Metro.Dialogs.AuswahlInfos AuswahlInfos
         {
             get;
         }

@@ -11,7 +11,6 @@ using System.Windows.Data;
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.GUI.Converter;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.UI.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos

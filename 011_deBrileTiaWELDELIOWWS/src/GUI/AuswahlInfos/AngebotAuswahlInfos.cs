@@ -9,7 +9,6 @@ using System.Windows.Data;
 
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.GUI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.UI.Converter;
 using de.BrileTia.WELDELIO.WWS.GUI.Filter;
 using de.BrileTia.WELDELIO.WWS.Objects;

@@ -14,7 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
     /// Pick-list definition for items; IDs in the blacklist are handed to the view model so they
     /// can be kept out of the list.
     /// </summary>
-    internal class ArtikelAuswahlInfos : AuswahlInfos
+    internal class ArtikelAuswahlInfos : Metro.Dialogs.AuswahlInfos
     {
         /// <summary>
         /// A null blacklist stays null, because the null-conditional call skips ToHashSet; the

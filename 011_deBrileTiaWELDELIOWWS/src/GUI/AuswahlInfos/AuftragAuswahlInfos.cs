@@ -6,7 +6,6 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 {
@@ -14,7 +13,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 	/// Pick-list definition for orders; derived classes can pass their own AuftragListViewModel
 	/// through the protected constructor.
 	/// </summary>
-	internal class AuftragAuswahlInfos : AuswahlInfos
+	internal class AuftragAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
         /// <summary>
         /// The public constructor loads an unrestricted order list, with no blacklist or order

@@ -7,7 +7,6 @@ using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
 using JetBrains.Annotations;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 {
@@ -15,7 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 	/// Pick-list definition for purchase orders, optionally limited to one order and to a whitelist
 	/// of IDs.
 	/// </summary>
-	internal class BestellungAuswahlInfos : AuswahlInfos
+	internal class BestellungAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
 
 		/// <summary>

@@ -10,7 +10,6 @@ using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.GUI.Filter;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.UI.Converter;
 using de.BrileTia.UI;
 

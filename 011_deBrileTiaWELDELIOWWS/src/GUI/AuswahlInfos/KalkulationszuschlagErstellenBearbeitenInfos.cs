@@ -1,6 +1,5 @@
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;

@@ -10,7 +10,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 	/// Pick-list for supplier specialities; the given specialities are passed on as a blacklist of
 	/// whole objects rather than IDs.
 	/// </summary>
-	internal class LieferantenfachgebietAuswahlInfos : AuswahlInfos
+	internal class LieferantenfachgebietAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
 		public LieferantenfachgebietAuswahlInfos(IEnumerable<LieferantenFachgebiet> blacklist) 
             :base(new LieferantFachgebietListViewModel(blacklist))

@@ -6,14 +6,13 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 {
 	/// <summary>
 	/// Pick-list definition for delivery notes, optionally limited to one order.
 	/// </summary>
-	internal class LieferscheinAuswahlInfos : AuswahlInfos
+	internal class LieferscheinAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
 		/// <summary>
 		/// A null auftragnummer is handed on to the view model unchanged.

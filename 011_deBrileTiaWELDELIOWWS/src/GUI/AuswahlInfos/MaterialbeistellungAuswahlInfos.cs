@@ -6,14 +6,13 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 {
 	/// <summary>
 	/// Pick-list definition for material provisions, optionally limited by the given ID.
 	/// </summary>
-	internal class MaterialbeistellungAuswahlInfos : AuswahlInfos
+	internal class MaterialbeistellungAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
 		public MaterialbeistellungAuswahlInfos(long? iD)
             : base(new MaterialbeistellungListViewModel(iD))

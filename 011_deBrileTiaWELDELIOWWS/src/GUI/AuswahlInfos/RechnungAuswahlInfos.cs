@@ -6,14 +6,13 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 {
 	/// <summary>
 	/// Pick-list definition for invoices, optionally limited to one order.
 	/// </summary>
-	internal class RechnungAuswahlInfos : AuswahlInfos
+	internal class RechnungAuswahlInfos : Metro.Dialogs.AuswahlInfos
 	{
 		public RechnungAuswahlInfos(long? auftrag)
             : base(new RechnungListViewModel(auftrag))

@@ -5,7 +5,6 @@ using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel;
 using de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos;
 using de.BrileTia.WELDELIO.WWS.GUI.Converter;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;

@@ -2,7 +2,6 @@ using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen;
 using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.Filter;
 using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel;
 using de.BrileTia.WELDELIO.WWS.GUI.Converter;
-using de.BrileTia.WELDELIO.WWS.Resources.Converter;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
