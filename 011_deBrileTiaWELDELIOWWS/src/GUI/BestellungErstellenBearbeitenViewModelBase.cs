@@ -4,6 +4,7 @@ using System.Collections.Generic;
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
     using Objects;
+    using ViewModel;
     using Permissions;
     using UI;
     using UI.Dialogs;
