@@ -127,7 +127,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             if (insert)
                             {
                                 var id = MySqlHandler.SqlExecuteNonQuery(GetInsertCommand(item));
-                                d.Invoke(() => item.ID = id);
+                                d.Invoke(() => { item.ID = id; });
                             }
                             else
                                 MySqlHandler.SqlExecuteNonQuery(GetUpdateCommand(item));
