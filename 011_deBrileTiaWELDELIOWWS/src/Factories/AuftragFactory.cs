@@ -203,7 +203,7 @@ namespace de.BrileTia.WELDELIO.WWS.Factories
                 var customSelectionDialog = new KundeAuswahl();
                 // The dialog is checked before Window so a DialogBase gets the owner through its
                 // own cast; any other progress leaves the dialog without an owner.
-                if (progress is DialogBase<System.Windows.Window> dialog)
+                if (progress is DialogBase<MahApps.Metro.Controls.MetroWindow> dialog)
                 {
                     customSelectionDialog.Owner = (System.Windows.Window)dialog;
                 }

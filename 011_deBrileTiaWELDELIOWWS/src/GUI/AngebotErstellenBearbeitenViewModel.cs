@@ -185,8 +185,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             var sb = base.GetSearchItemcommand(str);
             // Adds the customer join so search results carry KundeID and KundenName.
-            sb.AddKundeSelectAndJoin<Angebot>("KundeID", "KundenName");
-            sb.AddAnsprechpartnerSelectAndJoin<Angebot>("AnsprechpartnerBezeichnung");
+            sb.AddKundeSelectAndJoin<Angebot>("KundeID", "KundenName", true);
+            sb.AddAnsprechpartnerSelectAndJoin<Angebot>("AnsprechpartnerBezeichnung", true);
             return sb;
         }
 
