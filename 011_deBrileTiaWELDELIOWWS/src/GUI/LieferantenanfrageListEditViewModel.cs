@@ -262,7 +262,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       {
          try
          {
-            var frm = new LieferantenAnfrageBearbeiten(item, ChangeCommandIsOpenKalkulationCommand, ParentItem);
+            var frm = new LieferantenAnfrageBearbeiten(item, ChangeCommandIsOpenKalkulationCommand, ParentItem, null, false);
             return frm.ShowDialog() == true;
          }
          finally

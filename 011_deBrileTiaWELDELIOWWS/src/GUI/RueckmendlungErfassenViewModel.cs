@@ -131,7 +131,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 					{
 						return;
 					}
-					LieferantenAnfrageBearbeiten dlgAnfrage = new LieferantenAnfrageBearbeiten(copy, true, pos, AppEx.AppFindString("enterSupplierFeedback"));
+					LieferantenAnfrageBearbeiten dlgAnfrage = new LieferantenAnfrageBearbeiten(copy, true, pos, AppEx.AppFindString("enterSupplierFeedback"), false);
 					if (dlgAnfrage.ShowDialog() == true)
 					{
 						ProgressDialog.Show((dlg, d) =>

@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using static de.BrileTia.WELDELIO.WWS.GUI.PrintFormHelper;
+using static de.BrileTia.WELDELIO.WWS.PrintFormHelper;
 using ConnectionHandler = de.BrileTia.Data.ConnectionHandler<MySqlConnector.MySqlConnection, MySqlConnector.MySqlCommand, MySqlConnector.MySqlDataReader, MySqlConnector.MySqlTransaction, MySqlConnector.MySqlConnectionStringBuilder>;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
@@ -140,6 +140,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 								position = new AngebotAuftragPosition();
 								position.SetValuesFromAngebotOrAuftrag(parentElement);
+								position.ChildOf = rootPosition.ID;
 								position.ArtikelID = art.ID;
 								position.Position = angobotAuftragPositionen.GetNextPositionNumber(rootPosition);
 								// A null summed quantity is written as 1.
@@ -257,12 +258,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				From = TableName.FromMappableObject<AngebotAuftragPosition>(),
 				Where = new AndWhere()
 				{
-					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.GreaterThan, rootPosition, true),
-					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.Position), Operator.SmallerThanOrEqual, rootPosition.Position, true)
+					where,
+					FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof (AngebotAuftragPosition.ChildOf), Operator.Equal, rootPosition.ID, true)
 				}
 			};
 
-			selK.AddKalkulationSelectAndJoin("KalkulationID");
+			selK.AddKalkulationSelectAndJoin<AngebotAuftragPosition>("KalkulationID");
 
 			return ConnectionHandler.SqlExecuteMapAll<List<AngebotAuftragPosition>, AngebotAuftragPosition>(selK);
 		}
@@ -306,7 +307,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				}
 			};
 
-			selRoot.AddKalkulationSelectAndJoin("KalkulationID");
+			selRoot.AddKalkulationSelectAndJoin<AngebotAuftragPosition>("KalkulationID");
 
 			List<AngebotAuftragPosition> parentPositions = ConnectionHandler.SqlExecuteMapAll<List<AngebotAuftragPosition>, AngebotAuftragPosition>(selRoot);
 
@@ -400,7 +401,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				AuftragAuswahl dlg = new AuftragAuswahl();
 				if (dlg.ShowDialog() == true)
 				{
-					builder = new FieldValueComparer(nameof(AngebotAuftragPosition.Auftrag), Operator.Equal, dlg.SelectedItem.ID);
+					builder = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragID), Operator.Equal, dlg.SelectedItem.ID);
 					item = dlg.SelectedItem;
 					return true;
 				}
@@ -410,7 +411,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				AngebotAuswahl dlg = new AngebotAuswahl();
 				if (dlg.ShowDialog() == true)
 				{
-					builder = new FieldValueComparer(nameof(AngebotAuftragPosition.Angebot), Operator.Equal, dlg.SelectedItem.ID);
+					builder = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AngebotID), Operator.Equal, dlg.SelectedItem.ID);
 					item = dlg.SelectedItem;
 					return true;
 				}
