@@ -37,6 +37,8 @@ namespace de.BrileTia.Core.UI
 
         public virtual bool CanExecute(T parameter) => true;
 
+        protected void RaiseCanExecuteChange() => CommandManager.InvalidateRequerySuggested();
+
         public abstract void Execute(T parameter);
     }
 }

@@ -125,6 +125,12 @@ namespace de.BrileTia.Metro.Dialogs
 			this.SaveWindowStates = true;
 		}
 
+		protected ListBearbeitenDialog(string title, WindowStartupLocation startupLocation, bool saveWindowStates = true) : this(title)
+		{
+			this.WindowStartupLocation = startupLocation;
+			this.SaveWindowStates = saveWindowStates;
+		}
+
 		public abstract ListBearbeitenInfos ErstellenBearbeitenInfos { get; }
 
 		protected override bool AllowShow => true;

@@ -223,7 +223,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
           else
             MetroMessageBox.Show(
             AppEx.AppFindString("productExistsMultipleTimesPartIDXSupplyNumberPartNumberZ", item.TeilKennzeichnung, item.Versorgungsnummer, item.Sachnummer),
-            AppEx.AppFindString("product"), MessageBoxButton.OK, MessageBoxImage.Asterisk, progress:progress);
+            AppEx.AppFindString("product"), MessageBoxButton.OK, MessageBoxImage.Asterisk, owner: progress?.Window);
 
         }
       }

@@ -78,7 +78,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
               RaiseCanExecuteChange();
             }));
         };
-        this.ViewModel.IsLoadingChanged += delegate (Core.UI.IIsLoading sender, bool e)
+        this.ViewModel.IsLoadingChanged += delegate (Core.UI.IIsLoading sender, Core.LSGenericEventArgs<bool> e)
         {
           d.Invoke(new Action(
             delegate ()
@@ -283,7 +283,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         On = on
       };
       select.Where = fv;
-      return select.AddMengeneinheitSelectAndJoin<Artikel>();
+      return select.AddMengeneinheitSelectAndJoin<Artikel>(nameof(Artikel.MengeneinheitID), nameof(Artikel.MengeneinheitBezeichnung), false);
     }
 
     protected override IOrderByBuilder GetDefaultOrderBy()

@@ -1,6 +1,7 @@
 using de.BrileTia.WELDELIO.WWS.Objects;
 
 using System.Windows.Input;
+using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;

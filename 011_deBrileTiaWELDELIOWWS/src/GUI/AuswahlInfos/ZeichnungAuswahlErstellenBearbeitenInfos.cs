@@ -47,7 +47,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos {
             img.SetBinding(Image.SourceProperty, new Binding("PreviewImage"));
 
             return new AuswahlBaseColumnInfo[] {
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("image"), img){
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("image"), new DataTemplate { VisualTree = img }){
                     // An image cannot be sorted, so sorting on this column uses the preview file
                     // path.
                     SortPropertyName = "AbsolutePreviewFilePath"

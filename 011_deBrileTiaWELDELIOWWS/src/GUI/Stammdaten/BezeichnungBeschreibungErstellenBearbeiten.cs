@@ -32,7 +32,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         /// </summary>
         public static T Create<T>(string title) where T : IBezeichnungBeschreibung
         {
-            T item = TypeExtension.CreateInstance<T>(typeof(T));
+            T item = typeof(T).CreateInstance<T>();
             return BezeichnungBeschreibungErstellenBearbeiten.Edit(title, item) == false ? default(T) : item;
         }
 

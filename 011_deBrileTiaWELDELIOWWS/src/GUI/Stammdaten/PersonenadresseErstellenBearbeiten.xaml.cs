@@ -43,7 +43,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 			if (Dispatcher.CheckAccess())
 				action();
 			else
-				Dispatcher.Invoke((Action)action);
+				Dispatcher.Invoke((System.Action)action);
 		}
 
 		void Cancel_Click(object sender, RoutedEventArgs e)

@@ -19,13 +19,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
         #region Constructors
 
+        /// <summary>
+        /// A new drawing: its item can still be chosen.
+        /// </summary>
+        public ZeichnungErstellenBearbeiten() : this(new Zeichnung(), false, true) { }
+
         public ZeichnungErstellenBearbeiten(Zeichnung item) : this(item, true, true) { }
 
         public ZeichnungErstellenBearbeiten(Zeichnung item, bool enableEdit) : this(item, true, enableEdit) { }
 
         /// <summary>
-        /// Both public constructors pass idEdit as true, so this private overload is the only path
-        /// that can pass false.
+        /// Only the parameterless constructor passes idEdit as false.
         /// </summary>
         ZeichnungErstellenBearbeiten(Zeichnung item, bool idEdit, bool enableEdit)
 
