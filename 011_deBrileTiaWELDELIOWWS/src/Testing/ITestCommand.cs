@@ -5,7 +5,6 @@ using de.BrileTia.WELDELIO.WWS.Permissions;
 using System;
 using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.UI;
-using BaseCommands = de.BrileTia.WELDELIO.WWS.Objects.BaseCommands;
 
 namespace de.BrileTia.WELDELIO.WWS.Testing
 {

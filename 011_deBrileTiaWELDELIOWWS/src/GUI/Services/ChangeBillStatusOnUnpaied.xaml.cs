@@ -1,6 +1,3 @@
-using de.BrileTia.Data;
-using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.Metro.Dialogs;
 using System;
@@ -24,22 +21,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
         }
 
         private void Execute_Click(object sender, RoutedEventArgs e) {
+            // Read on the UI thread, before the work moves to a worker thread. SelectedDate is
+            // nullable; if the user clears the picker, .Value throws.
+            DateTime dt = this.datepicker.SelectedDate.Value;
             ProgressDialog.Show(delegate (ProgressDialog dlg, System.Windows.Threading.Dispatcher d) {
                 dlg.Title = UI.AppEx.CurrentAppEx.FindString("pleaseWait");
-                // SelectedDate is nullable; if the user clears the picker, .Value throws inside
-                // the progress dialog.
-                DateTime dt = this.datepicker.SelectedDate.Value;
-                // The status filter is "at most Bezahlt", so every status ordered at or below it
-                // is set to Bezahlt, and rows already Bezahlt are rewritten unchanged.
-                UpdateBuilder update = new UpdateBuilder() {
-                    SetList = KeyValuePair.FromMappableObject<Rechnung>("Status", RechnungStatus.Bezahlt, true),
-                    TableName = TableName.FromMappableObject<Rechnung>(),
-                    Where = new AndWhere() {
-                        FieldValueComparer.FromMappableObject<Rechnung>("Status", Operator.SmallerThanOrEqual, RechnungStatus.Bezahlt, true),
-                        FieldValueComparer.FromMappableObject<Rechnung>("FaelligAm", Operator.SmallerThanOrEqual, dt, true)
-                    }
-                };
-                ConnectionHandler.SqlExecuteNonQuery(update);
+                ChangeStatusOfOldRecords.SetBillsPaid(dt);
             }, true);
         }
     }

@@ -1,6 +1,3 @@
-using de.BrileTia.Data;
-using de.BrileTia.Data.SQL.Builder;
-using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.Metro.Dialogs;
 using System;
@@ -23,21 +20,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
         }
 
         private void Execute_Click(object sender, RoutedEventArgs e) {
+            // Read on the UI thread, before the work moves to a worker thread. SelectedDate is
+            // nullable; an empty picker makes .Value throw here.
+            DateTime dt = this.datepicker.SelectedDate.Value;
             ProgressDialog.Show(delegate (ProgressDialog dlg, System.Windows.Threading.Dispatcher d) {
                 dlg.Title = UI.AppEx.CurrentAppEx.FindString("pleaseWait");
-                // SelectedDate is nullable; an empty picker makes .Value throw here.
-                DateTime dt = this.datepicker.SelectedDate.Value;
-                // "At most AngebotAbgelehnt" includes offers already AngebotAbgelehnt, so those are rewritten
-                // with the same value.
-                UpdateBuilder update = new UpdateBuilder() {
-                    SetList = KeyValuePair.FromMappableObject<Angebot>("Status", AngebotStatus.AngebotAbgelehnt, true),
-                    TableName = TableName.FromMappableObject<Angebot>(),
-                    Where = new AndWhere() {
-                        FieldValueComparer.FromMappableObject<Angebot>("Status", Operator.SmallerThanOrEqual, AngebotStatus.AngebotAbgelehnt, true),
-                        FieldValueComparer.FromMappableObject<Angebot>("FaelligAm", Operator.SmallerThanOrEqual, dt, true)
-                    }
-                };
-                ConnectionHandler.SqlExecuteNonQuery(update);
+                ChangeStatusOfOldRecords.SetOffersRejected(dt);
             }, true);
         }
     }

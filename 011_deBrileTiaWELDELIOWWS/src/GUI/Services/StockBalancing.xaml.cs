@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.WELDELIO.WWS.GUI.Controls.ViewModels;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.WELDELIO.WWS.WindowSettings;
 using de.BrileTia.UI.SaveWindowState;

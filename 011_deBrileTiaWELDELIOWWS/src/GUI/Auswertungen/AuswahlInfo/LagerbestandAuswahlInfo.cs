@@ -19,7 +19,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.AuswahlInfo
         /// <summary>
         /// Selection is keyed by Lagerbestand.ID.
         /// </summary>
-        public override string SelectedValuePath => nameof(Objects.Lagerbestand.ID);
+        public override string SelectedValuePath => nameof(Objects.ArtikelLagerbestand.ID);
 
         public override IEnumerable<AuswahlBaseColumnInfo> GetColumns()
         {
@@ -27,10 +27,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.AuswahlInfo
             // other columns sort by their bound property.
             return new[]
             {
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("item"), Application.Current.FindResource("GuetePruefungAuswahlInfoArtikelColCellTemplate") as DataTemplate) { SortPropertyName = nameof(GetPropertyHelper.Bezeichnung) },
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("goodsReceipt"), nameof(Objects.Lagerbestand.Wareneingang)),
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("goodsIssue"), nameof(Objects.Lagerbestand.Warenausgang)),
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("stock"), nameof(Objects.Lagerbestand.AktuellerBestand))
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("item"), Application.Current.FindResource("GuetePruefungAuswahlInfoArtikelColCellTemplate") as DataTemplate) { SortPropertyName = nameof(Objects.ArtikelLagerbestand.Bezeichnung) },
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("goodsReceipt"), nameof(Objects.ArtikelLagerbestand.Wareneingang)),
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("goodsIssue"), nameof(Objects.ArtikelLagerbestand.Warenausgang)),
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("stock"), nameof(Objects.ArtikelLagerbestand.AktuellerBestand))
             };
         }
 
