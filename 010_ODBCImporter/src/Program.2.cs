@@ -5,7 +5,6 @@ using de.BrileTia.Data.SQL;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.Tools;
 using MySqlConnector;
 using System;
 using System.Collections.Generic;

@@ -234,7 +234,7 @@ namespace ODBCImporter
 
                     // Records the supplier on the sales order position that matches this article.
                     if (position.AngebotAuftragPositionID != null)
-                        SqlHandler.SqlExecuteNonQuery("UPDATE AngebotAuftragPosition SET Lieferant=" + a.LieferantID + " WHERE idAngebotPositionLieferantenAnfrage = " + position.AngebotAuftragPositionID);
+                        SqlHandler.SqlExecuteNonQuery("UPDATE AngebotAuftragPosition SET Lieferant=" + a.LieferantID + " WHERE idAngebotAuftragPosition = " + position.AngebotAuftragPositionID);
 
                     // An ID of 0 means no existing record was found, so the position is inserted.
                     // Otherwise it is updated.

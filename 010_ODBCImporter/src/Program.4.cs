@@ -61,7 +61,7 @@ namespace ODBCImporter
                         BestellungID = bestellung?.ID,
                         Date = reader["DAT_WEM"].ChangeType<DateTime>(),
                         DueOn = reader["WEMFAL"].ChangeType<DateTime?>(),
-                        Price = reader["WEMGES_B"].ChangeType<double?>() ?? 0,
+                        Price = reader["WEMGES_B"].ChangeType<decimal?>() ?? 0,
                         Rechnungsnummer = reader["BEARB"].ChangeType<string>(),
                         Skonto = reader["FGSKTPRZ"].ChangeType<double?>() ?? 0,
                         KostenstelleID = kostenstelle?.ID,
@@ -92,12 +92,12 @@ namespace ODBCImporter
                             {
                                 // The row's total price is stored as a flat net price, replacing
                                 // whatever calculation the order line had.
-                                bestellungPosition.Kalkulation.PriceValue = reader["WEMGES_B"].ChangeType<double?>();
+                                bestellungPosition.Kalkulation.PriceValue = reader["WEMGES_B"].ChangeType<decimal?>();
                                 bestellungPosition.Kalkulation.PriceUnitType = KalkulationZuschlagTyp.Total;
                                 bestellungPosition.Kalkulation.PriceValueType = EinzelpreisTyp.Netto;
-                                bestellungPosition.Kalkulation.Zusatzkosten1Value = reader["WEMBZK_B"].ChangeType<double?>();
+                                bestellungPosition.Kalkulation.Zusatzkosten1Value = reader["WEMBZK_B"].ChangeType<decimal?>();
                                 bestellungPosition.Kalkulation.Zusatzkosten1ValueType = EinzelpreisTyp.Netto;
-                                bestellungPosition.Kalkulation.Zusatzkosten2Value = reader["WEMWZK_B"].ChangeType<double?>();
+                                bestellungPosition.Kalkulation.Zusatzkosten2Value = reader["WEMWZK_B"].ChangeType<decimal?>();
                                 bestellungPosition.Kalkulation.Zusatzkosten2ValueType = EinzelpreisTyp.Netto;
                                 var menge = reader["WEMANZ"].ChangeType<int?>();
                                 // A null quantity keeps the line's existing quantity.

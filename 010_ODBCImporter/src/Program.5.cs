@@ -1,6 +1,5 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
-using de.BrileTia.Core.Tools;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.Data.SQL.Builder;

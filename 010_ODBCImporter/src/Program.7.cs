@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.Core.Extenstions;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;

@@ -1,20 +1,11 @@
 using de.BrileTia.Core;
-using de.BrileTia.Core.DataExtentions;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Contacting;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Documents.Werbung;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Items;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Sales;
-using de.BrileTia.WELDELIO.WWS.GUI.Services.Font.MaterialIcon;
 using de.BrileTia.WELDELIO.WWS.Objects;
-using de.BrileTia.WELDELIO.WWS.Objects.Output.Printing;
 using de.BrileTia.WELDELIO.WWS.Objects.Permissions;
-using de.BrileTia.WELDELIO.WWS.Objects.Printer;
-using de.BrileTia.WELDELIO.WWS_MAUI.Mapping;
 using Microsoft.Win32;
 using MySqlConnector;
 using System;
@@ -26,18 +17,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
-using de.BrileTia.WELDELIO.WWS.GUI.Dialogs.Widgets.MaterialIcon;
-using de.BrileTia.WELDELIO.WWS.Objects.Backups;
-using de.BrileTia.WELDELIO.WWS_DE;
-using de.BrileTia.WELDELIO.WWS.Objects.Trading;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Documents.Posting;
-using de.BrileTia.WELDELIO.WWS.DataObjects.Calculation;
 using de.BrileTia.WELDELIO.WWS.GUI.Controls;
 using System.Windows.Controls;
 using System.Windows.Input;
-using de.BrileTia.WELDELIO.WWS.Objects.Mapper;
-using de.BrileTia.WELDELIO.WWS.Objects.Database.Mapper;
-using static de.BrileTia.WELDELIO.WWS.GUI.Controls.DescriptionItemsCollectionControl;
 using DataTable = System.Data.DataTable;
 
 namespace ODBCImporter
@@ -262,7 +244,7 @@ namespace ODBCImporter
                 return;
 
             bool openMonitor = false;
-            if (CommandLineArgument.ContainsKey("monitor"))
+            if (CommandLineArgument.ContainsKey("monit"))
             {
                 openMonitor = true;
             }

@@ -4,6 +4,7 @@ using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Data.Odbc;
 using System.Linq;
 using System.Threading;
@@ -32,6 +33,14 @@ namespace ODBCImporter
             Console.WriteLine("Reading");
             using (var cmd = new OdbcCommand("SELECT * FROM ANG", odbcConnection))
             using (var reader = cmd.ExecuteReader())
+                ImportAngebotAuftragRead(reader, count, angebote);
+        }
+
+        /// <summary>
+        /// Reads the ANG rows of the reader into angebote (count rows are expected).
+        /// </summary>
+        internal static void ImportAngebotAuftragRead(DbDataReader reader, long count, Dictionary<long, Tuple<AngebotBase, AuftragBase, List<AngebotAuftragPositionBase>>> angebote)
+        {
             using (var progress = new ConsoleProgress(count))
             {
                 List<Task> task = null;

@@ -1,5 +1,4 @@
 using de.BrileTia.Core;
-using de.BrileTia.Core.IO;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -31,10 +30,9 @@ namespace ODBCImporter
 
 		private static void DoImport(OdbcConnection connection, string dbDirectory)
 		{
-			// Lookups is reset before each run. The order below matters: units, users, companies,
-			// payment terms and partners come before the articles and documents that refer to
-			// them.
-			Lookups = new Lookups();
+			// The order below matters: units, users, companies, payment terms and partners come
+			// before the articles and documents that refer to them. Lookups is loaded once those
+			// are written, and again before the incoming invoices, which look up the orders.
 			ImportMengeneinheiten(connection);
 			ImportUsers(connection);
 			ImportFirmen(connection);
@@ -45,6 +43,7 @@ namespace ODBCImporter
 			ImportArtikel(connection);
 			ImportUnterartikel(connection);
 			ImportWerkzeug(connection);
+			Lookups = new Lookups();
 			ImportAngebotAuftrag(connection);
 			ImportLieferantenAnfragen(connection);
 			ImportBestellungen(connection);
@@ -54,6 +53,7 @@ namespace ODBCImporter
 			RemoveInvalidEndOfTableBytes(Path.Combine(dbDirectory, "LFS.DBF"));
 			ImportLieferschein(connection);
 			ImportRechnungen(connection);
+			Lookups = new Lookups();
 			ImportEingangsrechnungen(connection);
 		}
 		/// <summary>
@@ -284,7 +284,7 @@ namespace ODBCImporter
 			//Entferne alle sonderzeichen
 			key = System.Text.RegularExpressions.Regex.Replace(key, "[^A-Z0-9]", "");
 			//Reduziere auf maximal 4 stellen
-			key = key.SafeSubstring(4);
+			key = key.ClampStringLength(4);
 
 			if (string.IsNullOrWhiteSpace(key))
 				return null;
