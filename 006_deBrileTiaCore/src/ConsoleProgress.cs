@@ -41,7 +41,8 @@ namespace de.BrileTia.Core
 						Console.WriteLine();
 					this.message = value;
 					this.shownPercent = -1;
-					this.Write();
+					if (value != null)
+						this.Write();
 				}
 			}
 		}
