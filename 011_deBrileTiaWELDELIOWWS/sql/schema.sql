@@ -120,6 +120,12 @@ CREATE TABLE Gruppe (
   Bezeichnung VARCHAR(255)
 );
 
+CREATE TABLE GruppeRecht (
+  idGruppe BIGINT NOT NULL,
+  Permission BIGINT UNSIGNED NOT NULL,
+  PRIMARY KEY (idGruppe, Permission)
+);
+
 CREATE TABLE MitarbeiterInGruppe (
   idGruppe BIGINT NOT NULL,
   idMitarbeiter BIGINT NOT NULL,

@@ -45,6 +45,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 Source = PermissionManager.Current
             });
+            UpdatePermissions();
+            PermissionManager.Current.PropertyChanged += (s, e) => Dispatcher.Invoke(UpdatePermissions);
         }
 
         /// <summary>
@@ -90,6 +92,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         private void ChangeUserButton_Click(object sender, RoutedEventArgs e)
         {
             PermissionManager.Current.Login(false);
+        }
+
+        private void DebugTile_Click(object sender, RoutedEventArgs e)
+        {
+            debugTile.ContextMenu.PlacementTarget = debugTile;
+            debugTile.ContextMenu.IsOpen = true;
         }
 
         private void EditGroups_Click(object sender, RoutedEventArgs e)
@@ -206,6 +214,18 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// through a tile or menu item. An empty list, or the reopen option switched off, stores
         /// null so nothing is reopened next time.
         /// </summary>
+        /// <summary>
+        /// The main window's own functions follow the permissions of the logged-in user.
+        /// </summary>
+        private void UpdatePermissions()
+        {
+            var pm = PermissionManager.Current;
+            settingsButton.IsEnabled = pm.UserHasPermission(typeof(MainWindow), "settings");
+            printSettingsButton.IsEnabled = pm.UserHasPermission(typeof(MainWindow), "printSettings");
+            exportPermissionListButton.IsEnabled = pm.UserHasPermission(typeof(MainWindow), "exportPermissionList");
+            debugTile.IsEnabled = pm.UserHasPermission(typeof(MainWindow), DebugPermissionAttribute.DebugKey);
+        }
+
         private void WindowStatesHandler_PreviewSaveEvent(SaveWindowStates source, LSGenericEventArgs<StateObject> e)
         {
             if (App.Config.SoftwareUsage.ReopenLastWindows)

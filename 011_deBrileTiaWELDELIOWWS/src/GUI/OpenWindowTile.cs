@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using de.BrileTia.Metro.Dialogs;
+using de.BrileTia.UI;
+using de.BrileTia.WELDELIO.WWS.Permissions;
+using MahApps.Metro.Controls;
+
+namespace de.BrileTia.WELDELIO.WWS.GUI
+{
+    /// <summary>
+    /// Something on the main window that opens a window of one type.
+    /// </summary>
+    internal interface IWindowOpener
+    {
+        Type GetWindowType();
+        /// <summary>
+        /// Opens a new window (or activates the open one); null when the user may not open it.
+        /// </summary>
+        object OpenWindow();
+        bool IsWindowOpen();
+    }
+
+    /// <summary>
+    /// Access to a window opened by a window opener, through the window's dispatcher.
+    /// </summary>
+    internal class WindowAccessWrapper<T> where T : Window
+    {
+        public WindowAccessWrapper(T window)
+        {
+            Window = window;
+        }
+
+        public T Window { get; }
+        public Dispatcher Dispatcher => Window.Dispatcher;
+
+        public void Invoke(Action<T> action) => Dispatcher.Invoke(() => action(Window));
+    }
+
+    /// <summary>
+    /// Shared logic of the tiles and menu items: a window type, opened with its parameterless
+    /// constructor if the current user holds one of its permissions.
+    /// </summary>
+    internal static class WindowOpener
+    {
+        public static bool IsWindowOpen(Type windowType) => windowType != null && Application.Current.Windows.OfType<Window>().Any(w => w.GetType() == windowType);
+
+        public static object OpenWindow(Type windowType, FrameworkElement opener)
+        {
+            if (windowType == null)
+                return null;
+            if (!PermissionManager.Current.UserMayOpen(windowType))
+            {
+                MetroMessageBox.Show(AppEx.AppFindString("noPermissionToOpenWindow"), AppEx.AppFindString("error"));
+                return null;
+            }
+            // An open window of the type is brought to front instead of opening a second one.
+            var window = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.GetType() == windowType);
+            if (window == null)
+            {
+                window = (Window)Activator.CreateInstance(windowType, true);
+                window.Show();
+            }
+            else
+            {
+                if (window.WindowState == WindowState.Minimized)
+                    window.WindowState = WindowState.Normal;
+                window.Activate();
+            }
+            return new WindowAccessWrapper<Window>(window);
+        }
+
+        public static void UpdateIsEnabled(Type windowType, UIElement opener)
+        {
+            opener.IsEnabled = windowType == null || PermissionManager.Current?.UserMayOpen(windowType) != false;
+        }
+    }
+
+    /// <summary>
+    /// A tile of the main window that opens the window of <see cref="WindowType"/>.
+    /// </summary>
+    internal class OpenWindowTile : Tile, IWindowOpener
+    {
+        public OpenWindowTile()
+        {
+            Click += (s, e) => OpenWindow();
+            Loaded += (s, e) => WindowOpener.UpdateIsEnabled(WindowType, this);
+            if (PermissionManager.Current != null)
+                PermissionManager.Current.PropertyChanged += (s, e) => Dispatcher.Invoke(() => WindowOpener.UpdateIsEnabled(WindowType, this));
+        }
+
+        public Type WindowType { get; set; }
+
+        public Type GetWindowType() => WindowType;
+        public bool IsWindowOpen() => WindowOpener.IsWindowOpen(WindowType);
+        public object OpenWindow() => WindowOpener.OpenWindow(WindowType, this);
+    }
+
+    /// <summary>
+    /// A menu item in a tile's context menu that opens the window of <see cref="WindowType"/>.
+    /// </summary>
+    internal class OpenWindowMenuItem : MenuItem, IWindowOpener
+    {
+        public OpenWindowMenuItem()
+        {
+            Click += (s, e) => OpenWindow();
+            Loaded += (s, e) => WindowOpener.UpdateIsEnabled(WindowType, this);
+        }
+
+        public Type WindowType { get; set; }
+
+        public Type GetWindowType() => WindowType;
+        public bool IsWindowOpen() => WindowOpener.IsWindowOpen(WindowType);
+        public object OpenWindow() => WindowOpener.OpenWindow(WindowType, this);
+    }
+}
