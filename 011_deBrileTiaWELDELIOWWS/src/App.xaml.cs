@@ -264,7 +264,7 @@ namespace de.BrileTia.WELDELIO.WWS
 
 		protected override void OnWindowAdded(Window window)
 		{
-			window.Loaded -= NewWindow_LoadedFireOnce;
+			window.Loaded += NewWindow_LoadedFireOnce;
 			window.DataContextChanged += NewWindow_DataContextChanged;
 			window.PreviewKeyUp += NewWindowEscapePressed_PreviewKeyUp;
 
@@ -594,7 +594,7 @@ namespace de.BrileTia.WELDELIO.WWS
 		private void NewWindow_LoadedFireOnce(object sender, RoutedEventArgs e)
 		{
 			MetroWindow window = sender as MetroWindow;
-			window.Loaded -= NewWindow_LoadedFireOnce;
+			window.Loaded += NewWindow_LoadedFireOnce;
 
 			// Removing blur animation makes the content blur switch instantly as the overlay is
 			// shown or hidden.
