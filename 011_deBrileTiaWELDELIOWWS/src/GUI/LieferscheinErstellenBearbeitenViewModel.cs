@@ -258,13 +258,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                                         var angpos = SqlExecuteMapSingle<AngebotAuftragPosition>(select_angebotPos);
 
-                                        // AngebotAuftragPositionID is given the note position's
-                                        // ID, while article, quality check and supplier come from
-                                        // the order position.
+                                        // Article, quality check and supplier come from the
+                                        // order position.
                                         var rechpos = new RechnungPositionBase()
                                         {
                                             ArtikelID = angpos.ArtikelID,
-                                            AngebotAuftragPositionID = item.ID,
+                                            AngebotAuftragPositionID = item.AngebotAuftragPositionID,
                                             Freitext = item.Freitext,
                                             GuetePruefung = angpos.GuetePruefung,
                                             Lieferant = angpos.Lieferant,

@@ -83,6 +83,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         [LocalizedDescription(nameof(AppStrings.assignmentPositions))]
         [PrintFormCategory(Auftrag)]
-        AuftragPositionen
+        AuftragPositionen,
+
+        /// <summary>
+        /// Bills made from a delivery note print with their own form in the Rechnung category.
+        /// </summary>
+        [LocalizedDescription(nameof(AppStrings.billForDeliveryNote))]
+        [PrintFormCategory(Rechnung)]
+        RechnungFuerLieferung
     }
 }

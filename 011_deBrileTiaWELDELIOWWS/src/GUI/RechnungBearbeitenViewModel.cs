@@ -467,7 +467,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         Item.KundeID = lieferschein.KundeID;
         Item.KundeName = lieferschein.KundeName;
 
-        Item.CopyAdresseTo(lieferschein);
+        lieferschein.CopyAdresseTo(Item);
 
         var fields = (FieldCollection)auftragPositionBuilder.Fields;
 
@@ -488,7 +488,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       {
         Item.KundeID = auftrag.KundeID;
         Item.KundeName = auftrag.KundeName;
-        Item.CopyAdresseTo(auftrag);
+        auftrag.CopyAdresseTo(Item);
       }
 
       return auftragPositionBuilder;

@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using static de.BrileTia.WELDELIO.WWS.GUI.PrintFormHelper;
+using static de.BrileTia.WELDELIO.WWS.PrintFormHelper;
 using ConnectionHandler = de.BrileTia.Data.ConnectionHandler<MySqlConnector.MySqlConnection, MySqlConnector.MySqlCommand, MySqlConnector.MySqlDataReader, MySqlConnector.MySqlTransaction, MySqlConnector.MySqlConnectionStringBuilder>;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI

@@ -1,6 +1,7 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
 using de.BrileTia.UI.Converter;
+using de.BrileTia.WELDELIO.WWS.GUI;
 using System.Reflection;
 using System.Xml.Serialization;
 
