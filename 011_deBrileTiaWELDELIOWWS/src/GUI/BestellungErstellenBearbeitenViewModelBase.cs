@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using de.BrileTia.Core.UI;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
