@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using de.BrileTia.Core.UI;
+using de.BrileTia.WELDELIO.WWS.GUI.ViewModel;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {

@@ -15,6 +15,7 @@ using System.Windows.Threading;
 using UI = de.BrileTia.UI;
 using Objects = de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Core;
+using de.BrileTia.WELDELIO.WWS.Resources;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI {
     /// <summary>
