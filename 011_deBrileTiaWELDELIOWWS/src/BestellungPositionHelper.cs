@@ -9,7 +9,7 @@ namespace de.BrileTia.WELDELIO.WWS
 {
     static class BestellungPositionHelper
     {
-        public static bool CheckReceivedAllPositions(BestellungPosition position)
+        public static bool CheckReceivedAllPositions(this BestellungPosition position)
         {
             // Sums ordered quantity minus received quantity over every line of the same purchase
             // order, not just the given position.
@@ -30,7 +30,7 @@ namespace de.BrileTia.WELDELIO.WWS
             return result <= 0;
         }
 
-        public static void SetRecievedAmount(BestellungPosition position, int amount)
+        public static void SetRecievedAmount(this BestellungPosition position, int amount)
         {
             position.MengeErhalten = amount;
 
@@ -46,7 +46,7 @@ namespace de.BrileTia.WELDELIO.WWS
                 .SqlExecuteNonQuery();
         }
 
-        public static void UpdateStatusOnAngebotAuftragPosition(BestellungPosition position, bool showMessage, ProgressDialog progress, System.Windows.Threading.Dispatcher dispatcher)
+        public static void UpdateStatusOnAngebotAuftragPosition(BestellungPosition position, bool showMessage, ProgressDialog progress, System.Windows.Threading.Dispatcher dispatcher = null)
         {
             // Positions not linked to a quote or order line have no status to update.
             if (!position.AngebotAuftragPositionID.HasValue)

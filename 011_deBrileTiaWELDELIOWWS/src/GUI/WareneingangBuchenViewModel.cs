@@ -123,9 +123,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // and SetRecievedAmount then works on the stored data.
                 BestellungPosition bp = ConnectionHandler.SqlExecuteMapSingle<BestellungPosition>(GetInternalSetReceivedAmountPositionSelectBuilder(o));
                 bp.SetRecievedAmount(amount);
-                // The order status is written only when CheckReceivedAllPositions is true. The
-                // status written is ClosedAmountMismatch, and the load query filters on that
-                // status, so the whole order leaves the list afterwards.
+                // The order status is written only when CheckReceivedAllPositions is true: every
+                // position of the order is received.
                 if (bp.CheckReceivedAllPositions())
                 {
                     ConnectionHandler.SqlExecuteNonQuery(GetInternalSetReceivedAmountSetAmountUpdateBuilder(bp));
@@ -151,7 +150,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 return new UpdateBuilder()
                 {
                     TableName = TableName.FromMappableObject<Bestellung>(),
-                    SetList = KeyValuePair.FromMappableObject<Bestellung>("Status", BestellungStatus.ClosedAmountMismatch),
+                    SetList = KeyValuePair.FromMappableObject<Bestellung>("Status", BestellungStatus.LieferungErhalten),
                     Where = FieldValueComparer.FromMappableObject<Bestellung>("ID", Operator.Equal, bp.BestellungID)
                 };
             }
