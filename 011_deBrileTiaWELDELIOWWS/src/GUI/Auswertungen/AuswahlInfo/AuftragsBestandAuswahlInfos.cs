@@ -8,6 +8,7 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.UI.Converter;
+using R = de.BrileTia.WELDELIO.WWS.AppStrings;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -40,26 +41,26 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.AuswahlInfo
         {
             // The path spelling must stay as it is, because it has to match the property it binds
             // to.
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("commissionNumber"), "Kommissiosnnummer");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.commissionNumber)), "Kommissiosnnummer");
             // Position cell comes from an application resource; if the key is missing the cast
             // yields null.
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("position"), Application.Current.FindResource("AuftragsBestandAuswertungPositionDataTemplates") as DataTemplate);
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("date"), new Binding(nameof(AuftragsBestandItem.AuftragDatum)) { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("status"), new Binding(nameof(AuftragsBestandItem.StatusAuftrag)) { Converter = LSValueConverter<EnumValueToStringConverter>.Instance } );
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("statusPosition"), new Binding(nameof(AuftragsBestandItem.Produktionsstatus)) { Converter = LSValueConverter<EnumValueToStringConverter>.Instance } );
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("partsIdentification"), "ArtikelTeilekennzeichnung");
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("articleDesignation"), "ArtikelBezeichnung");
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("amount"), "Kalkulation.Menge");
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("unitType"), "Kalkulation.MengeneinheitBezeichnung");
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("deliveredAmount"), "GelieferteMenge");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.position)), Application.Current.FindResource("AuftragsBestandAuswertungPositionDataTemplates") as DataTemplate);
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.date)), new Binding(nameof(AuftragsBestandItem.AuftragDatum)) { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.status)), new Binding(nameof(AuftragsBestandItem.StatusAuftrag)) { Converter = LSValueConverter<EnumValueToStringConverter>.Instance } );
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.statusPosition)), new Binding(nameof(AuftragsBestandItem.Produktionsstatus)) { Converter = LSValueConverter<EnumValueToStringConverter>.Instance } );
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.partsIdentification)), "ArtikelTeilekennzeichnung");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.articleDesignation)), "ArtikelBezeichnung");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.amount)), "Kalkulation.Menge");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.unitType)), "Kalkulation.MengeneinheitBezeichnung");
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.deliveredAmount)), "GelieferteMenge");
             // Price paths go through Kalkulation, and null amounts are formatted by the
             // nullable-money converter.
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("unitCostNet"), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.RetailPricePerUnitNetto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("excpectedDateOfDelivery"), new Binding(nameof(AuftragsBestandItem.ExcpectedDateOfDelivery)) { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.unitCostNet)), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.RetailPricePerUnitNetto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.excpectedDateOfDelivery)), new Binding(nameof(AuftragsBestandItem.ExcpectedDateOfDelivery)) { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
             // Shows the calculation's full net total, not the part that has been delivered.
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("totalPriceNet"), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.FinalPriceTotalNetto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("extraCost1"), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.Zusatzkosten1Netto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
-            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString("extraCost2"), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.Zusatzkosten2Netto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.totalPriceNet)), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.FinalPriceTotalNetto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.extraCost1)), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.Zusatzkosten1Netto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
+            yield return new AuswahlBaseColumnInfo(AppEx.AppFindString(nameof(R.extraCost2)), new Binding(nameof(AuftragsBestandItem.Kalkulation) + "." + nameof(Calculation.Zusatzkosten2Netto)) { Converter = LSValueConverter<NullableMoneyToStringConverter>.Instance });
         }
 
         public UIElement GetNewResultViewElement()
