@@ -83,7 +83,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // shown instead.
             if (checkedItems.Length == 0)
             {
-                _Header = "noSelection".AppFindString();
+                _Header = AppEx.AppFindString("noSelection");
             }
             else
             {

@@ -70,6 +70,22 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.Filter
             c.SetBinding(ComboBox.SelectedItemProperty, new Binding(path));
             Children.Add(c);
         }
+
+        /// <summary>
+        /// MultiSelectEnumFilter: a drop-down of checkable values under the filter's header.
+        /// </summary>
+        protected void AddMulti(string key, string path)
+        {
+            AddLabel(key);
+            var item = new MenuItem();
+            item.SetBinding(HeaderedItemsControl.HeaderProperty, new Binding(path + ".Header"));
+            item.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(path + ".Items"));
+            item.ItemContainerStyle = new Style(typeof(MenuItem)) { Setters = {
+                new Setter(MenuItem.IsCheckableProperty, true), new Setter(MenuItem.StaysOpenOnClickProperty, true),
+                new Setter(MenuItem.IsCheckedProperty, new Binding("IsChecked") { Mode = BindingMode.TwoWay }),
+                new Setter(HeaderedItemsControl.HeaderProperty, new Binding("Value") { Converter = de.BrileTia.UI.Converter.EnumValueToStringConverter.Instance }) } };
+            Children.Add(new Menu { Items = { item }, Margin = new Thickness(3), VerticalAlignment = VerticalAlignment.Center });
+        }
     }
 
     class LagerbestandFilter : FilterPanel
