@@ -71,5 +71,10 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         private long _PositionCountMainPositions;
 
         public long PositionCountTotal => PositionCountMainPositions + PositionCountChildPositions;
+
+        /// <summary>
+        /// True for an offer with no customer, no text, no address and no positions.
+        /// </summary>
+        public bool IsEmpty => KundeID == null && string.IsNullOrEmpty(Freitext) && (Adresse == null || Adresse.IsEmpty()) && PositionCountTotal == 0;
     }
 }

@@ -23,7 +23,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// reserved numbers. Gaps are never reused. Example: siblings 1, 2 and 5 with reserved {6,
         /// 7} gives 8.
         /// </summary>
-        public static int GetNextPositionNumber(this IEnumerable<PositionBase> items, PositionBase parentItem, params IEnumerable<int>[] additionalReservedPositionNumbers)
+        public static int GetNextPositionNumber(this IEnumerable<PositionBase> items, PositionBase parentItem = null, params IEnumerable<int>[] additionalReservedPositionNumbers)
         {
             // Starting at 0 means the first child gets 1, and negative positions never lower the
             // result.

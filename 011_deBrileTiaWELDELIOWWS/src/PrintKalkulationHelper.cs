@@ -26,7 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS
             {
                 // The rate is looked up by matching its Kuerzel to the calculation's VAT code, and
                 // the mapped result overwrites MwSt.
-                kalk.MwSt = WWSData.DB.SqlExecuteMapSingle<MwStSatz>(new SelectBuilder()
+                kalk.MwSt = ConnectionHandler.SqlExecuteMapSingle<MwStSatz>(new SelectBuilder()
                 {
                     Fields = TableName.FromMappableObject<MwStSatz>(),
                     From = TableName.FromMappableObject<MwStSatz>(),

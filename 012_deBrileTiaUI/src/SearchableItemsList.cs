@@ -12,11 +12,18 @@ using de.BrileTia.Core.UI;
 namespace de.BrileTia.UI
 {
     /// <summary>
-    /// A list that is searched by a text, as shown in the selection dialogs.
+    /// Something searched by a text.
     /// </summary>
-    public interface ISearchableItemsList : IItemsList, IIsLoading
+    public interface ISearchText
     {
         string SearchText { get; set; }
+    }
+
+    /// <summary>
+    /// A list that is searched by a text, as shown in the selection dialogs.
+    /// </summary>
+    public interface ISearchableItemsList : IItemsList, IIsLoading, ISearchText
+    {
     }
 
     /// <summary>

@@ -27,5 +27,22 @@ namespace de.BrileTia.Core
         public static List<T> FindItems<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Where(predicate).ToList();
 
         public static bool Contains<T>(this IEnumerable<T> items, System.Func<T, bool> predicate) => items.Any(predicate);
+
+        /// <summary>
+        /// The items by key. A second item with the same key throws with
+        /// <see cref="ErrorHandling.Throw"/>; otherwise the later item replaces the earlier one.
+        /// </summary>
+        public static Dictionary<TKey, T> ToLookup<T, TKey>(this IEnumerable<T> items, System.Func<T, TKey> key, ErrorHandling onDuplicate)
+        {
+            var lookup = new Dictionary<TKey, T>();
+            foreach (var item in items)
+            {
+                if (onDuplicate == ErrorHandling.Throw)
+                    lookup.Add(key(item), item);
+                else
+                    lookup[key(item)] = item;
+            }
+            return lookup;
+        }
     }
 }

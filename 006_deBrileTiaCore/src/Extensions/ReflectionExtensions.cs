@@ -43,6 +43,11 @@ namespace de.BrileTia.Core
         public static bool CanBeConstructedWithoutParameters(this Type type)
             => !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null);
 
+        /// <summary>
+        /// True when the type is, implements or derives from the given interface.
+        /// </summary>
+        public static bool ImplementsInterface(this Type type, Type interfaceType) => interfaceType.IsAssignableFrom(type);
+
         public static T CreateInstance<T>(this Type type) => (T)Activator.CreateInstance(type);
 
         /// <summary>

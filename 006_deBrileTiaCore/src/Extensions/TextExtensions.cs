@@ -44,6 +44,11 @@ namespace de.BrileTia.Core
         /// <summary>
         /// The text cut to maxLength characters; null stays null.
         /// </summary>
+        /// <summary>
+        /// True for null, an empty text or one of only white space.
+        /// </summary>
+        public static bool IsNullOrWhiteSpace(this string text) => string.IsNullOrWhiteSpace(text);
+
         public static string ClampStringLength(this string text, int maxLength) => text == null || text.Length <= maxLength ? text : text.Substring(0, maxLength);
     }
 }

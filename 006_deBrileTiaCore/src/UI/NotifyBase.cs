@@ -17,6 +17,14 @@ namespace de.BrileTia.Core.UI
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Raises the change of the property that the expression names, e.g. () => Items.
+        /// </summary>
+        public void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+        {
+            this.RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+        }
+
         public virtual void RaisePropertyChanged([CallerMemberName] string name = "")
         {
             if (this.IsInitializing)

@@ -37,7 +37,12 @@ namespace de.BrileTia.Metro.Dialogs
 		/// </summary>
 		public T SelectedItem { get; private set; }
 
-		public IList<T> SelectedItems { get; private set; } = new List<T>();
+		public T[] SelectedItems { get; private set; } = new T[0];
+
+		/// <summary>
+		/// Text shown above the list; null shows none.
+		/// </summary>
+		public string Description { get; set; }
 
 		protected override bool AllowShow => false;
 
@@ -52,9 +57,9 @@ namespace de.BrileTia.Metro.Dialogs
 
 		protected override MetroWindow GetDialogInstance()
 		{
-			return new AuswahlWindow(this, this.AuswahlInfos, this.MultiSelect, this.AddCommand, items =>
+			return new AuswahlWindow(this, this.AuswahlInfos, this.MultiSelect, this.AddCommand, this.Description, items =>
 			{
-				this.SelectedItems = items.Cast<T>().ToList();
+				this.SelectedItems = items.Cast<T>().ToArray();
 				this.SelectedItem = this.SelectedItems.FirstOrDefault();
 			});
 		}
@@ -141,7 +146,7 @@ namespace de.BrileTia.Metro.Dialogs
 
 		protected override MetroWindow GetDialogInstance()
 		{
-			return new AuswahlWindow(this, this.ErstellenBearbeitenInfos, false, null, null);
+			return new AuswahlWindow(this, this.ErstellenBearbeitenInfos, false, null, null, null);
 		}
 	}
 }

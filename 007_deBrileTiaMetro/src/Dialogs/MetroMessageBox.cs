@@ -104,7 +104,7 @@ namespace de.BrileTia.Metro.Dialogs
 			}
 		}
 
-		public static MessageBoxResult Show(object content, String title, MessageBoxButton button = MessageBoxButton.OK, MessageBoxImage? icon = null,
+		public static MessageBoxResult Show(object content, String title = null, MessageBoxButton button = MessageBoxButton.OK, MessageBoxImage? icon = null,
 											WindowStartupLocation windowStartupLocation = WindowStartupLocation.CenterOwner, Boolean saveWindowStates = true, Boolean topmost = false,
 											String okText = null, String cancelText = null, String noText = null, String yesText = null, IList<KeyAction> actions = null,
 											Window owner = null)

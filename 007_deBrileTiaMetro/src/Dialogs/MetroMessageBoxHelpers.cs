@@ -45,5 +45,13 @@ namespace de.BrileTia.Metro.Dialogs
 				return t.Exception.ShowAsErrorMessageBox(buttons);
 			}, TaskContinuationOptions.OnlyOnFaulted);
 		}
+
+		/// <summary>
+		/// Shows the question in a message box titled "remove" and returns the answer.
+		/// </summary>
+		public static MessageBoxResult AskToRemove(this string question, MessageBoxButton button, Window dlg = null)
+		{
+			return MetroMessageBox.Show(question, de.BrileTia.UI.AppEx.AppFindString("remove"), button, MessageBoxImage.Question, owner: dlg);
+		}
 	}
 }

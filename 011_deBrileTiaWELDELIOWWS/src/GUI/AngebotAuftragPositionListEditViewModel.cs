@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // Dialogs work on a clone, so cancelling any step leaves the listed position
             // unchanged. Only TakeSupplierInquirieToAngebotPosition writes the accepted values
             // back, and only after a successful save.
-            var angebotPosition = ((p ?? SelectedItem).Clone());
+            var angebotPosition = (AngebotAuftragPosition)(p ?? SelectedItem).Clone();
 
             var selection = new LieferantenAnfrageAuswahl(angebotPosition);
             if (selection.ShowDialog() != true)
@@ -146,7 +146,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         private RelayICommand<AngebotAuftragPosition> _EnterSupplierOfferCommand;
         public ICommand EnterSupplierOfferCommand => _EnterSupplierOfferCommand ?? (_EnterSupplierOfferCommand = new RelayICommand<AngebotAuftragPosition>((p) => SelectedItem != null || p != null, (p) =>
         {
-            var angebotPosition = ((p ?? SelectedItem).Clone());
+            var angebotPosition = (AngebotAuftragPosition)(p ?? SelectedItem).Clone();
 
             var selection = new LieferantenAnfrageAuswahl(angebotPosition);
             if (selection.ShowDialog() != true)
@@ -159,7 +159,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // the supplier's reply is recorded now.
             if (lieferantenanfrage.Status == LieferantenanfrageStatus.KeineRueckmeldungErhalten || lieferantenanfrage.Status == LieferantenanfrageStatus.Erstellt)
             {
-                var r = MetroMessageBox.Show(AppEx.AppFindString("changeSupplierFeedbackStatusAndDate"), AppEx.AppFindString("status"), MessageBoxButton.YesNoCancel, MessageBoxImage.Question, noButtonText: AppEx.AppFindString("receivedFeedbackWithOffer"), yesButtonText: AppEx.AppFindString("receivedFeedbackWithCancellation"), cancelButtonText: AppEx.AppFindString("doNotChange"));
+                var r = MetroMessageBox.Show(AppEx.AppFindString("changeSupplierFeedbackStatusAndDate"), AppEx.AppFindString("status"), MessageBoxButton.YesNoCancel, MessageBoxImage.Question, yesText: AppEx.AppFindString("receivedFeedbackWithOffer"), noText: AppEx.AppFindString("receivedFeedbackWithCancellation"), cancelText: AppEx.AppFindString("doNotChange"));
                 if (r == MessageBoxResult.Yes)
                 {
                     lieferantenanfrage.Status = LieferantenanfrageStatus.RueckmeldungMitAngebotErhalten;

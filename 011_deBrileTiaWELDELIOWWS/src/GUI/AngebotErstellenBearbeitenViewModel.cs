@@ -50,7 +50,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                         {
                             // Cancel or closing the box leaves the marks unchanged instead of
                             // aborting the order creation.
-                            var choise = MetroMessageBox.Show(AppEx.AppFindString("offerToOrderNoItemsWithOrderStatusWhichItemsQuestion"), AppEx.AppFindString("order"), MessageBoxButton.YesNoCancel, MessageBoxImage.Question, showRememberCheckbox: true, yesLabel: AppEx.AppFindString("all"), noLabel: AppEx.AppFindString("none"));
+                            var choise = MetroMessageBox.Show(AppEx.AppFindString("offerToOrderNoItemsWithOrderStatusWhichItemsQuestion"), AppEx.AppFindString("order"), MessageBoxButton.YesNoCancel, MessageBoxImage.Question, yesText: AppEx.AppFindString("all"), noText: AppEx.AppFindString("none"));
                             if (choise == MessageBoxResult.Yes)
                                 auftragErhaltenOverride = AuftragErhaltenOverride.SetToAuftragErhalten;
                             else if (choise == MessageBoxResult.No)

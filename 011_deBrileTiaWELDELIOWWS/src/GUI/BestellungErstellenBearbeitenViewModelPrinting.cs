@@ -1,3 +1,4 @@
+using de.BrileTia.Printing.Controls;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

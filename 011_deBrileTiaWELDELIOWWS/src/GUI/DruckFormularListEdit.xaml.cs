@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using de.BrileTia.Core.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
-using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using MahApps.Metro.Controls;
 using Microsoft.Win32;
 

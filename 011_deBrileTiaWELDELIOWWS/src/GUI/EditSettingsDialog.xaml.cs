@@ -9,7 +9,7 @@ using MahApps.Metro.Controls;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI {
 

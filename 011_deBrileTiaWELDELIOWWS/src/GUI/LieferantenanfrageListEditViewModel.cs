@@ -250,7 +250,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
       protected override void PreInsert(ItemEditResult<Lieferantenanfrage> item, ICommandExecutor transaction, ProgressDialog progress, Dispatcher dispatcher)
       {
-         InsertOrUpdateKalkulation(item, transaction);
+         InsertOrUpdateKalkulation(item.Item, transaction);
       }
 
       protected override void PreUpdate(Lieferantenanfrage oldItem, Lieferantenanfrage item, ICommandExecutor transaction, ProgressDialog progress, Dispatcher dispatcher)

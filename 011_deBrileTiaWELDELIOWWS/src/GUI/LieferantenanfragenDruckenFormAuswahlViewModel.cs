@@ -5,6 +5,7 @@ using System.Windows.Input;
 using de.BrileTia.Core.UI;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
 using de.BrileTia.WELDELIO.WWS.Objects;

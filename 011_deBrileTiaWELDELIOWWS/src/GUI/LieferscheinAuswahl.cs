@@ -14,7 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
   /// </summary>
   class LieferscheinAuswahl : AuswahlDialog<Lieferschein>
   {
-    public LieferscheinAuswahl(long? auftragnummer)
+    public LieferscheinAuswahl(long? auftragnummer = null)
       : base(AppEx.CurrentAppEx.FindString("deliveryNoteSelection"), false, WindowStartupLocation.CenterOwner, true)
     {
       AuswahlInfos = new AuswahlInfos.LieferscheinAuswahlInfos(auftragnummer);

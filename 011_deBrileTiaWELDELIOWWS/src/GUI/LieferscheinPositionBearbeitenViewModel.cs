@@ -20,7 +20,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI {
             //select Angebotsmenge of the right angebot
             SelectBuilder angebotsMenge = new SelectBuilder() {
                 Fields = Field.FromMappableObject<CalculationWithTradeCalculation>(nameof(CalculationWithTradeCalculation.Menge), true),
-                From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Inner, nameof(CalculationWithTradeCalculation.ID), Operator.Equal, nameof(CalculationWithTradeCalculation.KalkulationID)),
+                From = JoinBuilder.FromMappableObject<CalculationWithTradeCalculation, AngebotAuftragPosition>(Join.Inner, nameof(CalculationWithTradeCalculation.ID), Operator.Equal, nameof(AngebotAuftragPosition.KalkulationID)),
                 Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, Item.AngebotAuftragPositionID)
             };
             //subtract already delivered amount

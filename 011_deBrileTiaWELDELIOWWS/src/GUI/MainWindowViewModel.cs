@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using System.Windows.Input;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
@@ -68,7 +69,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 					Limit = new Limit(10)
 				};
 
-				LSSQLCONNECTION.SqlExecuteMap(cmd, (Artikel art) =>
+				ConnectionHandler.SqlExecuteMap(cmd, (Artikel art) =>
 				{
 					var pos = new AngebotAuftragPosition()
 					{
@@ -85,7 +86,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 			// The dialog opens after the progress dialog returns, with up to ten items, or none if
 			// the table is empty.
-			var wdw = new NeueArtikelPositionEingabe(items, true);
+			var wdw = new NeueArtikelPositionEingabe(items, true, true, true);
 			wdw.ShowDialog();
 		});
 	}

@@ -7,7 +7,7 @@ using de.BrileTia.WELDELIO.WWS.Printing;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using de.BrileTia.UI.Dialogs;
 using MySqlConnector;
 using System;

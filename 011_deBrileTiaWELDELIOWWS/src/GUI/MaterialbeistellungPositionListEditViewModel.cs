@@ -92,7 +92,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 Right = TableName.FromMappableObject<Lieferant>(),
                 On = FieldComparer.FromMappableObject<Lieferant, AngebotAuftragPosition>(nameof(Lieferant.ID), Operator.Equal, nameof(AngebotAuftragPosition.Lieferant))
             };
-            command.AddWerkzeugSelectAndJoin<MaterialbeistellungPosition>();
+            command.AddWerkzeugSelectAndJoin<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.WerkzeugID), nameof(MaterialbeistellungPosition.Werkzeugname), true);
             command.AddArtikelSelectAndJoin<MaterialbeistellungPosition, AngebotAuftragPosition>(nameof(MaterialbeistellungPosition.ArtikelID));
 
             return command;

@@ -1,7 +1,9 @@
 using de.BrileTia.Core.UI;
+using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -39,7 +41,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		protected override string GetDefaultNote()
 		{
 			// The default note is the free text of the linked order position.
-			return LSSQLCONNECTION.SqlExecuteScalar<string>(this.GetGetDefaultNoteSelectbuilder());
+			return ConnectionHandler.SqlExecuteScalar<string>(this.GetGetDefaultNoteSelectbuilder());
 		}
 
 		private SelectBuilder GetGetDefaultNoteSelectbuilder()
@@ -65,7 +67,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			try
 			{
 				// A null result becomes 0, so null only means "not loaded yet" or "load failed".
-				this.MaxMenge = LSSQLCONNECTION.SqlExecuteScalar<int?>(this.GetMaxSelectbuilder()) ?? 0;
+				this.MaxMenge = ConnectionHandler.SqlExecuteScalar<int?>(this.GetMaxSelectbuilder()) ?? 0;
 			}
 			catch (Exception ex)
 			{

@@ -30,9 +30,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI {
         protected override ObservableCollection<T> LoadItems(CancellationToken token, out long totalItemsCount) {
             var all = base.LoadItems(token, out totalItemsCount);
 
-            // Keyed by ID with ErrorHandling.ThrowException, so a duplicate ID fails the load
+            // Keyed by ID with ErrorHandling.Throw, so a duplicate ID fails the load
             // instead of being silently overwritten.
-            var lookup = all.ToLookup(i => i.ID, ErrorHandling.ThrowException);
+            var lookup = all.ToLookup(i => i.ID, ErrorHandling.Throw);
 
             foreach (T pos in all) {
                 if (pos.IsUnterposition) {

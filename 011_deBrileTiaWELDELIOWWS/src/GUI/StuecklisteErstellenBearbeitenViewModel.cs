@@ -364,7 +364,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			};
 			undervonquery.Where = FieldValueComparer.FromMappableObject<ArtikelLinks>(nameof(ArtikelLinks.Oberartikel), Operator.Equal, parent.ID, true);
 
-			undervonquery.AddMengeneinheitSelectAndJoin<Artikel>(pre: true);
+			undervonquery.AddMengeneinheitSelectAndJoin<Artikel>(nameof(Artikel.MengeneinheitID), nameof(Artikel.MengeneinheitBezeichnung), false);
 			var undervon = ConnectionHandler.SqlExecuteMapAll<List<LinkArtikel>, LinkArtikel>(undervonquery);
 			foreach (var curUV in undervon)
 			{

@@ -6,7 +6,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     [NoWindowStateSave]
     internal partial class TextEingabe : MahApps.Metro.Controls.MetroWindow
     {
-        public TextEingabe(string title, bool isLongText)
+        public TextEingabe(string title, bool isLongText = false)
         {
             InitializeComponent();
 
@@ -52,6 +52,21 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // OK starts disabled in XAML. Setting Text also raises this event, so preset text
             // enables OK.
             ok.IsEnabled = !string.IsNullOrWhiteSpace(text.Text);
+        }
+    }
+
+    /// <summary>
+    /// Asks for a text in a <see cref="TextEingabe"/> window.
+    /// </summary>
+    internal static class TextEingabeDialog
+    {
+        /// <summary>
+        /// The entered text after OK, null when the window was cancelled.
+        /// </summary>
+        public static string Show(string title, bool isLongText)
+        {
+            var dlg = new TextEingabe(title, isLongText);
+            return dlg.ShowDialog() == true ? dlg.Text : null;
         }
     }
 }

@@ -903,7 +903,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                         return p != null;
                     }, (p) =>
                     {
-                        var amount = EnterAmount.Enter(0, null, p.MengeFrei);
+                        var amount = EnterAmount.Enter(0, null, p.MengeFrei, false);
                         if (amount == null) return;
 
                         // Amounts above the ordered Menge are allowed only after the user
@@ -1069,7 +1069,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             builder.Fields = new FieldCollection()
             {
-                (IBlock<ISelectField>)builder.Fields,
+                builder.Fields,
                 Field.FromMappableObject<Artikel, Option>("Bezeichnung", "Bezeichnung")
             };
 
@@ -1104,7 +1104,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             builder.Fields = new FieldCollection()
             {
-                (IBlock<ISelectField>)builder.Fields,
+                builder.Fields,
                 Field.FromMappableObject<Auftrag, Option>("ID", "AuftragID"),
                 Field.FromMappableObject<Auftrag, Option>("AngebotAuftragNummer", "AngebotAuftragNummer")
             };
@@ -1138,7 +1138,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             builder.Fields = new FieldCollection()
             {
-                (IBlock<ISelectField>)builder.Fields,
+                builder.Fields,
                 Field.FromMappableObject<Lieferant, Option>("ID", "LieferantID"),
                 Field.FromMappableObject<Lieferant, Option>("Name", "LieferantName")
             };

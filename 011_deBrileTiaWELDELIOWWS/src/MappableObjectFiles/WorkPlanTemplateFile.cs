@@ -8,6 +8,7 @@ using de.BrileTia.Core.Mapper;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
+using Arbeitsplan = de.BrileTia.WELDELIO.WWS.Objects.IHaveArbeitsplan;
 
 namespace de.BrileTia.WELDELIO.WWS.MappableObjectFiles
 {

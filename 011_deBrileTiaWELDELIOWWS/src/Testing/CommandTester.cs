@@ -30,7 +30,7 @@ namespace de.BrileTia.WELDELIO.WWS.Testing
                 {
                     // Creation and InitForTesting share one try, so a failure in either becomes a
                     // single failed entry.
-                    instance = TypeExtension.CreateInstance<ICommandTest>(t);
+                    instance = ReflectionExtensions.CreateInstance<ICommandTest>(t);
                     instance.InitForTesting();
                 }
                 catch (Exception ex)

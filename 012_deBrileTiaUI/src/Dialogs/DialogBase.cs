@@ -43,7 +43,7 @@ namespace de.BrileTia.UI.Dialogs
         protected abstract bool AllowShow { get; }
         protected abstract bool AllowShowDialog { get; }
 
-        public static explicit operator T(DialogBase<T> dialog) => dialog?.Window;
+        public static implicit operator T(DialogBase<T> dialog) => dialog?.Window;
 
         public virtual object[] GetSaveWindowStatesFileNameAttribute() => null;
 

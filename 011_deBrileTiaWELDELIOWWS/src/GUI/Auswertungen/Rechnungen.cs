@@ -9,7 +9,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
         /// title.
         /// </summary>
         public Rechnungen()
-            : base(new RechnungAuswahlInfos(), AppEx.AppFindString("bills"), true)
+            : base(new RechnungAuswahlInfos(null), AppEx.AppFindString("bills"), true)
         {
         }
     }

@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using de.BrileTia.Core.Windows;
 using de.BrileTia.WELDELIO.WWS.Permissions;
-using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using MahApps.Metro.Controls;
 using System;
 using System.Diagnostics;

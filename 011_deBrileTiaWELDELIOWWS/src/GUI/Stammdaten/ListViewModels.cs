@@ -4,7 +4,7 @@ using de.BrileTia.WELDELIO.WWS.GUI.Stammdaten;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Permissions;
 using de.BrileTia.WELDELIO.WWS.Resources;
-using de.BrileTia.UI;
+using static de.BrileTia.UI.AppEx;
 using System.Collections.Generic;
 using System.Windows;
 
@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		protected override ItemEditResultWithItemCollection<Versandart> CreateNew()
 		{
-			var textEingabe = new TextEingabe(AppEx.CurrentAppEx.FindString("createShippingSpecie"), false);
+			var textEingabe = new TextEingabe(CurrentAppEx.FindString("createShippingSpecie"));
 
 			if (textEingabe.ShowDialog() == true)
 			{
@@ -52,7 +52,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 		{
 			// This entry only labels the "add new" row of the list; its text comes from the
 			// resource strings, not from the database.
-			return new Versandart { Bezeichnung = AppEx.CurrentAppEx.FindString("comboboxAddNewItem") };
+			return new Versandart { Bezeichnung = CurrentAppEx.FindString("comboboxAddNewItem") };
 		}
 
 		protected override IOrderByBuilder GetDefaultOrderBy()
@@ -63,7 +63,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		protected override ItemEditResult UpdateSelectedItem(ref Versandart item)
 		{
-			var textEingabe = new TextEingabe(AppEx.CurrentAppEx.FindString("editShippingSpecie"), false) { Text = item.Bezeichnung };
+			var textEingabe = new TextEingabe(CurrentAppEx.FindString("editShippingSpecie")) { Text = item.Bezeichnung };
 			var result = textEingabe.ShowDialog() == true;
 
 			// The permission is checked only after the dialog closes, so a user without it can
@@ -98,7 +98,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		protected override ItemEditResultWithItemCollection<LieferantenFachgebiet> CreateNew()
 		{
-			var textEingabe = new TextEingabe(AppEx.CurrentAppEx.FindString("createSupplierSubjectArea"), false);
+			var textEingabe = new TextEingabe(CurrentAppEx.FindString("createSupplierSubjectArea"));
 
 			if (textEingabe.ShowDialog() != true)
 			{
@@ -109,7 +109,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		protected override ItemEditResult UpdateSelectedItem(ref LieferantenFachgebiet item)
 		{
-			var textEingabe = new TextEingabe(AppEx.CurrentAppEx.FindString("editSupplierSubjectArea"), false) { Text = item.Bezeichnung };
+			var textEingabe = new TextEingabe(CurrentAppEx.FindString("editSupplierSubjectArea")) { Text = item.Bezeichnung };
 
 			if (textEingabe.ShowDialog() != true)
 			{
@@ -190,7 +190,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 		{
 			// Both Kuerzel and Bezeichnung are filled because the list is sorted and shown by
 			// Kuerzel.
-			return new MwStSatz { Kuerzel = AppEx.CurrentAppEx.FindString("newAllUpperCase"), Bezeichnung = AppEx.CurrentAppEx.FindString("comboboxAddNewItem") };
+			return new MwStSatz { Kuerzel = CurrentAppEx.FindString("newAllUpperCase"), Bezeichnung = CurrentAppEx.FindString("comboboxAddNewItem") };
 		}
 
 		protected override IOrderByBuilder GetDefaultOrderBy()
@@ -235,7 +235,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		protected override ZahlungsBedingung GetAddCreateNewEntryEntryItem()
 		{
-			return new ZahlungsBedingung { Kuerzel = AppEx.CurrentAppEx.FindString("newAllUpperCase"), Bezeichnung = AppEx.CurrentAppEx.FindString("comboboxAddNewItem") };
+			return new ZahlungsBedingung { Kuerzel = CurrentAppEx.FindString("newAllUpperCase"), Bezeichnung = CurrentAppEx.FindString("comboboxAddNewItem") };
 		}
 
 		protected override IOrderByBuilder GetDefaultOrderBy()

@@ -167,6 +167,22 @@ namespace de.BrileTia.Data.SQL.Builder
 	}
 
 	/// <summary>
+	/// A table source under another name: `Table` AS `Alias`.
+	/// </summary>
+	public class TableAlias : ITableSource
+	{
+		public ITableSource From { get; set; }
+
+		public string Alias { get; set; }
+
+		public void WriteSource(SqlWriter writer)
+		{
+			this.From.WriteSource(writer);
+			writer.Append(" AS ").Name(this.Alias);
+		}
+	}
+
+	/// <summary>
 	/// An aggregate function over a field, e.g. COUNT(*) or SUM(`T`.`Menge`).
 	/// </summary>
 	public abstract class AggregateField : SelectFieldBase

@@ -74,6 +74,20 @@ namespace de.BrileTia.Data.SQL.Builder
 			return and;
 		}
 
+		/// <summary>
+		/// The HAVING as an AND group, like <see cref="GetWhereAsAnd"/>.
+		/// </summary>
+		public AndWhere GetHavingAsAnd()
+		{
+			if (!(this.Having is AndWhere and))
+			{
+				and = this.Having == null ? new AndWhere() : new AndWhere(this.Having);
+				this.Having = and;
+			}
+
+			return and;
+		}
+
 		public override void WriteQuery(SqlWriter writer)
 		{
 			writer.Clause("SELECT");

@@ -130,7 +130,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
 
             s.Fields = new FieldCollection {
                 s.Fields,
-                Field.FromMappableObject<Objects.Auftrag, AuftragsBestandItem>(nameof(AuftragsBestandItem.Status), nameof(AuftragsBestandItem.StatusAuftrag)),
+                Field.FromMappableObject<Objects.Auftrag, AuftragsBestandItem>(nameof(Objects.Auftrag.Status), nameof(AuftragsBestandItem.StatusAuftrag)),
                 new SubqueryField {
                     Select = new SelectBuilder {
                         Fields = Sum.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.Menge)),

@@ -32,7 +32,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
         {
             Fields = new FieldCollection()
             {
-                FromMappableObject<Bestellung, NotificationMappableObjectID<BestellungErstellenBearbeiten>>(nameof(Bestellung.ID), nameof(Notification.ID)),
+                FromMappableObject<Bestellung, NotificationMappableObjectID<BestellungErstellenBearbeiten>>(nameof(Bestellung.ID), nameof(NotificationMappableObjectID<BestellungErstellenBearbeiten>.ID)),
                 FromMappableObject<Bestellung, Notification>(nameof(Bestellung.FaelligAm), nameof(Notification.DueOn)),
                 FromMappableObject<Lieferant, Notification>(nameof(Lieferant.Name), nameof(Notification.Name)),
                 FromMappableObject<Auftrag, Notification>(nameof(Auftrag.AngebotAuftragNummer), nameof(Notification.Kommissionsnummer)),
@@ -62,7 +62,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
             Where = new AndWhere()
             {
                 FromMappableObject<Bestellung>(nameof(Bestellung.Status), Operator.LessThan, BestellungStatus.LieferungErhalten, true),
-                FieldComparer.FromNestedMappableObject<BestellungPosition, Calculation, BestellungPosition, BestellungPosition>(nameof(BestellungPosition.Menge), Operator.GreaterThan, nameof(BestellungPosition.MengeErhalten))
+                FieldComparer.FromNestedMappableObject<BestellungPosition, Calculation, BestellungPosition, BestellungPosition>(nameof(Calculation.Menge), Operator.GreaterThan, nameof(BestellungPosition.MengeErhalten))
             }
         };
     }

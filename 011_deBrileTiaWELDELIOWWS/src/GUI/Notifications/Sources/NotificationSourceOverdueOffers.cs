@@ -33,7 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
         {
             Fields = new FieldCollection()
             {
-                FromMappableObject<Angebot, NotificationMappableObjectID<AngebotErstellenBearbeiten>>(nameof(Angebot.ID), nameof(Notification.ID)),
+                FromMappableObject<Angebot, NotificationMappableObjectID<AngebotErstellenBearbeiten>>(nameof(Angebot.ID), nameof(NotificationMappableObjectID<AngebotErstellenBearbeiten>.ID)),
                 FromMappableObject<Angebot, Notification>(nameof(Angebot.FaelligAm), nameof(Notification.DueOn)),
                 FromMappableObject<Angebot, Notification>(nameof(Angebot.AngebotAuftragNummer), nameof(Notification.Kommissionsnummer)),
                 FromMappableObject<Kunde, Notification>(nameof(Kunde.Name), nameof(Notification.Name))
