@@ -594,7 +594,7 @@ namespace de.BrileTia.WELDELIO.WWS
 		private void NewWindow_LoadedFireOnce(object sender, RoutedEventArgs e)
 		{
 			MetroWindow window = sender as MetroWindow;
-			window.Loaded += NewWindow_LoadedFireOnce;
+			window.Loaded -= NewWindow_LoadedFireOnce;
 
 			// Removing blur animation makes the content blur switch instantly as the overlay is
 			// shown or hidden.
@@ -716,7 +716,7 @@ namespace de.BrileTia.WELDELIO.WWS
 				if (errors.Count > 0)
 					Application.Current.Dispatcher.Invoke(() =>
 					{
-						return MetroMessageBox.Show(string.Join(Environment.NewLine, errors), AppEx.AppFindString("error"), MessageBoxButton.OK, Owner: this.MainWindow);
+						return MetroMessageBox.Show(string.Join(Environment.NewLine, errors), AppEx.AppFindString("error"), MessageBoxButton.OK, owner: this.MainWindow);
 					});
 			}
 			catch (Exception)

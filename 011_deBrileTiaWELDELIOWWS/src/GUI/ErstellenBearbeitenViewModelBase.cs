@@ -1,3 +1,4 @@
+using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.Metro.Dialogs;

@@ -272,6 +272,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 		protected virtual UpdateBuilder GetUpdateCommand(T item) => item.ToUpdateBuilder();
 
+		/// <summary>
+		/// Drops the loaded items and starts loading the complete list again, on the dialog's dispatcher.
+		/// </summary>
+		protected void InitItems(ProgressDialog progress, Dispatcher dispatcher)
+		{
+			dispatcher.Invoke(() => { Items = null; return Items; });
+		}
+
 		protected override void Loaded()
 		{
 			base.Loaded();

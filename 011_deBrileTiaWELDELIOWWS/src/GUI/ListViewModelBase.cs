@@ -20,7 +20,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
     internal abstract partial class ListViewModelBase<T, TSelectedValue> :
         WELDELIOSearchableItemsList<T, TSelectedValue>,
-        IWWSItemsList<T, TSelectedValue>, Testing.ICommandTest
+        IWWSItemsList<T, TSelectedValue>, IWWSListSelectCommand, Testing.ICommandTest
         where T : IMappableWWSObject, new()
     {
         #region loadedEvent

@@ -83,7 +83,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                                                     // otherwise every public instance property of T.
                                                     if (p is IEnumerable<AuswahlBaseColumnInfo> list)
                                                       columnInfos = list.ToList();
-                                                    else if (p is AuswahlInfos auswahlInfos)
+                                                    else if (p is Metro.Dialogs.AuswahlInfos auswahlInfos)
                                                       columnInfos = auswahlInfos.GetColumns().ToList();
                                                     else if (p is ListView listView && listView.Dispatcher.Invoke(() => listView.View) is GridView gridView && listView.Dispatcher.Invoke(() => !gridView.Columns.IsEmpty()))
                                                     {
@@ -134,7 +134,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                                                     var mainObject = new AuswertungPrintListMainItem()
                                                     { ColumnInfos = columnInfos };
-                                                    PrintFormHelper.ShowListPageDocumentPaginatorPeview(info, mainObject, items, when: DateTime.Now, listName: printDocumentName, key: PrintFormKey.Auswetungsliste);
+                                                    PrintFormHelper.ShowListPageDocumentPaginatorPeview<AuswertungPrintListMainItem, T, de.BrileTia.Printing.Controls.XAMLListPage>(info, mainObject, items, DateTime.Now, printDocumentName, PrintFormKey.Auswetungsliste);
                                                   }, true);
                                                 }
                                                );

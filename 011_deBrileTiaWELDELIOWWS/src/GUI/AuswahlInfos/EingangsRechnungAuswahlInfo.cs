@@ -55,7 +55,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
                     AppEx.AppFindString("dueOn"), 
                     new Binding("DueOn")
                         {
-                            Converter = LSValueConverter< de.BrileTia.WELDELIO.WWS.Resources.Converter.NullableDateTimeToStringConverter>.Instance  
+                            Converter = LSValueConverter< de.BrileTia.UI.Converter.NullableDateTimeToStringConverter>.Instance  
                         }),
                 new AuswahlBaseColumnInfo(
                     AppEx.AppFindString("order"), 

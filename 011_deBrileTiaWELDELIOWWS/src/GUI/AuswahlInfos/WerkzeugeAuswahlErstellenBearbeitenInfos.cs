@@ -34,8 +34,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos {
                     SortPropertyName = "ArtikelBezeichnung"
                 },
                 new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("supplier"), "LieferantName"),
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum") { Converter = LSValueConverter<Resources.Converter.NullableDateTimeToStringConverter>.Instance }),
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("lastCheck"), new Binding("LetztePruefung") { Converter = LSValueConverter<Resources.Converter.NullableDateTimeToStringConverter>.Instance }),
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum") { Converter = LSValueConverter<de.BrileTia.UI.Converter.NullableDateTimeToStringConverter>.Instance }),
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("lastCheck"), new Binding("LetztePruefung") { Converter = LSValueConverter<de.BrileTia.UI.Converter.NullableDateTimeToStringConverter>.Instance }),
                 new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("cost"), new Binding("Rechnungsbetrag") { Converter = LSValueConverter<UI.Converter.NullableDecimalToStringConverter>.Instance })
             };
         }

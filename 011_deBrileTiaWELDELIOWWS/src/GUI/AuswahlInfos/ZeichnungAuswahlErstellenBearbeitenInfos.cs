@@ -63,7 +63,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos {
                 },
                 new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("designation"), "Bezeichnung"),
                 new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("fileLocation"), "Speicherort"),
-                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum"){ Converter = LSValueConverter<Resources.Converter.NullableDateTimeToStringConverter>.Instance })
+                new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum"){ Converter = LSValueConverter<de.BrileTia.UI.Converter.NullableDateTimeToStringConverter>.Instance })
             };
         }
 

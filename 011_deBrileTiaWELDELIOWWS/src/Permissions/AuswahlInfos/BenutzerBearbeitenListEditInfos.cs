@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions.AuswahlInfos
         private Button GetChangePasswordEditButton()
         {
             Button b = new Button();
-            b.SetResourceReference(Button.ToolTipProperty, nameof(IconResources.changePassword));
+            b.SetResourceReference(Button.ToolTipProperty, "changePassword");
             b.SetValue(Button.ContentProperty, new PackIconFontAwesome() { Kind = PackIconFontAwesomeKind.Key, Width = 8, Height = 8 });
             // The selected user is passed as the command parameter, so the commands act on the row
             // chosen in the list.
@@ -35,7 +35,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions.AuswahlInfos
         private Button GetDuplicateUserButton()
         {
             Button b = new Button();
-            b.SetResourceReference(Button.ToolTipProperty, nameof(IconResources.copy));
+            b.SetResourceReference(Button.ToolTipProperty, "copy");
             b.SetValue(Button.ContentProperty, new PackIconFontAwesome() { Kind = PackIconFontAwesomeKind.Copy, Width = 8, Height = 8 });
             b.SetBinding(Button.CommandParameterProperty, new Binding(nameof(ViewModel.SelectedItem)) { Source = ViewModel });
             b.SetBinding(Button.CommandProperty, new Binding(nameof(UserListEditViewModel.DuplicateUserCommand)) { Source = ViewModel });
