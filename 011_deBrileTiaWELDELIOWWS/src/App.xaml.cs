@@ -279,7 +279,7 @@ namespace de.BrileTia.WELDELIO.WWS
 			window.SetValue(MetroWindow.OverlayFadeInProperty, FindResource("OverlayFasterSemiFadeIn"));
 			window.SetValue(MetroWindow.OverlayFadeOutProperty, FindResource("OverlayFasterSemiFadeOut"));
 
-			if (!double.IsPositiveInfinity(window.MaxHeight))
+			if (double.IsPositiveInfinity(window.MaxHeight))
 				window.MaxHeight = SystemParameters.PrimaryScreenHeight;
 			if (double.IsPositiveInfinity(window.MaxWidth))
 				window.MaxWidth = SystemParameters.PrimaryScreenWidth;

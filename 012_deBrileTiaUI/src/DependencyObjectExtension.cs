@@ -13,12 +13,6 @@ namespace de.BrileTia.UI
         public static bool IsInDesignMode(this DependencyObject obj) => DesignerProperties.GetIsInDesignMode(obj);
 
         /// <summary>
-        /// True while the application runs in a XAML designer (for view models, which are no
-        /// elements).
-        /// </summary>
-        public static bool IsInDesignMode(this object obj) => DesignerProperties.GetIsInDesignMode(new DependencyObject());
-
-        /// <summary>
         /// True when neither the element nor any element below it in the logical tree has a
         /// validation error.
         /// </summary>
