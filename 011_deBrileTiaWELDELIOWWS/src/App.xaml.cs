@@ -682,7 +682,7 @@ namespace de.BrileTia.WELDELIO.WWS
 				if (!Directory.Exists(Config.Paths.TechnicalDrawingsAbsolute))
 					errors.Add(FindString("configErrorPathXForYNotFound", Config.Paths.TechnicalDrawingsAbsolute, AppEx.AppFindString("drawings")));
 				if (!Directory.Exists(Config.Paths.IncomingInvoicesAbsolute))
-					errors.Add(FindString("configErrorPathXForYNotFound", Config.Paths.IncomingInvoicesAbsolute, AppEx.AppFindString("drawings")));
+					errors.Add(FindString("configErrorPathXForYNotFound", Config.Paths.IncomingInvoicesAbsolute, AppEx.AppFindString("incomingInvoices")));
 				if (Config.SoftwareUsage.DefaultUnitType.HasValue)
 					ValidateCount(errors, "configErrorDefaultUnitType", new SelectBuilder()
 					{
