@@ -175,7 +175,7 @@ namespace ODBCImporter
 
 
 
-                    var tkz = reader["TKZ"]?.ToString();
+                    var tkz = reader["TKZ"].ChangeType<string>();
                     // A row without TKZ can still create the quote header above, but it adds no
                     // position.
                     if (tkz is null)
