@@ -131,7 +131,7 @@ namespace ODBCImporter
                             positionen = ibest.Item2;
                         }
 
-                        string tkz = reader["TKZ"]?.ToString();
+                        string tkz = reader["TKZ"].ChangeType<string>();
                         if (tkz == null)
                             continue;
 

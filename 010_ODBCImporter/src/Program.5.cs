@@ -357,7 +357,7 @@ namespace ODBCImporter
 
 
                                     string value = null;
-                                    string alteTKZ = reader["TKZ"]?.ToString();
+                                    string alteTKZ = reader["TKZ"].ChangeType<string>();
                                     if (alteTKZ != null)
                                     {
                                         value = reader["ANFNO"]?.ToString();

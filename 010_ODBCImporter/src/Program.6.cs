@@ -102,7 +102,7 @@ namespace ODBCImporter
 									{
 										eintrag = bestellungen[num.Value];
 									}
-									var tkz = reader["MBSTKZ"]?.ToString();
+									var tkz = reader["MBSTKZ"].ChangeType<string>();
 									if (tkz != null)
 									{
 										var text = reader["ANFNO"]?.ToString();

@@ -135,7 +135,7 @@ namespace ODBCImporter
                                         (rech, positionen) = idToItemPair[id];
                                     }
 
-                                    string tkz = reader["TKZ"]?.ToString();
+                                    string tkz = reader["TKZ"].ChangeType<string>();
                                     if (tkz != null)
                                     {
                                         string anfno = reader["ANFNO"]?.ToString();

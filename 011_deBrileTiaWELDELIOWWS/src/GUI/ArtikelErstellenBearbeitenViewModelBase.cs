@@ -29,7 +29,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override SelectBuilder GetSearchItemcommand(string str)
         {
             var result = base.GetSearchItemcommand(str);
-            result.AddLieferantSelectAndJoin<Artikel>("StandartLieferant", "StandartLieferantName");
+            result.AddLieferantSelectAndJoin<Artikel>("StandartLieferant", "StandartLieferantName", true);
             // Wraps the base condition in an OR, so an article matches if the base criteria or any
             // of these four text columns contain the search text.
             result.Where = new OrWhere() { result.Where,
