@@ -16,7 +16,7 @@ using de.BrileTia.WELDELIO.WWS.WindowSettings;
 using WWS.Tests.Data;
 using Xunit;
 
-namespace WWS.Tests.Program
+namespace WWS.Tests.Start
 {
     /// <summary>
     /// Logging in by user name and password and the rights the user then holds.
