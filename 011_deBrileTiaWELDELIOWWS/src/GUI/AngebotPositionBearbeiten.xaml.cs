@@ -50,9 +50,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-            // The delete command runs on a worker thread and is not awaited, so the dialog closes
-            // with false right away and its result never reflects whether deletion succeeded.
-            Task.Run(() => this.deleteCommand.ExecuteIfEnabled(this.DataContext));
+            // The delete command takes the position and asks on the UI thread; the dialog then
+            // closes with false, so its result never reflects whether deletion succeeded.
+            this.deleteCommand.ExecuteIfEnabled(this.vModel.Item);
             this.DialogResult = false;
         }
 

@@ -102,14 +102,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 									Text = loca
 								};
 								if (te.ShowDialog() != true) return;
+								loca = te.Text;
 
 								// Writing the storage place also sets the sales order line's
 								// production status to Eingelagert in the same update.
 								ProgressDialog.Show((dlg, d) =>
 								{
-									// loca was assigned by the first progress dialog and is never
-									// updated from te.Text, so this writes back the value that was
-									// read, not what the user typed.
 									MySqlHandler.SqlExecuteNonQuery(GetSetStorageLocationSetNewLocationUpdateBuilder(loca, p));
 								}, true);
 							}

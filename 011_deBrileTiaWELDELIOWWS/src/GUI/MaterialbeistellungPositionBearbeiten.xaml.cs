@@ -52,12 +52,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// </summary>
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-            // The data context is read on the UI thread before the task starts, since the task
-            // must not touch the window's dependency properties.
-            object dataContext = base.DataContext;
-            // The command runs on a pool thread and is not awaited; any UI work inside it has to
-            // marshal back to the dispatcher.
-            Task.Run(() => this.deleteCommand.ExecuteIfEnabled(dataContext));
+            // The delete command takes the position and asks on the UI thread.
+            this.deleteCommand.ExecuteIfEnabled(this.vModel.Item);
             this.DialogResult = false;
         }
 
