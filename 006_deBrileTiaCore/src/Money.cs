@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 
 namespace de.BrileTia.Core
@@ -8,6 +9,7 @@ namespace de.BrileTia.Core
 	/// given in percent, e.g. 19 for 19 %.
 	/// </summary>
 	[Serializable]
+	[TypeConverter(typeof(MoneyConverter))]
 	public struct Money : IComparable, IComparable<Money>, IEquatable<Money>, IFormattable
 	{
 		public Money(decimal value)
@@ -93,5 +95,22 @@ namespace de.BrileTia.Core
 		public override string ToString() => this.ToString("N2");
 
 		#endregion
+	}
+
+	/// <summary>
+	/// Converts an amount to and from its text, so an entered amount can be bound to a Money.
+	/// </summary>
+	public class MoneyConverter : TypeConverter
+	{
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+
+		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+		{
+			if (value is string text)
+			{
+				return new Money(decimal.Parse(text, NumberStyles.Number, culture ?? CultureInfo.CurrentCulture));
+			}
+			return base.ConvertFrom(context, culture, value);
+		}
 	}
 }
