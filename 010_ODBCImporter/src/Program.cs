@@ -1,4 +1,5 @@
 using de.BrileTia.Core;
+using de.BrileTia.Core.IO;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL;
 using de.BrileTia.WELDELIO.WWS.Objects;

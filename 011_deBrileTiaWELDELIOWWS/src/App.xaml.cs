@@ -1,5 +1,6 @@
 using de.BrileTia.Core;
 using de.BrileTia.Core.Diagnostics;
+using de.BrileTia.Core.IO;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;

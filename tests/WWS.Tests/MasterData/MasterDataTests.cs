@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using de.BrileTia.Core.IO;
 using System.Linq;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;

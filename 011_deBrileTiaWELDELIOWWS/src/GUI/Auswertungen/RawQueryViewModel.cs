@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using de.BrileTia.Core;
+using de.BrileTia.Core.IO;
 using de.BrileTia.Core.UI;
 using de.BrileTia.Data;
 using de.BrileTia.Metro.Dialogs;

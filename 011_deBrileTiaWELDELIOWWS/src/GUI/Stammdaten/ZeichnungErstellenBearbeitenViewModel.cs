@@ -1,3 +1,4 @@
+using de.BrileTia.Core.IO;
 using de.BrileTia.Core.UI;
 using de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos;
 using de.BrileTia.WELDELIO.WWS.Objects;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-namespace de.BrileTia.Core
+namespace de.BrileTia.Core.IO
 {
 	public static class CSVUtility
 	{

@@ -1,4 +1,4 @@
-namespace de.BrileTia.Core
+namespace de.BrileTia.Core.IO
 {
     public static class EscapeExtensions
     {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace de.BrileTia.Core.UI
+namespace de.BrileTia.Core.IO
 {
     /// <summary>
     /// File operations that report their progress, e.g. to a progress dialog.
