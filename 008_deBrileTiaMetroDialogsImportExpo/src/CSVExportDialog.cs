@@ -1,3 +1,4 @@
+using de.BrileTia.Core.IO;
 using de.BrileTia.Core.Mapper;
 using Microsoft.Win32;
 using System;
@@ -47,19 +48,10 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport
                 if (columns == null)
                 {
                     columns = values.Keys.ToList();
-                    WriteRow(writer, columns, separator);
+                    CSVUtility.WriteCSVLine(writer, columns, separator);
                 }
-                WriteRow(writer, columns.Select(c => values.TryGetValue(c, out object value) ? Convert.ToString(value, CultureInfo.InvariantCulture) : null), separator);
+                CSVUtility.WriteCSVLine(writer, columns.Select(c => values.TryGetValue(c, out object value) ? Convert.ToString(value, CultureInfo.InvariantCulture) : null), separator);
             }
-        }
-
-        /// <summary>
-        /// Cells holding the separator, a quote or a line break are quoted, with quotes doubled.
-        /// </summary>
-        private static void WriteRow(TextWriter writer, IEnumerable<string> cells, char separator)
-        {
-            writer.WriteLine(string.Join(separator.ToString(), cells.Select(cell =>
-                cell != null && cell.IndexOfAny(new[] { separator, '"', '\r', '\n' }) >= 0 ? "\"" + cell.Replace("\"", "\"\"") + "\"" : cell)));
         }
     }
 }

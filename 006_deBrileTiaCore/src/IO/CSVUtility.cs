@@ -12,8 +12,7 @@ namespace de.BrileTia.Core.IO
 		/// </summary>
 		public static void WriteCSVLine(TextWriter writer, IEnumerable<string> cells, char separator = ';')
 		{
-			writer.WriteLine(string.Join(separator.ToString(), cells.Select(cell =>
-				cell != null && cell.IndexOfAny(new[] { separator, '"', '\r', '\n' }) >= 0 ? "\"" + cell.Replace("\"", "\"\"") + "\"" : cell)));
+			writer.WriteLine(string.Join(separator.ToString(), cells.Select(cell => cell.Escape(separator))));
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
         public static bool IsWindowOpen(Type windowType) => windowType != null && Application.Current.Windows.OfType<Window>().Any(w => w.GetType() == windowType);
 
-        public static object OpenWindow(Type windowType, FrameworkElement opener)
+        public static object OpenWindow(Type windowType)
         {
             if (windowType == null)
                 return null;
@@ -95,7 +95,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public Type GetWindowType() => WindowType;
         public bool IsWindowOpen() => WindowOpener.IsWindowOpen(WindowType);
-        public object OpenWindow() => WindowOpener.OpenWindow(WindowType, this);
+        public object OpenWindow() => WindowOpener.OpenWindow(WindowType);
     }
 
     /// <summary>
@@ -113,6 +113,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public Type GetWindowType() => WindowType;
         public bool IsWindowOpen() => WindowOpener.IsWindowOpen(WindowType);
-        public object OpenWindow() => WindowOpener.OpenWindow(WindowType, this);
+        public object OpenWindow() => WindowOpener.OpenWindow(WindowType);
     }
 }

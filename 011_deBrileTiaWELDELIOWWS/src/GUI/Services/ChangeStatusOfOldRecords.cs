@@ -12,35 +12,34 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
         /// <summary>
         /// Marks every invoice due on or before the day as paid.
         /// </summary>
-        public static void SetBillsPaid(DateTime dueOnOrBefore) {
-            // The status filter is "at most Bezahlt", so every status ordered at or below it
-            // is set to Bezahlt, and rows already Bezahlt are rewritten unchanged.
-            UpdateBuilder update = new UpdateBuilder() {
-                SetList = KeyValuePair.FromMappableObject<Rechnung>("Status", RechnungStatus.Bezahlt, true),
-                TableName = TableName.FromMappableObject<Rechnung>(),
-                Where = new AndWhere() {
-                    FieldValueComparer.FromMappableObject<Rechnung>("Status", Operator.SmallerThanOrEqual, RechnungStatus.Bezahlt, true),
-                    FieldValueComparer.FromMappableObject<Rechnung>("FaelligAm", Operator.SmallerThanOrEqual, EndOfDay(dueOnOrBefore), true)
-                }
-            };
-            ConnectionHandler.SqlExecuteNonQuery(update);
-        }
+        /// <remarks>
+        /// The status filter is "at most Bezahlt", so every status ordered at or below it is set
+        /// to Bezahlt, and rows already Bezahlt are rewritten unchanged.
+        /// </remarks>
+        public static void SetBillsPaid(DateTime dueOnOrBefore) => SetStatusOfDue<Rechnung>(RechnungStatus.Bezahlt, dueOnOrBefore);
 
         /// <summary>
         /// Marks every offer due on or before the day as rejected.
         /// </summary>
-        public static void SetOffersRejected(DateTime dueOnOrBefore) {
-            // "At most AngebotAbgelehnt" includes offers already AngebotAbgelehnt, so those are rewritten
-            // with the same value.
-            UpdateBuilder update = new UpdateBuilder() {
-                SetList = KeyValuePair.FromMappableObject<Angebot>("Status", AngebotStatus.AngebotAbgelehnt, true),
-                TableName = TableName.FromMappableObject<Angebot>(),
+        /// <remarks>
+        /// "At most AngebotAbgelehnt" includes offers already AngebotAbgelehnt, so those are
+        /// rewritten with the same value.
+        /// </remarks>
+        public static void SetOffersRejected(DateTime dueOnOrBefore) => SetStatusOfDue<Angebot>(AngebotStatus.AngebotAbgelehnt, dueOnOrBefore);
+
+        /// <summary>
+        /// Sets the status on every row of T whose status is at most that status and that is due
+        /// on or before the day.
+        /// </summary>
+        private static void SetStatusOfDue<T>(object status, DateTime dueOnOrBefore) {
+            ConnectionHandler.SqlExecuteNonQuery(new UpdateBuilder() {
+                SetList = KeyValuePair.FromMappableObject<T>("Status", status, true),
+                TableName = TableName.FromMappableObject<T>(),
                 Where = new AndWhere() {
-                    FieldValueComparer.FromMappableObject<Angebot>("Status", Operator.SmallerThanOrEqual, AngebotStatus.AngebotAbgelehnt, true),
-                    FieldValueComparer.FromMappableObject<Angebot>("FaelligAm", Operator.SmallerThanOrEqual, EndOfDay(dueOnOrBefore), true)
+                    FieldValueComparer.FromMappableObject<T>("Status", Operator.SmallerThanOrEqual, status, true),
+                    FieldValueComparer.FromMappableObject<T>("FaelligAm", Operator.SmallerThanOrEqual, EndOfDay(dueOnOrBefore), true)
                 }
-            };
-            ConnectionHandler.SqlExecuteNonQuery(update);
+            });
         }
 
         private static DateTime EndOfDay(DateTime day) => day.Date.AddDays(1).AddSeconds(-1);
