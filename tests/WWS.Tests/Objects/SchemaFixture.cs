@@ -24,25 +24,25 @@ namespace WWS.Tests.Objects
     }
 
     /// <summary>
-    /// A fresh database wws_test_schema (next to the test database) with the program's schema.sql.
+    /// A fresh database named as the test database with _schema (next to it) with the program's
+    /// schema.sql.
     /// </summary>
     public sealed class SchemaFixture : IDisposable
     {
-        public const string DatabaseName = "wws_test_schema";
-
         public SchemaFixture()
         {
             var builder = new MySqlConnectionStringBuilder(Environment.GetEnvironmentVariable("WWS_TEST_CONNECTION") ?? "Server=127.0.0.1;Port=3306;User ID=wws;Password=wws;Database=wws_test");
+            var databaseName = builder.Database + "_schema";
             builder.Database = "";
             using (var connection = new MySqlConnection(builder.ConnectionString))
             {
                 connection.Open();
-                Run(connection, $"DROP DATABASE IF EXISTS {DatabaseName}; CREATE DATABASE {DatabaseName} CHARACTER SET utf8mb4");
-                connection.ChangeDatabase(DatabaseName);
+                Run(connection, $"DROP DATABASE IF EXISTS {databaseName}; CREATE DATABASE {databaseName} CHARACTER SET utf8mb4");
+                connection.ChangeDatabase(databaseName);
                 Run(connection, File.ReadAllText(SchemaFile));
             }
 
-            builder.Database = DatabaseName;
+            builder.Database = databaseName;
             Handler = new SchemaHandler(builder);
             Handler.Connect();
         }
