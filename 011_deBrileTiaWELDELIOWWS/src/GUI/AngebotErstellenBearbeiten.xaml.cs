@@ -78,6 +78,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				!createNewOnInit)
 			{
 				vModel.SearchText = searchText;
+				vModel.SearchCommand.Execute(null);
 			}
 		}
 

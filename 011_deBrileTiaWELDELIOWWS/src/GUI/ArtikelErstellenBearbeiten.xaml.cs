@@ -79,6 +79,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				e.Value is string searchText)
 			{
 				vModel.SearchText = searchText;
+				vModel.SearchCommand.Execute(null);
 			}
 		}
 

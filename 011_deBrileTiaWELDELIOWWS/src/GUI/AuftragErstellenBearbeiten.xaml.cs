@@ -79,7 +79,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             if (App.Config.SoftwareUsage.ReopenAtLastItem && string.IsNullOrEmpty(this.vModel.SearchText))
             {
                 if (e.Value is string)
+                {
                     this.vModel.SearchText = (string)e.Value;
+                    this.vModel.SearchCommand.Execute(null);
+                }
             }
         }
 

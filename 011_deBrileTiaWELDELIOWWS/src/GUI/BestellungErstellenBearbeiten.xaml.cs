@@ -53,7 +53,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       // The last search is only restored when the setting is on and the search box is still empty,
       // so a search that is already set wins.
       if (App.Config.SoftwareUsage.ReopenAtLastItem && string.IsNullOrEmpty(this.vModel.SearchText) && e.Value is string)
+      {
         this.vModel.SearchText = (string)e.Value;
+        this.vModel.SearchCommand.Execute(null);
+      }
     }
     private void WindowStatesHandler_PreviewSaveEvent(SaveWindowState.SaveWindowStates source, Core.LSGenericEventArgs<SaveWindowState.StateObject> e)
     {

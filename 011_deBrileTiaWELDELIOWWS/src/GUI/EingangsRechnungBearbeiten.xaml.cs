@@ -63,6 +63,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			if (App.Config.SoftwareUsage.ReopenAtLastItem && string.IsNullOrEmpty(vModel.SearchText) && e.Value is string)
 			{
 				vModel.SearchText = (string)e.Value;
+				vModel.SearchCommand.Execute(null);
 			}
 		}
 

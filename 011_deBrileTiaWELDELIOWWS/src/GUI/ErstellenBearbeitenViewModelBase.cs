@@ -4,6 +4,8 @@ using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
 using de.BrileTia.WELDELIO.WWS.Objects;
+using de.BrileTia.WELDELIO.WWS.Permissions;
+using de.BrileTia.WELDELIO.WWS.Resources.Controls;
 using de.BrileTia.WELDELIO.WWS.Testing;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,12 +16,12 @@ using System.Windows.Threading;
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
     /// <summary>
-    /// Base for the windows that create and edit one record: a search text loads the record (one
-    /// match directly, otherwise through the selection dialog), NeuCommand starts a new one and
-    /// SaveCommand inserts or updates it. Subclasses hook in through PreLoad, WhileLoad, PostLoad,
-    /// PreSave, PostSave and PostDelete.
+    /// Base for the windows that create and edit one record: SearchCommand loads the record of the
+    /// search text (one match directly, otherwise through the selection dialog), NeuCommand starts
+    /// a new one and SaveCommand inserts or updates it. Subclasses hook in through PreLoad,
+    /// WhileLoad, PostLoad, PreSave, PostSave and PostDelete.
     /// </summary>
-    internal abstract class ErstellenBearbeitenViewModelBase<T> : NotifyBase, ICommandTest where T : MappableObjectID, new()
+    internal abstract class ErstellenBearbeitenViewModelBase<T> : NotifyBase, ICommandTest, IErstellenBarbeitenDialogHeaderViewModel where T : MappableObjectID, new()
     {
         private RelayICommand _DeleteCommand;
         private bool _IsItemInsertedIntoDatabase;
@@ -27,8 +29,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         private T _Item;
         private RelayICommand _NeuCommand;
         private RelayICommand _SaveCommand;
+        private RelayICommand _SearchCommand;
         private string _SearchText;
+        private RelayICommand _SelectItemInAuswahlDialogCommand;
         private bool _UnsavedChanges;
+
+        public event LSValueEventHandler<IIsLoading, bool> IsLoadingChanged;
 
         protected static AppEx CurrentAppEx => AppEx.CurrentAppEx;
 
@@ -61,6 +67,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             }
         }
 
+        public bool HasSearchText => !string.IsNullOrWhiteSpace(SearchText);
+
         /// <summary>
         /// False for a new item until its first save, so the save inserts instead of updating.
         /// </summary>
@@ -73,8 +81,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         public bool IsLoading
         {
             get { return _IsLoading; }
-            protected set { _IsLoading = value; RaisePropertyChanged(); }
+            protected set { _IsLoading = value; RaisePropertyChanged(); IsLoadingChanged?.Invoke(this, new LSGenericEventArgs<bool>(value)); }
         }
+
+        public bool IsItemSelected => Item != null;
 
         public virtual T Item
         {
@@ -87,6 +97,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 if (_Item != null)
                     _Item.PropertyChanged += Item_PropertyChanged;
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(IsItemSelected));
             }
         }
 
@@ -99,13 +110,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     {
                         if (!AskSaveUnsavedChanges())
                             return;
-                        PreLoad();
+                        // Without a new item (choice cancelled, no permission) the loaded one stays.
                         var item = GetNewEmptyItem();
-                        _SearchText = null;
-                        RaisePropertyChanged(nameof(SearchText));
+                        if (item == null)
+                            return;
+                        PreLoad();
+                        SearchText = null;
                         IsItemInsertedIntoDatabase = false;
                         Item = item;
                         UnsavedChanges = false;
+                        PostLoad(item);
                     });
                 return _NeuCommand;
             }
@@ -121,6 +135,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                         var item = Item;
                         var insert = !IsItemInsertedIntoDatabase;
                         var saved = false;
+                        if (insert)
+                            item.TrySetCreateInfo();
+                        else
+                            item.TrySetChangeInfo();
                         ProgressDialog.Show((dlg, d) =>
                         {
                             dlg.Title = AppEx.AppFindString("working");
@@ -141,29 +159,59 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                         IsItemInsertedIntoDatabase = true;
                         UnsavedChanges = false;
                         // The search text now names the saved record, so a reopened window finds it.
-                        _SearchText = item.ID.ToString();
-                        RaisePropertyChanged(nameof(SearchText));
+                        SearchText = item.ID.ToString();
+                        // The child lists of the inserted record are built for its new ID.
+                        if (insert)
+                        {
+                            PreLoad();
+                            PostLoad(item);
+                        }
                     });
                 return _SaveCommand;
             }
         }
 
         /// <summary>
-        /// Setting it loads the record it finds; with unsaved changes the user is asked first.
+        /// Loads the record that SearchText finds; with unsaved changes the user is asked first.
+        /// </summary>
+        public ICommand SearchCommand
+        {
+            get
+            {
+                if (_SearchCommand == null)
+                    _SearchCommand = new RelayICommand(p => HasSearchText && !IsLoading, p =>
+                    {
+                        if (AskSaveUnsavedChanges())
+                            LoadItem(SearchText, null);
+                    });
+                return _SearchCommand;
+            }
+        }
+
+        /// <summary>
+        /// Setting it loads nothing; SearchCommand searches for it.
         /// </summary>
         public string SearchText
         {
             get { return _SearchText; }
             set
             {
-                if (!AskSaveUnsavedChanges())
-                {
-                    RaisePropertyChanged();
-                    return;
-                }
                 _SearchText = value;
                 RaisePropertyChanged();
-                LoadItem(value, null);
+                RaisePropertyChanged(nameof(HasSearchText));
+            }
+        }
+
+        /// <summary>
+        /// Loads the record picked in the selection dialog.
+        /// </summary>
+        public ICommand SelectItemInAuswahlDialogCommand
+        {
+            get
+            {
+                if (_SelectItemInAuswahlDialogCommand == null)
+                    _SelectItemInAuswahlDialogCommand = new RelayICommand(p => !IsLoading, p => SetSearchTextDBIDSearch(SelectItemInAuswahlDialog(SearchText)));
+                return _SelectItemInAuswahlDialogCommand;
             }
         }
 
@@ -202,9 +250,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             if (id == null || !AskSaveUnsavedChanges())
                 return false;
-            _SearchText = id.ToString();
-            RaisePropertyChanged(nameof(SearchText));
-            return LoadItem(_SearchText, id);
+            SearchText = id.ToString();
+            return LoadItem(SearchText, id);
         }
 
         protected virtual DeleteBuilder GetDeleteCommand(T item) => item.ToDeleteBuilder();
@@ -251,7 +298,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         }
 
         /// <summary>
-        /// Runs on the UI thread after the loaded item became Item.
+        /// Runs on the UI thread after the loaded or new item became Item, and after its insert.
         /// </summary>
         protected virtual void PostLoad(T item)
         {
@@ -349,9 +396,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 var selectedID = SelectItemInAuswahlDialog(searchText);
                 if (selectedID == null)
                     return false;
-                _SearchText = selectedID.ToString();
-                RaisePropertyChanged(nameof(SearchText));
-                return LoadItem(_SearchText, selectedID);
+                SearchText = selectedID.ToString();
+                return LoadItem(SearchText, selectedID);
             }
 
             IsLoading = true;

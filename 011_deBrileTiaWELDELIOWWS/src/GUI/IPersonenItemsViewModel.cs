@@ -9,6 +9,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     internal interface IPersonenItemsViewModel<out T> where T : Person
     {
         ICommand SaveCommand { get; }
+        ICommand SearchCommand { get; }
         string SearchText { get; set; }
         bool UnsavedChanges { get; }
         /// <summary>

@@ -72,6 +72,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // Reopens at the last item only when enabled and no search text is set yet.
             if (App.Config.SoftwareUsage.ReopenAtLastItem && string.IsNullOrEmpty(this.vModel.SearchText) && e.Value is string searchText) {
                 this.vModel.SearchText = searchText;
+                this.vModel.SearchCommand.Execute(null);
             }
         }
 

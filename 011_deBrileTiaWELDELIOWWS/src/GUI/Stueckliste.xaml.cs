@@ -49,6 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 if (e.Value is string last)
                 {
                     this.vModel.SearchText = last;
+                    this.vModel.SearchCommand.Execute(null);
                 }
             }
         }

@@ -50,6 +50,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             // no search text is already set, so text set before loading is not overwritten.
             if (App.Config.SoftwareUsage.ReopenAtLastItem && string.IsNullOrEmpty(this.vModel.SearchText) && e.Value is string searchText) {
                 this.vModel.SearchText = searchText;
+                this.vModel.SearchCommand.Execute(null);
             }
         }
 
