@@ -109,6 +109,12 @@ CREATE TABLE Mitarbeiter (
   IsSuperuser TINYINT(1)
 );
 
+-- The first user, an enabled superuser, to log in to a fresh database: user admin, password
+-- admin (salted hash as PermissionManager.GeneratePasswordHash writes it). Change the password
+-- after the first login.
+INSERT INTO Mitarbeiter (Benutzername, Anzeigename, Kennwort, IsCEO, IsEnabled, IsSuperuser)
+VALUES ('admin', 'Administrator', 'KbW/9pCG+kpC/PJ3V/dCEw==$xEjRrRnnotMyC95mDAFBaMJFbRCHpqEF8qfGYUjWPlQ=', 0, 1, 1);
+
 CREATE TABLE MitarbeiterRecht (
   idMitarbeiter BIGINT NOT NULL,
   Permission BIGINT UNSIGNED NOT NULL,
