@@ -251,11 +251,35 @@ namespace de.BrileTia.WELDELIO.WWS
 			}
 		}
 
+		/// <summary>
+		/// With LogQuerys on, every command the current connection handler creates is written to a
+		/// new log file in DebugDir.
+		/// </summary>
 		internal static void SetDebugSettings()
 		{
 			Directory.CreateDirectory(DebugDir);
-			debugQueryLogFileWriter?.Dispose();
-			debugQueryLogFileWriter = null;
+			lock (debugQueryLogFileSteamLock)
+			{
+				debugQueryLogFileWriter?.Dispose();
+				debugQueryLogFileWriter = null;
+				ConnectionHandler.Current.CommandCreation -= DebugQueryLog_CommandCreation;
+				if (Config.Debug.LogQuerys)
+				{
+					debugQueryLogFileWriter = new StreamWriter(Path.Combine(DebugDir, $"Querys_{DateTime.Now:yyyyMMdd_HHmmss}.log")) { AutoFlush = true };
+					ConnectionHandler.Current.CommandCreation += DebugQueryLog_CommandCreation;
+				}
+			}
+		}
+
+		private static void DebugQueryLog_CommandCreation(object sender, ConnectionHandler.CommandCreationEventArgs e)
+		{
+			// Commands are created on any thread.
+			lock (debugQueryLogFileSteamLock)
+			{
+				debugQueryLogFileWriter?.WriteLine($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {e.DbCommand.CommandText}");
+				foreach (System.Data.Common.DbParameter parameter in e.DbCommand.Parameters)
+					debugQueryLogFileWriter?.WriteLine($"\t{parameter.ParameterName} = {parameter.Value}");
+			}
 		}
 
 		protected override TTargetWindow OnSendCommandToWindowOpenNewWindow<TTargetWindow, TParam>()
