@@ -290,15 +290,14 @@ namespace de.BrileTia.WELDELIO.WWS.Factories
 
         private static void SetProgressMessageCreatingElement(IProgress progress, string elementNameResourceKey)
         {
-            // The resource key is passed in as an argument, so the element name is filled into the
-            // format string.
-            var message = AppEx.AppFindString("creatingXDotDotDot", elementNameResourceKey);
+            // The element's name, looked up under its resource key, is filled into the format string.
+            var message = AppEx.AppFindString("creatingXDotDotDot", AppEx.AppFindString(elementNameResourceKey));
             progress.TrySetMessage(message);
         }
 
         private static void SetProgressMessageSearchingForExistingElement(IProgress progress, string elementNameResourceKey)
         {
-            var message = AppEx.AppFindString("searchingForExistingXDotDotDot", elementNameResourceKey);
+            var message = AppEx.AppFindString("searchingForExistingXDotDotDot", AppEx.AppFindString(elementNameResourceKey));
             progress.TrySetMessage(message);
         }
         #endregion
