@@ -37,7 +37,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     {
                         // Creating an order needs a loaded quote with at least one position and an
                         // assigned customer.
-                        if (Item != null && Positionen?.Items.Count > 0)
+                        if (Item != null && Positionen?.Items?.Count > 0)
                             return Item.KundeID.HasValue;
 
                         return false;
@@ -103,7 +103,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_PrintOfferCommand == null)
-                    _PrintOfferCommand = new RelayICommand<PrintFlags?>(delegate (PrintFlags? p) { return p.HasValue && Item != null && Positionen?.Items.Count > 0; }, delegate (PrintFlags? p)
+                    _PrintOfferCommand = new RelayICommand<PrintFlags?>(delegate (PrintFlags? p) { return p.HasValue && Item != null && Positionen?.Items?.Count > 0; }, delegate (PrintFlags? p)
                     {
                         Print(p, PrintFormKey.Angebot);
                     });
@@ -118,7 +118,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_PrintOfferPositionsCommand == null)
-                    _PrintOfferPositionsCommand = new RelayICommand<PrintFlags?>(delegate (PrintFlags? p) { return p.HasValue && Item != null && Positionen?.Items.Count > 0; }, delegate (PrintFlags? p)
+                    _PrintOfferPositionsCommand = new RelayICommand<PrintFlags?>(delegate (PrintFlags? p) { return p.HasValue && Item != null && Positionen?.Items?.Count > 0; }, delegate (PrintFlags? p)
                     {
                         Print(p, PrintFormKey.AngebotPositionen);
                     });
