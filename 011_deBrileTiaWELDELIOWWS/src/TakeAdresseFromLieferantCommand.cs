@@ -6,10 +6,9 @@ namespace de.BrileTia.WELDELIO.WWS
 	#region Class: TakeAdresseFromLieferantCommand
 
 	/// <summary>
-	/// Takes an address from a supplier into the target. Lookup is typed as a general Person, not
-	/// as a more specific supplier type.
+	/// Takes an address from a supplier into the target.
 	/// </summary>
-	public class TakeAdresseFromLieferantCommand : TakeAdresseFromPersonCommand<Person>
+	public class TakeAdresseFromLieferantCommand : TakeAdresseFromPersonCommand<Lieferant>
 	{
 		#region Construction
 
