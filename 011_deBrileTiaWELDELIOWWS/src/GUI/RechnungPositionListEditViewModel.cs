@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -25,6 +26,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         public override void InitForTesting()
         {
             DummyItem.UpdateWWSProperties(MySqlHandler.SelectSingleForCommandTesting<RechnungPosition>());
+        }
+
+        protected override RechnungPosition CreatePositionFromArtikel(Artikel artikel, RechnungPosition parent, IEnumerable<int> reservedPositionNumbers)
+        {
+            // New positions are stored under this invoice.
+            var position = base.CreatePositionFromArtikel(artikel, parent, reservedPositionNumbers);
+            position.RechnungID = Rechnung.ID;
+            return position;
         }
 
         protected override SelectBuilder GetBaseSelectCommand()
