@@ -47,7 +47,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override SelectBuilder GetSearchItemcommand(string str)
         {
             var sb = base.GetSearchItemcommand(str);
-            sb.AddKundeSelectAndJoin<Auftrag>(nameof(Auftrag.KundeID), nameof(Auftrag.KundeName));
+            sb.AddKundeSelectAndJoin<Auftrag>(nameof(Auftrag.KundeID), nameof(Auftrag.KundeName), true);
             sb.AddAnsprechpartnerSelectAndJoin<Auftrag>(nameof(Auftrag.AnsprechpartnerBezeichnung), true);
             return sb;
         }
