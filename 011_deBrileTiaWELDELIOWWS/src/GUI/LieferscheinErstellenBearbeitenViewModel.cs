@@ -507,6 +507,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         #endregion
 
+        #region GetNewEmptyItem
+        /// <summary>
+        /// A note belongs to an order: New asks for it and takes its ID and customer; cancelled, no
+        /// note is created.
+        /// </summary>
+        protected override Lieferschein GetNewEmptyItem()
+        {
+            var auftrag = new AuftragAuswahl().ShowAndGetResult();
+            return auftrag == null ? null : new Lieferschein() { Datum = DateTime.Now, AuftragID = auftrag.ID, KundeID = auftrag.KundeID, KundeName = auftrag.KundeName };
+        }
+        #endregion
         #region GetSearchItemcommand
         /// <summary>
         /// Adds the customer to the search so notes can also be found by customer name.

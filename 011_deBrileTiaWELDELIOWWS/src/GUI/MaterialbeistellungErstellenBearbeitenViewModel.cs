@@ -149,6 +149,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			return ICommandTestsHelper.Add(base.GetCommandsForTesting(), "GetPrintSelectAuftragSelectBuilder", GetPrintSelectAuftragSelectBuilder(new PrintMaterialbeistellung()));
 		}
 
+		protected override Materialbeistellung GetNewEmptyItem()
+		{
+			// A material provision belongs to an order: New asks for it and takes its ID; cancelled,
+			// nothing is created.
+			Auftrag auftrag = new AuftragAuswahl().ShowAndGetResult();
+			return auftrag == null ? null : new Materialbeistellung() { Datum = DateTime.Now, AuftragID = auftrag.ID };
+		}
+
 		protected override SelectBuilder GetSearchItemcommand(string str)
 		{
 			SelectBuilder command = base.GetSearchItemcommand(str);

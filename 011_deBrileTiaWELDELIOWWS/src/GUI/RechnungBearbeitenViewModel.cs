@@ -336,6 +336,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
           .Add("GetRefreshBillDeleteOldPositionsDeleteBuilder", GetRefreshBillDeleteOldPositionsDeleteBuilder(new List<RechnungPosition> { MySqlHandler.SelectSingleForCommandTesting<RechnungPosition>() }));
     }
 
+    /// <summary>
+    /// An invoice belongs to an order: New asks for it and takes its ID and customer; cancelled, no
+    /// invoice is created.
+    /// </summary>
+    protected override Rechnung GetNewEmptyItem()
+    {
+      var auftrag = new AuftragAuswahl().ShowAndGetResult();
+      return auftrag == null ? null : new Rechnung { Datum = DateTime.Now, AuftragID = auftrag.ID, KundeID = auftrag.KundeID, KundeName = auftrag.KundeName };
+    }
+
     protected override SelectBuilder GetSearchItemcommand(string str)
     {
       var builder = base.GetSearchItemcommand(str);
