@@ -135,6 +135,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                   PrintRechnung,
                   PrintRechnungPosition>(dlg, d, printFormKey, Item, Positionen.Items, p, CurrentAppEx.FindString("bill"), Item.ID.ToString());
 
+                // A null result (the form choice cancelled) prints nothing.
+                if (printData == null)
+                {
+                  return;
+                }
+
                 printData.Item.Kunde = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Kunde>(printData.Item.KundeID);
                 printData.Item.Auftrag = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Auftrag>(printData.Item.AuftragID);
 
