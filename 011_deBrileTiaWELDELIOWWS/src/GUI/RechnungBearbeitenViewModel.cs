@@ -135,6 +135,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                   PrintRechnung,
                   PrintRechnungPosition>(dlg, d, printFormKey, Item, Positionen.Items, p, CurrentAppEx.FindString("bill"), Item.ID.ToString());
 
+                // A null result (the form choice cancelled) prints nothing.
+                if (printData == null)
+                {
+                  return;
+                }
+
                 printData.Item.Kunde = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Kunde>(printData.Item.KundeID);
                 printData.Item.Auftrag = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Auftrag>(printData.Item.AuftragID);
 
@@ -334,6 +340,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
           .Add("GetRefreshBillPositionsSelectBuilder No Lieferschein", GetRefreshBillPositionsSelectBuilder(null, new Auftrag()))
           .Add("GetRefreshBillPositionsSelectBuilder", GetRefreshBillPositionsSelectBuilder(new Lieferschein(), new Auftrag()))
           .Add("GetRefreshBillDeleteOldPositionsDeleteBuilder", GetRefreshBillDeleteOldPositionsDeleteBuilder(new List<RechnungPosition> { MySqlHandler.SelectSingleForCommandTesting<RechnungPosition>() }));
+    }
+
+    /// <summary>
+    /// An invoice belongs to an order: New asks for it and takes its ID and customer; cancelled, no
+    /// invoice is created.
+    /// </summary>
+    protected override Rechnung GetNewEmptyItem()
+    {
+      var auftrag = new AuftragAuswahl().ShowAndGetResult();
+      return auftrag == null ? null : new Rechnung { Datum = DateTime.Now, AuftragID = auftrag.ID, KundeID = auftrag.KundeID, KundeName = auftrag.KundeName };
     }
 
     protected override SelectBuilder GetSearchItemcommand(string str)
