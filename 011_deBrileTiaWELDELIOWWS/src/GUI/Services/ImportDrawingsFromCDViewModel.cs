@@ -149,10 +149,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
 								dlg.Max = 100;
 								foreach (var current in files)
 								{
-									dlg.Message = AppEx.CurrentAppEx.FindString("importingXofY", dlg.Value, files.Count);
-									// Max is set to 1 here, so Value and Message follow the copy
-									// progress of the current file only.
-									dlg.Max = 1;
+									dlg.Message = AppEx.CurrentAppEx.FindString("importingXofY", files.IndexOf(current) + 1, files.Count);
+									// Value follows the copy progress of the current file in
+									// percent.
 									Zeichnung zeich = new Zeichnung();
 									zeich.Bezeichnung = current.Bezeichnung;
 									zeich.ArtikelID = current.Artikel.ID;
@@ -544,17 +543,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services
 					SelectBuilder select = new SelectBuilder
 					{
 						Fields = Count.All,
-						From = TableName.FromMappableObject<Artikel>(),
+						From = TableName.FromMappableObject<Zeichnung>(),
 						Where = new AndWhere
 						{
-							FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.ID), Operator.Equal, artikel.ID),
-							FieldValueComparer.FromMappableObject<Artikel>(nameof(Artikel.Bezeichnung), Operator.Equal, bezeichnung)
+							FieldValueComparer.FromMappableObject<Zeichnung>(nameof(Zeichnung.ArtikelID), Operator.Equal, artikel.ID),
+							FieldValueComparer.FromMappableObject<Zeichnung>(nameof(Zeichnung.Bezeichnung), Operator.Equal, bezeichnung)
 						}
 
 					};
 
-					// True when the article with this ID already has a Bezeichnung equal to the
-					// part code.
+					// True when the article already has a drawing named as the part code.
 					zeichnungSchonVorhanden = select.SqlExecuteScalar<int>() > 0;
 					return true;
 				}
