@@ -4,8 +4,8 @@ using System.Linq;
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
     /// <summary>
-    /// Suppliers whose ID is in the given list are passed to an InBuilder on ID before the base
-    /// select runs.
+    /// Suppliers whose ID is in the given list are left out through a NOT IN on ID; an empty list
+    /// leaves every supplier in.
     /// </summary>
     class LieferantListViewModelWithSupplierBlacklist : LieferantListViewModel
     {
@@ -27,7 +27,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override Data.SQL.Builder.SelectBuilder GetBaseSelectCommand()
         {
             Data.SQL.Builder.SelectBuilder result = base.GetBaseSelectCommand();
-            result.GetWhereAsAnd().Add(Data.SQL.Builder.InBuilder<long>.CreateFromMappableObject<Objects.LieferantBase>("ID", supplierIDBlacklist, true));
+            result.GetWhereAsAnd().Add(Data.SQL.Builder.InBuilder<long>.CreateFromMappableObject<Objects.LieferantBase>("ID", supplierIDBlacklist, isNot: true));
             return result;
         }
     }
