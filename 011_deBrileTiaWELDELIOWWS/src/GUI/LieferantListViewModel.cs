@@ -60,19 +60,19 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     }
 
     /// <summary>
-    /// With a field of expertise selected, suppliers are inner-joined to it and limited to its ID,
-    /// so suppliers without that field drop out. With no selection, the base query is returned as
-    /// it is.
+    /// With a field of expertise selected, suppliers are inner-joined to their assignments and
+    /// limited to its ID, so suppliers without that field drop out. With no selection, the base
+    /// query is returned as it is.
     /// </summary>
     protected override Data.SQL.Builder.SelectBuilder GetBaseSelectCommand()
     {
       var select = base.GetBaseSelectCommand();
       if (SelectedLieferantenFachgebiet != null)
       {
-        select.From = new Data.SQL.Builder.JoinBuilder() { Left = select.From, Join = Data.SQL.Builder.Join.Inner, Right = Data.SQL.Builder.TableName.FromMappableObject<LieferantenFachgebiet>(),
-                                                           On = Data.SQL.Builder.FieldComparer.FromMappableRelation<Lieferant, LieferantenFachgebiet>() };
+        select.From = new Data.SQL.Builder.JoinBuilder() { Left = select.From, Join = Data.SQL.Builder.Join.Inner, Right = Data.SQL.Builder.TableName.FromMappableObject<LieferantFachgebietZuordnung>(),
+                                                           On = Data.SQL.Builder.FieldComparer.FromMappableObject<Lieferant, LieferantFachgebietZuordnung>("ID", Data.SQL.Builder.Operator.Equal, nameof(LieferantFachgebietZuordnung.IDLieferant)) };
 
-        select.GetWhereAsAnd().Add(Data.SQL.Builder.FieldValueComparer.FromMappableObject<LieferantenFachgebiet>("ID", Data.SQL.Builder.Operator.Equal, SelectedLieferantenFachgebiet.ID));
+        select.GetWhereAsAnd().Add(Data.SQL.Builder.FieldValueComparer.FromMappableObject<LieferantFachgebietZuordnung>(nameof(LieferantFachgebietZuordnung.IDFachgebiet), Data.SQL.Builder.Operator.Equal, SelectedLieferantenFachgebiet.ID));
       }
 
       return select;
