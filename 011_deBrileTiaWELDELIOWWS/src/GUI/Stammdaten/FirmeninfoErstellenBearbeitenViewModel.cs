@@ -81,7 +81,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
                     // Adds the create-new entry to the country list.
                     _Laender.AddCreateNewEntryEntry();
                     // Subscribed once, when the list is first built, so each selection change is
-                    // copied to Item.Land.
+                    // copied to Item.Land, except the first row selected while the list loads.
                     _Laender.PropertyChanged += _Laender_PropertyChanged;
                 }
                 return _Laender;
@@ -90,7 +90,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
         private void _Laender_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(e.PropertyName == nameof(Laender.SelectedValue))
+            if(e.PropertyName == nameof(Laender.SelectedValue) && !Laender.IsLoading)
             {
                 Item.Land = Laender.SelectedValue;
             }
