@@ -34,6 +34,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         #region Protected Methods
 
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         /// <summary>
         /// Placeholder item; only Bezeichnung is filled in.
         /// </summary>

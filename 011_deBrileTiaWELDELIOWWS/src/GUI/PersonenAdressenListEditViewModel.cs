@@ -25,6 +25,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         public T Person { get; }
 
 
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         protected override ItemEditResultWithItemCollection<PersonenAdresse> CreateNew()
         {
             var addWindow = new PersonenadresseErstellenBearbeiten();

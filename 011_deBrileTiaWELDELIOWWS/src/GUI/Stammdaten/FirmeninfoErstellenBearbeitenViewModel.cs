@@ -118,6 +118,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
         public FirmenInfo Info { get; private set; }
 
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         public FirmenInfoFeldListEditViewModel(FirmenInfo info)
         {
             Info = info;

@@ -13,6 +13,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
     /// </summary>
     internal class FirmeninfoListEditViewModel : ListEditViewModelBase<FirmenInfo, long>
     {
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         protected override ItemEditResultWithItemCollection<FirmenInfo> CreateNew()
         {
             var dlg = new FirmeninfoErstellenBearbeiten();

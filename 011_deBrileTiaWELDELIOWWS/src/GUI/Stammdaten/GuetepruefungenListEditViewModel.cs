@@ -12,6 +12,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 {
     class GuetepruefungenListEditViewModel : ListEditViewModelBase<Guetepruefung, long>
     {
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         /// <summary>
         /// Quality checks have only a name and description, so the shared name/description dialog
         /// is reused, titled with the "qualityControl" string.

@@ -85,6 +85,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 	/// </summary>
 	class LieferantFachgebietListEditViewModel : ListEditViewModelBase<LieferantenFachgebiet, long>
 	{
+		protected override bool InsertUsesAutoIncrementKey => true;
+
 		/// <summary>
 		/// No CreateNewEntryItemAddIsAllowed override here, so whether the add entry shows is left
 		/// to the base class.

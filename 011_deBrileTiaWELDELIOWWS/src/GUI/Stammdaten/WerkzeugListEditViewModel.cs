@@ -33,6 +33,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         {
         }
 
+        protected override bool InsertUsesAutoIncrementKey => true;
+
         protected override Werkzeug CreateDummyItem()
         {
             var item = base.CreateDummyItem();
