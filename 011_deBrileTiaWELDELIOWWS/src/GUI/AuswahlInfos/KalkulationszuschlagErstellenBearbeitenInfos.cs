@@ -68,9 +68,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos {
             }
 
             retVal.Add(new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("wage"), "ZuschalgLohn"));
-            // This second wage column is labeled labor cost per hour but binds the third-party
-            // services surcharge.
-            retVal.Add(new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("laborCostsHour"), "ZuschalgFremdleistungen"));
+            retVal.Add(new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("laborCostsHour"), "KostenArbeitsstunde"));
 
             // The wage result also multiplies by working hours, so it needs a converter that takes
             // three values.
