@@ -133,7 +133,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         protected override SelectBuilder GetBaseSelectCommand()
         {
             var select = base.GetBaseSelectCommand();
-            select.AddArtikelSelectAndJoin<Zeichnung>(nameof(Zeichnung.ArtikelID), nameof(Zeichnung.ArtikelBezeichnung), true);
+            select.AddArtikelSelectAndJoin<Zeichnung>(nameof(Zeichnung.ArtikelID), true);
             return select;
         }
 
