@@ -328,7 +328,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 Where = FieldValueComparer.FromMappableObject<ArtikelLinks>(nameof(ArtikelLinks.Oberartikel), Operator.Equal, parentID,true),
                 OrderBy = ArtikelLinksHelper.DefaultOrderBy
             };
-            sel.AddLieferantSelectAndJoin<Artikel>(nameofJoinProperty: nameof(Artikel.StandartLieferant) , nameofNameProperty: nameof(Artikel.StandartLieferantName));
+            sel.AddLieferantSelectAndJoin<Artikel>(nameofJoinProperty: nameof(Artikel.StandartLieferant) , nameofNameProperty: nameof(Artikel.StandartLieferantName), isOptional: true);
 
             return sel;
         }
