@@ -57,7 +57,7 @@ namespace de.BrileTia.Data.SQL.Builder
 
 		public bool HasValues => true;
 
-		public void WriteWhere(SqlWriter writer)
+		public virtual void WriteWhere(SqlWriter writer)
 		{
 			if (this.Operator == Operator.IsNot)
 			{
@@ -112,6 +112,22 @@ namespace de.BrileTia.Data.SQL.Builder
 
 		public static FieldValueComparer FromMappableObject<T>(string propertyName, Operator @operator = Operator.Equal, object value = null, bool throwException = true)
 			=> new FieldValueComparer(Mapped.Column<T>(propertyName, throwException), @operator, value);
+
+		/// <summary>
+		/// = NULL and &lt;&gt; NULL are never true: with a null value Equal is written IS NULL and
+		/// NotEqual IS NOT NULL.
+		/// </summary>
+		public override void WriteWhere(SqlWriter writer)
+		{
+			if (this.Right == null && (this.Operator == Operator.Equal || this.Operator == Operator.NotEqual))
+			{
+				new IsNull(this.Field, this.Operator == Operator.NotEqual).WriteWhere(writer);
+			}
+			else
+			{
+				base.WriteWhere(writer);
+			}
+		}
 
 		protected override void WriteRight(SqlWriter writer)
 		{
