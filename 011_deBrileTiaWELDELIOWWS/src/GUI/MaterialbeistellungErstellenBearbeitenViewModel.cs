@@ -91,16 +91,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 									position.Mengeneinheit = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Mengeneinheit>(position.MengeneinheitID.Value);
 							});
 
-							data.ShowListPageDocumentPaginatorPeview<de.BrileTia.Printing.Controls.XAMLListPage>(DateTime.Now);
-							// Printing an open record marks it as completed and saves it; a record
+							// Printing an open record marks it as printed and saves it; a record
 							// in any other status is printed without change.
 							if (Item.Status == MaterialbeistellungStatus.Erstellt)
 							{
 								Item.Status = MaterialbeistellungStatus.Gedruckt;
-								// The save runs only if the save command is enabled at that
-								// moment.
-								SaveCommand.ExecuteIfEnabled();
+								// The save opens its own progress dialog, so it runs on the UI
+								// thread, and only if the save command is enabled at that moment.
+								d.Invoke(() => SaveCommand.ExecuteIfEnabled());
 							}
+							data.ShowListPageDocumentPaginatorPeview<de.BrileTia.Printing.Controls.XAMLListPage>(DateTime.Now);
 						});
 					});
 				return _PrintCommand;
@@ -152,7 +152,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		protected override SelectBuilder GetSearchItemcommand(string str)
 		{
 			SelectBuilder command = base.GetSearchItemcommand(str);
-			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName));
+			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName), true);
 			return command;
 		}
 

@@ -94,6 +94,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             };
             command.AddWerkzeugSelectAndJoin<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.WerkzeugID), nameof(MaterialbeistellungPosition.Werkzeugname), true);
             command.AddArtikelSelectAndJoin<MaterialbeistellungPosition, AngebotAuftragPosition>(nameof(MaterialbeistellungPosition.ArtikelID));
+            // MengeMax and the unit name are loaded as CreateNew fills them: the amount of the order
+            // position's calculation and the name of the position's own unit.
+            command.AddSelectAndJoin<AngebotAuftragPosition, CalculationWithTradeCalculation>(true, nameof(AngebotAuftragPosition.KalkulationID), nameof(CalculationWithTradeCalculation.ID),
+                Field.FromMappableObject<CalculationWithTradeCalculation, MaterialbeistellungPosition>(nameof(Calculation.Menge), nameof(MaterialbeistellungPosition.MengeMax)));
+            command.AddMengeneinheitSelectAndJoin<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.MengeneinheitID), nameof(MaterialbeistellungPosition.MengeneinheitBezeichnung), false);
+            // Only the positions of this provision are loaded.
+            command.Where = FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.MaterialbeistellungID), Operator.Equal, Bereitstellung.ID);
 
             return command;
         }
