@@ -157,7 +157,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             result.From = JoinBuilder.FromMappableRelation<Objects.Bestellung, Lieferant>();
             // Joins the linked job so its offer/order number can be searched and shown as
             // AngebotAuftragNummer.
-            result.AddAngebotAuftragNummerSelectAndJoin<Auftrag, Objects.Bestellung>("AngebotAuftragNummer");
+            result.AddAngebotAuftragNummerSelectAndJoin<Auftrag, Objects.Bestellung>("AngebotAuftragNummer", true);
             return result;
         }
 

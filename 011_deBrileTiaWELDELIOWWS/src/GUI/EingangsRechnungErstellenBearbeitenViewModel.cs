@@ -208,7 +208,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override SelectBuilder GetSearchItemcommand(string str)
         {
             var cmd = base.GetSearchItemcommand(str);
-            cmd.AddLieferantSelectAndJoin<EingangsRechnung>(nameof(EingangsRechnung.LieferantID), nameof(EingangsRechnung.LieferantName));
+            cmd.AddLieferantSelectAndJoin<EingangsRechnung>(nameof(EingangsRechnung.LieferantID), nameof(EingangsRechnung.LieferantName), true);
             cmd.Where = new OrWhere()
             {
                 cmd.Where,
@@ -250,6 +250,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// </summary>
         protected override void PostSave(EingangsRechnung item, ProgressDialog progress, System.Windows.Threading.Dispatcher dispatcher)
         {
+            // A file chosen before the first save was copied into the folder of ID 0; after the
+            // insert it moves into the folder of the new ID.
+            var ungespeichert = new EingangsRechnung { FileName = item.FileName }.FullPath;
+            if (ungespeichert != null && item.ID != 0 && !File.Exists(item.FullPath) && File.Exists(ungespeichert))
+            {
+                Directory.CreateDirectory(item.FileDirectory);
+                File.Move(ungespeichert, item.FullPath);
+            }
             try
             {
                 foreach (var file in Directory.EnumerateFiles(item.FileDirectory))
