@@ -399,8 +399,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         /// <summary>
         /// Lists open tools from material deliveries. Tools are looked up in Werkzeug by the
-        /// position's Position value. Booking is not supported for this kind, so
-        /// InternalSetReceivedAmount throws NotSupportedException.
+        /// position's WerkzeugID; booking stores the received tool amount.
         /// </summary>
         public class WareneingangMaterialbeistellungenWerkzeuge : Wareneingang
         {
@@ -429,7 +428,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
             protected override void InternalSetReceivedAmount(WareneingangBuchenViewModel vm, Option o, int amount, bool allowMesssages, ProgressDialog progress)
             {
-                throw new NotSupportedException();
+                // As with the material, the received tool amount is set to the entered value and
+                // the whole position is written back.
+                MaterialbeistellungPosition mbp = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<MaterialbeistellungPosition>(o.PositionID);
+                mbp.WerkzeugMengeErhalten = amount;
+                ConnectionHandler.SqlExecuteNonQuery(mbp.ToUpdateBuilder(false));
             }
 
             private SelectBuilder GetLoadItemsSelectBuilder(WareneingangBuchenViewModel vm)
@@ -465,19 +468,21 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     },
                     Join = Join.Inner,
                     Right = TableName.FromMappableObject<Werkzeug>(),
-                    On = FieldComparer.FromMappableObject<Werkzeug, MaterialbeistellungPosition>("ID", Operator.Equal, "Position")
+                    On = FieldComparer.FromMappableObject<Werkzeug, MaterialbeistellungPosition>("ID", Operator.Equal, "WerkzeugID")
                 };
                 builder.From = join;
 
-                // Positions with a NULL tool amount or NULL received tool amount are left out
-                // explicitly. Because of this, the MengeFrei shown for these rows is never based
-                // on NULL values.
+                // Positions with a NULL tool amount are left out. A NULL received tool amount means
+                // nothing received yet, so such a tool is still to receive (MengeFrei counts it as 0).
                 builder.Where = new AndWhere()
                 {
                     FieldValueComparer.FromMappableObject<Materialbeistellung>("Status", Operator.NotEqual, MaterialbeistellungStatus.Fertig),
                     FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMenge", Operator.NotEqual, null),
-                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMengeErhalten", Operator.NotEqual, null),
-                    FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("WerkzeugMenge", Operator.GreaterThan, "WerkzeugMengeErhalten")
+                    new OrWhere()
+                    {
+                        FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>("WerkzeugMengeErhalten", Operator.Equal, null),
+                        FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("WerkzeugMenge", Operator.GreaterThan, "WerkzeugMengeErhalten")
+                    }
                 };
 
                 SelectBuilder tb = builder;
@@ -947,8 +952,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             System.Threading.Tasks.Parallel.ForEach<Option>(Items, (item, state) =>
                             {
                                 // Books each shown row with its full Menge and shows no messages.
-                                // Tool rows throw NotSupportedException, which ends the loop with
-                                // an exception.
                                 item.Source.SetReceivedAmount(this, item, item.Menge, false, dlg);
                                 dlg.Increment();
                                 if (dlg.IsCanceled)
