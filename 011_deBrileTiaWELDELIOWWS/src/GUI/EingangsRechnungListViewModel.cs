@@ -152,6 +152,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 awhere.Add(FieldValueComparer.FromMappableObject<CoreObjects.EingangsRechnung>(nameof(CoreObjects.EingangsRechnung.BestellungID), Operator.Equal, BestellungFilter.ID));
             }
+            if (TypeFilter != null)
+            {
+                awhere.Add(FieldValueComparer.FromMappableObject<CoreObjects.EingangsRechnung>(nameof(CoreObjects.EingangsRechnung.Type), Operator.Equal, TypeFilter));
+            }
             return awhere;
         }
 

@@ -88,8 +88,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		public MaterialbeistellungStatus? Status
 		{
 			get { return _Status; }
-			// Unlike supplier and date, changing the status does not clear the items.
-			set { _Status = value; RaisePropertyChanged(nameof(Status)); }
+			// Like supplier and date, changing the status clears the items.
+			set { _Status = value; RaisePropertyChanged(nameof(Status)); Items = null; }
 		}
 
 		protected override IWhereBuilder GetAdditionalSelectWhere()
@@ -115,6 +115,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			if (Status != null)
 				andWhere.Add(FieldValueComparer.FromMappableObject<Materialbeistellung>(nameof(Materialbeistellung.Status), Operator.Equal, Status));
 
+			if (SelectedLieferant != null)
+				andWhere.Add(FieldValueComparer.FromMappableObject<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), Operator.Equal, SelectedLieferant.ID));
+
 			// The date range is always added, even when no range has been chosen.
 			andWhere.Add(Datum.GetWhereFromMappableObject<Materialbeistellung>(nameof(Materialbeistellung.Datum)));
 
@@ -124,7 +127,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		protected override SelectBuilder GetBaseSelectCommand()
 		{
 			SelectBuilder command = base.GetBaseSelectCommand();
-			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName));
+			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName), true);
 			// The supplier and order number joins supply the columns that the search text is
 			// matched against.
 			command.AddAngebotAuftragNummerSelectAndJoin<Auftrag, Materialbeistellung>(nameof(Auftrag.AngebotAuftragNummer), true);
