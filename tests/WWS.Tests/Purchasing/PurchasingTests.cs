@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
@@ -16,36 +14,28 @@ namespace WWS.Tests.Purchasing
     [Collection("Database")]
     public class PurchasingTests
     {
-        private static readonly DateTime Day = new DateTime(2024, 5, 6);
-
         public PurchasingTests(DatabaseFixture db) { }
-
-        private static T Insert<T>(T item) where T : MappableObjectID
-        {
-            item.ID = ConnectionHandler.SqlExecuteNonQuery(item.ToInsertBuilder());
-            return item;
-        }
 
         [Fact]
         public void ComparisonsWithNullFindTheRowsWithAndWithoutAValue()
         {
-            var bereitstellung = Insert(new Materialbeistellung { Datum = Day, Status = MaterialbeistellungStatus.Erstellt });
-            var ohneWerkzeug = Insert(new MaterialbeistellungPosition { MaterialbeistellungID = bereitstellung.ID, Position = 1, Menge = 2 });
-            var mitWerkzeug = Insert(new MaterialbeistellungPosition { MaterialbeistellungID = bereitstellung.ID, Position = 2, Menge = 2, WerkzeugMenge = 1 });
+            var bereitstellung = ConnectionHandler.SqlExecuteNonQuery(new Materialbeistellung { Status = MaterialbeistellungStatus.Erstellt }.ToInsertBuilder());
+            var ohneWerkzeug = ConnectionHandler.SqlExecuteNonQuery(new MaterialbeistellungPosition { MaterialbeistellungID = bereitstellung, Position = 1, Menge = 2 }.ToInsertBuilder());
+            var mitWerkzeug = ConnectionHandler.SqlExecuteNonQuery(new MaterialbeistellungPosition { MaterialbeistellungID = bereitstellung, Position = 2, Menge = 2, WerkzeugMenge = 1 }.ToInsertBuilder());
             SelectBuilder Select(Operator @operator) => new SelectBuilder
             {
                 Fields = TableName.FromMappableObject<MaterialbeistellungPosition>(),
                 From = TableName.FromMappableObject<MaterialbeistellungPosition>(),
                 Where = new AndWhere
                 {
-                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.MaterialbeistellungID), Operator.Equal, bereitstellung.ID),
+                    FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.MaterialbeistellungID), Operator.Equal, bereitstellung),
                     FieldValueComparer.FromMappableObject<MaterialbeistellungPosition>(nameof(MaterialbeistellungPosition.WerkzeugMenge), @operator, null)
                 }
             };
             List<MaterialbeistellungPosition> Positions(Operator @operator) => ConnectionHandler.SqlExecuteMapAll<MaterialbeistellungPosition>(Select(@operator));
 
-            Assert.Equal(ohneWerkzeug.ID, Assert.Single(Positions(Operator.Equal)).ID);
-            Assert.Equal(mitWerkzeug.ID, Assert.Single(Positions(Operator.NotEqual)).ID);
+            Assert.Equal(ohneWerkzeug, Assert.Single(Positions(Operator.Equal)).ID);
+            Assert.Equal(mitWerkzeug, Assert.Single(Positions(Operator.NotEqual)).ID);
             Assert.EndsWith("WHERE ((`MaterialbeistellungPosition`.`Materialbeistellung` = @p0) AND `MaterialbeistellungPosition`.`WerkzeugMenge` IS NOT NULL)", Select(Operator.NotEqual).Build().Text);
         }
     }
