@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -40,12 +41,20 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     }
 
     /// <summary>
-    /// Shared logic of the tiles and menu items: a window type, opened with its parameterless
-    /// constructor if the current user holds one of its permissions.
+    /// Shared logic of the tiles and menu items: a window type, or a list dialog type whose window
+    /// is shown, opened with its parameterless constructor if the current user holds one of its
+    /// permissions.
     /// </summary>
     internal static class WindowOpener
     {
-        public static bool IsWindowOpen(Type windowType) => windowType != null && Application.Current.Windows.OfType<Window>().Any(w => w.GetType() == windowType);
+        // A dialog (ListBearbeitenDialog) shows a window of another type: its open window is kept
+        // here by dialog type.
+        private static readonly Dictionary<Type, Window> dialogWindows = new Dictionary<Type, Window>();
+
+        public static bool IsWindowOpen(Type windowType) => windowType != null && FindOpenWindow(windowType) != null;
+
+        private static Window FindOpenWindow(Type windowType) => Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.GetType() == windowType)
+            ?? (dialogWindows.TryGetValue(windowType, out var window) ? window : null);
 
         public static object OpenWindow(Type windowType)
         {
@@ -57,11 +66,21 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 return null;
             }
             // An open window of the type is brought to front instead of opening a second one.
-            var window = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.GetType() == windowType);
+            var window = FindOpenWindow(windowType);
             if (window == null)
             {
-                window = (Window)Activator.CreateInstance(windowType, true);
-                window.Show();
+                var created = Activator.CreateInstance(windowType, true);
+                if (created is ListBearbeitenDialog dialog)
+                {
+                    dialog.Show();
+                    window = dialogWindows[windowType] = dialog.Window;
+                    window.Closed += (s, e) => dialogWindows.Remove(windowType);
+                }
+                else
+                {
+                    window = (Window)created;
+                    window.Show();
+                }
             }
             else
             {
