@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using de.BrileTia.UI.Resources;
 
 namespace de.BrileTia.UI
@@ -15,8 +16,11 @@ namespace de.BrileTia.UI
 
         static AppEx()
         {
-            // Every window of the application passes here once when it is first loaded.
-            EventManager.RegisterClassHandler(typeof(Window), FrameworkElement.LoadedEvent, new RoutedEventHandler(Window_Loaded));
+            // Every window of the application passes here once, before its DataContext is first set
+            // or, without one, before its template is (which a window gets before it loads), so
+            // that handlers added for it also see its first DataContext and its Loaded event.
+            FrameworkElement.DataContextProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata { CoerceValueCallback = Window_Coerce });
+            Control.TemplateProperty.OverrideMetadata(typeof(Window), new FrameworkPropertyMetadata { CoerceValueCallback = Window_Coerce });
         }
 
         public static AppEx CurrentAppEx => Current as AppEx;
@@ -77,19 +81,26 @@ namespace de.BrileTia.UI
         }
 
         /// <summary>
-        /// Called once for each window of the application when it is first loaded.
+        /// Called once for each window of the application, before its DataContext is first set and
+        /// before it loads.
         /// </summary>
         protected virtual void OnWindowAdded(Window window)
         {
         }
 
-        private static void Window_Loaded(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Leaves the value as it is. Only windows of the application's thread are its windows (as
+        /// in <see cref="Application.Windows"/>); one on a thread of its own, like a splash screen,
+        /// is not.
+        /// </summary>
+        private static object Window_Coerce(DependencyObject d, object baseValue)
         {
-            if (sender is Window window && CurrentAppEx is AppEx app && app.knownWindows.Add(window))
+            if (d is Window window && CurrentAppEx is AppEx app && window.Dispatcher == app.Dispatcher && app.knownWindows.Add(window))
             {
                 window.Closed += (s, a) => app.knownWindows.Remove(window);
                 app.OnWindowAdded(window);
             }
+            return baseValue;
         }
     }
 }
