@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
 using de.BrileTia.Core;
 using de.BrileTia.Core.UI;
 
@@ -141,6 +142,9 @@ namespace de.BrileTia.UI
         /// </summary>
         protected abstract ObservableCollection<T> LoadItems(CancellationToken token, out long totalItemsCount);
 
+        /// <summary>
+        /// Called on the UI thread when the load failed, so it may show the error.
+        /// </summary>
         protected virtual void OnLoadError(Exception ex)
         {
         }
@@ -173,7 +177,7 @@ namespace de.BrileTia.UI
                 }
                 catch (Exception ex) when (!cancellation.IsCancellationRequested)
                 {
-                    this.OnLoadError(ex);
+                    Application.Current.Dispatcher.Invoke(() => this.OnLoadError(ex));
                 }
                 catch (Exception)
                 {

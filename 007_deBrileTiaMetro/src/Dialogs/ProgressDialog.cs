@@ -80,9 +80,10 @@ namespace de.BrileTia.Metro.Dialogs
 		/// <summary>
 		/// Runs the work in the background behind a modal progress dialog, which closes when the
 		/// work ends. An exception of the work is kept in <see cref="CaughtException"/>; with
-		/// catchErrors it is shown in a message box, else thrown again here.
+		/// catchErrors (the default, as for ProgressRelayCommand) it is shown in a message box, else
+		/// thrown again here.
 		/// </summary>
-		public static ProgressDialog Show(Action<ProgressDialog, Dispatcher> work, bool catchErrors = false, Window owner = null, bool modal = true)
+		public static ProgressDialog Show(Action<ProgressDialog, Dispatcher> work, bool catchErrors = true, Window owner = null, bool modal = true)
 		{
 			return Show(null, work, catchErrors, owner, modal);
 		}
@@ -90,7 +91,7 @@ namespace de.BrileTia.Metro.Dialogs
 		/// <summary>
 		/// As the other Show, with prepare run on the dialog first.
 		/// </summary>
-		public static ProgressDialog Show(Action<ProgressDialog> prepare, Action<ProgressDialog, Dispatcher> work, bool catchErrors = false, Window owner = null, bool modal = true)
+		public static ProgressDialog Show(Action<ProgressDialog> prepare, Action<ProgressDialog, Dispatcher> work, bool catchErrors = true, Window owner = null, bool modal = true)
 		{
 			var dialog = new ProgressDialog { Owner = owner };
 			prepare?.Invoke(dialog);
