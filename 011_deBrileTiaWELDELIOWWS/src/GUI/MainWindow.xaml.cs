@@ -224,6 +224,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             printSettingsButton.IsEnabled = pm.UserHasPermission(typeof(MainWindow), "printSettings");
             exportPermissionListButton.IsEnabled = pm.UserHasPermission(typeof(MainWindow), "exportPermissionList");
             debugTile.IsEnabled = pm.UserHasPermission(typeof(MainWindow), DebugPermissionAttribute.DebugKey);
+            // The user menu's windows carry their own permissions, checked as the tiles do.
+            changePasswordMenuItem.IsEnabled = pm.UserMayOpen(typeof(de.BrileTia.WELDELIO.WWS.Permissions.ChangePassword));
+            editUsersMenuItem.IsEnabled = pm.UserMayOpen(typeof(de.BrileTia.WELDELIO.WWS.Permissions.UserBearbeiten));
+            editGroupsMenuItem.IsEnabled = pm.UserMayOpen(typeof(de.BrileTia.WELDELIO.WWS.Permissions.GroupsBearbeiten));
         }
 
         private void WindowStatesHandler_PreviewSaveEvent(SaveWindowStates source, LSGenericEventArgs<StateObject> e)

@@ -107,10 +107,13 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
 
         /// <summary>
         /// A type without permission attributes may be opened by everyone; otherwise the user needs
-        /// one of its permissions.
+        /// one of its permissions. A subclass without attributes of its own asks for those of its
+        /// nearest base class that has some.
         /// </summary>
         public bool UserMayOpen(Type type)
         {
+            while (type.BaseType != null && !type.IsDefined(typeof(PermissionAttribute), false) && !type.IsDefined(typeof(PermissionAnyAttribute), false))
+                type = type.BaseType;
             var keys = type.GetCustomAttributes<PermissionAttribute>(false).Select(a => a.Key)
                 .Concat(type.GetCustomAttributes<PermissionAnyAttribute>(false).SelectMany(a => a.Keys)).ToList();
             return keys.Count == 0 || keys.Any(k => UserHasPermission(type, k));

@@ -32,7 +32,7 @@ namespace WWS.Tests.Start
         /// <summary>
         /// A user with his password hash stored as the password dialog stores it.
         /// </summary>
-        private static User CreateUser(string password, bool enabled = true, bool superuser = false)
+        internal static User CreateUser(string password, bool enabled = true, bool superuser = false)
         {
             var user = new User { Benutzername = "t10-" + Guid.NewGuid().ToString("N"), IsEnabled = enabled, IsSuperuser = superuser };
             user.ID = ConnectionHandler.SqlExecuteNonQuery(user.ToInsertBuilder());
