@@ -40,8 +40,10 @@ namespace de.BrileTia.WELDELIO.WWS.MappableObjectFiles
         where T : IHaveArbeitsplan, IMappable
     {
         /// <summary>
-        /// FilterProperty accepts only names in this list. nameof keeps the entries in step with
-        /// renamed Arbeitsplan properties. Matching is exact and case-sensitive.
+        /// FilterProperty accepts only names in this list. These are the column names that the
+        /// values are saved and mapped under; they equal the Arbeitsplan property names except
+        /// ArbeitsplanKennzeichnung, whose column is ArbeitsplanKennzeichnun. Matching is exact and
+        /// case-sensitive.
         /// </summary>
         private static readonly string[] workPlanFields =
                   {
@@ -50,10 +52,11 @@ namespace de.BrileTia.WELDELIO.WWS.MappableObjectFiles
                         nameof(Arbeitsplan.ArbeitsplanBesonderePruefung),
                         nameof(Arbeitsplan.ArbeitsplanDemontageMontage),
                         nameof(Arbeitsplan.ArbeitsplanEndpruefung),
-                        nameof(Arbeitsplan.ArbeitsplanKennzeichnung),
+                        "ArbeitsplanKennzeichnun",
                         nameof(Arbeitsplan.ArbeitsplanOberflaeche),
                         nameof(Arbeitsplan.ArbeitsplanSchweißenBearbeiten),
                         nameof(Arbeitsplan.ArbeitsplanSonstiges),
+                        nameof(Arbeitsplan.ArbeitsplanVersand),
                         nameof(Arbeitsplan.ArbeitsplanWareneingangspruefung),
                   };
 
