@@ -72,7 +72,8 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         private bool _LieferantenanfragenGestellt;
 
         /// <summary>
-        /// Selects the lines whose property nameofProperty equals value, with their calculation.
+        /// Selects the lines whose property nameofProperty equals value, with their calculation
+        /// and the names of their article and supplier.
         /// </summary>
         public static SelectBuilder SelectAllCommandWhereFilter(string nameofProperty, long value)
         {
@@ -81,7 +82,9 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
                 Fields = new FieldCollection() { TableName.FromMappableObject<AngebotAuftragPosition>() },
                 From = TableName.FromMappableObject<AngebotAuftragPosition>(),
                 Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameofProperty, Operator.Equal, value, true)
-            }.AddKalkulationSelectAndJoin<AngebotAuftragPosition>();
+            }.AddKalkulationSelectAndJoin<AngebotAuftragPosition>()
+                .AddArtikelSelectAndJoin<AngebotAuftragPosition>(nameof(ArtikelID), true)
+                .AddLieferantSelectAndJoin<AngebotAuftragPosition>(nameof(Lieferant), nameof(LieferantName), true);
         }
     }
 }
