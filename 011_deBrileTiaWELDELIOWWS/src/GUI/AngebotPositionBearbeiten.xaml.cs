@@ -13,6 +13,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     /// </summary>
     internal partial class AngebotPositionBearbeiten : MahApps.Metro.Controls.MetroWindow, IHaveItemEditResult
     {
+        private readonly IEnumerable<AngebotAuftragPosition> allItems;
         private readonly ICommand deleteCommand;
         private readonly AngebotAuftragPositionBearbeitenViewModel vModel;
 
@@ -22,6 +23,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             this.vModel = new AngebotAuftragPositionBearbeitenViewModel(parentItem, ap, allItems);
             this.DataContext = this.vModel;
             this.deleteCommand = deleteCommand;
+            this.allItems = allItems;
 
             // Selecting the costing tab is deferred until the window has loaded.
             if (showKalkulationOnOpen)
@@ -50,9 +52,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-            // The delete command takes the position and asks on the UI thread; the dialog then
-            // closes with false, so its result never reflects whether deletion succeeded.
-            this.deleteCommand.ExecuteIfEnabled(this.vModel.Item);
+            // The delete command takes the list's position, not the dialog's copy of it, and asks on
+            // the UI thread; the dialog then closes with false, so its result never reflects
+            // whether deletion succeeded.
+            this.deleteCommand.ExecuteIfEnabled(this.allItems.FindItem(i => i.ID == this.vModel.Item.ID));
             this.DialogResult = false;
         }
 

@@ -14,6 +14,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     /// </summary>
     internal partial class BestellungPositionBearbeiten : MetroWindow, IHaveItemEditResult
     {
+        readonly IEnumerable<BestellungPosition> allOtherItems;
         readonly System.Windows.Input.ICommand deleteCommand;
         readonly BestellungPositionBearbeitenViewModel vModel;
 
@@ -32,6 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             this.vModel = new BestellungPositionBearbeitenViewModel(item, allOtherItems);
             this.DataContext = this.vModel;
             this.deleteCommand = deleteCommand;
+            this.allOtherItems = allOtherItems;
         }
 
         /// <summary>
@@ -58,7 +60,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-           this.deleteCommand.ExecuteIfEnabled(vModel.Item);
+           // The list's position is deleted, not the dialog's copy of it.
+           this.deleteCommand.ExecuteIfEnabled(this.allOtherItems.FindItem(i => i.ID == vModel.Item.ID));
         }
 
         private void Ok_Click(object sender, RoutedEventArgs e)

@@ -23,6 +23,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         private readonly ICommand deleteCommand;
 
         /// <summary>
+        /// The positions of the document, among them the one whose copy is edited here
+        /// </summary>
+        private readonly IEnumerable<LieferscheinPosition> allOtherItems;
+
+        /// <summary>
         /// The viewmodel model
         /// </summary>
         readonly LieferscheinPositionBearbeitenViewModel vModel;
@@ -46,6 +51,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             vModel = new LieferscheinPositionBearbeitenViewModel(position, allOtherItems);
             DataContext = vModel;
             this.deleteCommand = deleteCommand;
+            this.allOtherItems = allOtherItems;
         }
 
         /// <summary>
@@ -82,12 +88,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// <param name="e"></param>
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-            // Captures the view model before closing. It is passed as the command parameter.
-            var item = DataContext;
-            // The delete command runs on a thread-pool task that is not awaited, so the dialog
-            // closes without waiting for it. ExecuteIfEnabled skips the command when it cannot
-            // execute.
-            _ = Task.Run(() => deleteCommand.ExecuteIfEnabled(item));
+            // The delete command takes the list's position, not the dialog's copy of it, and asks on
+            // the UI thread. ExecuteIfEnabled skips the command when it cannot execute.
+            deleteCommand.ExecuteIfEnabled(allOtherItems.FindItem(i => i.ID == vModel.Item.ID));
             // Closes with false, so the caller does not treat the deleted position as an accepted
             // edit.
             DialogResult = false;

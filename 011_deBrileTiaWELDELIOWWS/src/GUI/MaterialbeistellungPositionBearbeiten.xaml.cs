@@ -16,6 +16,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     /// </summary>
     internal partial class MaterialbeistellungPositionBearbeiten : MetroWindow, IHaveItemEditResult
     {
+        readonly IEnumerable<MaterialbeistellungPosition> allOtherItems;
         readonly System.Windows.Input.ICommand deleteCommand;
         readonly MaterialberetistellungPositionBearbeitenViewModel vModel;
 
@@ -30,6 +31,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             this.vModel = new MaterialberetistellungPositionBearbeitenViewModel(position, allOtherItems);
             this.DataContext = this.vModel;
             this.deleteCommand = deleteCommand;
+            this.allOtherItems = allOtherItems;
         }
 
         public ItemEditResult EditResult => new ItemEditResult(this.DialogResult, this.vModel.UnsavedChanges, resultFlags);
@@ -52,8 +54,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// </summary>
         private void Delte_Click(object sender, RoutedEventArgs e)
         {
-            // The delete command takes the position and asks on the UI thread.
-            this.deleteCommand.ExecuteIfEnabled(this.vModel.Item);
+            // The delete command takes the list's position, not the dialog's copy of it, and asks on
+            // the UI thread.
+            this.deleteCommand.ExecuteIfEnabled(this.allOtherItems.FindItem(i => i.ID == this.vModel.Item.ID));
             this.DialogResult = false;
         }
 
