@@ -115,8 +115,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                   };
 
                   // Every text block returned by Textbausteine.GetSelectCommand is printed after
-                  // the note.
-                  TextbausteinList = ConnectionHandler.SqlExecuteMapAll<List<Textbaustein>, Textbaustein>(Textbausteine.GetSelectCommand());
+                  // the note, with its overriding text or else its own text.
+                  TextbausteinList = ConnectionHandler.SqlExecuteMapAll<List<TextbausteinInItem>, TextbausteinInItem>(Textbausteine.GetSelectCommand())
+                    .ConvertAll(t => new Textbaustein() { Bezeichnung = t.Bezeichnung, Text = t.ActualText });
                   // The slip's free text is inserted at index 0 so that it prints as the first
                   // block, under the localized "note" title.
                   TextbausteinList.Insert(0, new Textbaustein() { Bezeichnung = AppEx.CurrentAppEx.FindString("note"), Text = Item.Freitext }); //Notiz
