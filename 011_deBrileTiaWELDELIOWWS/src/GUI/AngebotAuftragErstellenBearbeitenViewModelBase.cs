@@ -26,6 +26,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             }
         }
 
+        private GesamtKosten _GesamtkostenItem;
+        /// <summary>
+        /// The totals of the loaded positions, computed on the first read after the positions
+        /// were loaded, added, changed or deleted; null while they load.
+        /// </summary>
+        public GesamtKosten GesamtkostenItem => _GesamtkostenItem ?? (Positionen?.Items == null ? null : _GesamtkostenItem = new GesamtKosten(Positionen.Items));
+
         public abstract bool ItemHasKunde { get; }
 
         private RelayICommand _ChangeKundeCommand;
@@ -69,18 +76,29 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected abstract long? TakeAdressFromKundeGetKundeID();
 
         /// <summary>
-        /// The position list is rebuilt for every loaded item.
+        /// The position list is rebuilt for every loaded item, and the totals follow its changes.
         /// </summary>
         protected override void PostLoad(T item)
         {
             base.PostLoad(item);
             Positionen = GetPositionViewModel(item);
+            Positionen.ItemsLoadedEvent += Positionen_Changed;
+            Positionen.ItemAddedEvent += Positionen_Changed;
+            Positionen.ItemChangedEvent += Positionen_Changed;
+            Positionen_Changed(this, null);
         }
 
         protected override void PreLoad()
         {
             base.PreLoad();
             Positionen = null;
+            Positionen_Changed(this, null);
+        }
+
+        private void Positionen_Changed(object sender, object e)
+        {
+            _GesamtkostenItem = null;
+            RaisePropertyChanged(nameof(GesamtkostenItem));
         }
     }
 }

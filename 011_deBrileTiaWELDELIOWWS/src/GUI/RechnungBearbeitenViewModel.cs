@@ -65,7 +65,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       get
       {
         if (_GesamtkostenItem == null
-            && Positionen != null)
+            && Positionen?.Items != null)
         {
           _GesamtkostenItem = new GesamtKosten(Positionen.Items);
         }
@@ -355,6 +355,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       base.PostLoad(item);
 
       var rechnungPositionListEditViewModel = new RechnungPositionListEditViewModel(item);
+      rechnungPositionListEditViewModel.ItemAddedEvent += Positionen_ItemChangedEvent;
       rechnungPositionListEditViewModel.ItemChangedEvent += Positionen_ItemChangedEvent;
       rechnungPositionListEditViewModel.ItemsLoadedEvent += Positionen_ItemsLoadedEvent;
       Positionen = rechnungPositionListEditViewModel;
