@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -151,6 +152,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             }
         }
 
+        private RelayICommand _PrintSupplierInquiriesCommand;
+        /// <summary>
+        /// Enabled once a loaded position of the offer has supplier inquiries.
+        /// </summary>
+        public ICommand PrintSupplierInquiriesCommand => _PrintSupplierInquiriesCommand ?? (_PrintSupplierInquiriesCommand = new RelayICommand(p => Item != null && Positionen?.Items?.Contains(i => i.LieferantenanfragenGestellt) == true, p => PrintSupplierInquiries()));
+
         private bool _IsRueckmeldungEintragen;
 
         protected override void ChangeKundeCommandSetKundeIDAndName(Angebot item, long id, string name)
@@ -260,6 +267,56 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     SaveCommand.ExecuteIfEnabled();
                 }
             }
+        }
+
+        /// <summary>
+        /// Prints the supplier inquiries of the offer: one entry per supplier with its inquired
+        /// positions is loaded with the stored forms of key Liferantenanfragen, the user chooses
+        /// suppliers, positions and forms, and each chosen supplier's document goes to the preview,
+        /// all in one document or one after the other.
+        /// </summary>
+        private void PrintSupplierInquiries()
+        {
+            List<LieferantenAnfragePrintInfo> infos = null;
+            ProgressDialog.Show(delegate (ProgressDialog dlg, Dispatcher d)
+            {
+                dlg.Title = AppEx.AppFindString("supplierInquiries");
+                dlg.IsIndeterminate = true;
+                // Without stored forms the forms are chosen per supplier in the selection window.
+                var forms = PrintFormHelper.GetDefaultFormFromSettings(PrintFormKey.Liferantenanfragen) ?? new PrintFormSelectionData(PrintFormKey.Liferantenanfragen);
+                var loaded = LieferantenAnfragePrintInfo.Load(Item, Positionen.Items, forms);
+                foreach (var info in loaded)
+                    info.PrintStreamInfo = PrintFormHelper.LoadDruckFormularsIntoPrintInfo(info.SelectedPrintForms);
+                infos = loaded;
+            }, true);
+
+            if (infos == null)
+                return;
+            var auswahl = new LieferantenanfragenDruckenFormAuswahl(infos);
+            if (auswahl.ShowDialog() != true)
+                return;
+            var showInSingleDocument = auswahl.ShowInSingleDocument;
+
+            ProgressDialog.Show(delegate (ProgressDialog dlg, Dispatcher d)
+            {
+                dlg.Title = AppEx.AppFindString("supplierInquiries");
+                dlg.IsIndeterminate = true;
+                var now = DateTime.Now;
+                var documents = new List<LSDocumentPaginator>();
+                foreach (var info in infos)
+                {
+                    // A supplier left out, without positions to print or without a document form
+                    // prints nothing.
+                    if (info.IncludeInPrint && info.HasPositionsToPrint && info.PrintStreamInfo != null)
+                        documents.Add(PrintFormHelper.CreateListPageDocumentPaginator<PrintLieferantenanfage, PrintLieferantenanfragePosition, XAMLListPage>(info.PrintStreamInfo, info.Lieferantenanfage, info.Positions.FindItems(i => i.IncludeInPrint), now, PrintFormHelper.MakeDocumentFileName(AppEx.AppFindString("supplierInquiry"), info.Lieferantenanfage.Name), PrintFormKey.Liferantenanfragen));
+                }
+                PrintFormHelper.CheckIfPositionListIsEmpty(documents);
+
+                if (showInSingleDocument)
+                    PrintFormHelper.ShowPeview(new MergedLSDocumentPaginator(new DocumentProperties() { Date = now, Name = PrintFormHelper.MakeDocumentFileName(AppEx.AppFindString("supplierInquiries"), Item.AngebotAuftragNummer?.ToString()), GroupName = PrintFormKey.Liferantenanfragen.ToString() }, documents));
+                else
+                    documents.ForEach(PrintFormHelper.ShowPeview);
+            }, true);
         }
     }
 }

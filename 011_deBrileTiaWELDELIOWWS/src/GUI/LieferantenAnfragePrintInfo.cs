@@ -1,8 +1,13 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using de.BrileTia.Core;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Core.UI;
+using de.BrileTia.Data;
+using de.BrileTia.Data.SQL.Builder;
+using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Printing;
 using de.BrileTia.WELDELIO.WWS.Printing.PrintObjects;
 
@@ -110,6 +115,70 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     }
 
     public ConcurrentBag<PrintLieferantenanfragePosition> UnorderedPositions { get; } = new();
+
+    /// <summary>
+    /// One entry per supplier of the inquiries on the offer's positions, in name order, with its
+    /// inquired positions in position order; those not yet printed are marked for print. Each
+    /// entry gets a copy of forms, whose last page the supplier's own last page replaces.
+    /// </summary>
+    public static List<LieferantenAnfragePrintInfo> Load(Angebot angebot, IEnumerable<AngebotAuftragPosition> positionen, PrintFormSelectionData forms)
+    {
+      var select = new SelectBuilder()
+      {
+        Fields = new FieldCollection
+        {
+          TableName.FromMappableObject<Artikel>(),
+          Field.FromMappableObject<Lieferantenanfrage, PrintLieferantenanfragePosition>(nameof(Lieferantenanfrage.ID), nameof(PrintLieferantenanfragePosition.LieferantenanfrageID)),
+          Field.FromMappableObject<Lieferantenanfrage, PrintLieferantenanfragePosition>(nameof(Lieferantenanfrage.LieferantID), nameof(PrintLieferantenanfragePosition.LieferantID)),
+          Field.FromMappableObject<Lieferantenanfrage, PrintLieferantenanfragePosition>(nameof(Lieferantenanfrage.Anfragemenge), nameof(PrintLieferantenanfragePosition.AnfrageMengeLiferantenanfrage)),
+          Field.FromMappableObject<Lieferantenanfrage, PrintLieferantenanfragePosition>(nameof(Lieferantenanfrage.LastPrintDate), nameof(PrintLieferantenanfragePosition.DateOfLastPrint)),
+          Field.FromMappableObject<Lieferantenanfrage, PrintLieferantenanfragePosition>(nameof(Lieferantenanfrage.Freitext), nameof(PrintLieferantenanfragePosition.FreitextLieferantenanfrage)),
+          Field.FromMappableObject<AngebotAuftragPosition, PrintLieferantenanfragePosition>(nameof(AngebotAuftragPosition.ID), nameof(PrintLieferantenanfragePosition.IDAnfragePosition)),
+          Field.FromMappableObject<AngebotAuftragPosition, PrintLieferantenanfragePosition>(nameof(AngebotAuftragPosition.Anfragemenge), nameof(PrintLieferantenanfragePosition.AnfrageMengeAngebot)),
+          Field.FromMappableObject<AngebotAuftragPosition, PrintLieferantenanfragePosition>(nameof(AngebotAuftragPosition.Position), nameof(PrintLieferantenanfragePosition.Position)),
+        },
+        From = JoinBuilder.FromMappableRelation<Lieferantenanfrage, AngebotAuftragPosition>(),
+        Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AngebotID), Operator.Equal, angebot.ID),
+      };
+      select.AddSelectAndJoin<AngebotAuftragPosition, Artikel>(false, nameof(AngebotAuftragPosition.ArtikelID), nameof(Artikel.ID));
+      select.AddSelectAndJoin<AngebotAuftragPosition, CalculationWithTradeCalculation>(true, nameof(AngebotAuftragPosition.KalkulationID), nameof(CalculationWithTradeCalculation.ID),
+        Field.FromMappableObject<CalculationWithTradeCalculation, PrintLieferantenanfragePosition>(nameof(CalculationWithTradeCalculation.Menge), nameof(PrintLieferantenanfragePosition.MengeKalkulation)));
+      var positions = ConnectionHandler.SqlExecuteMapAll<List<PrintLieferantenanfragePosition>, PrintLieferantenanfragePosition>(select);
+
+      var lieferanten = ConnectionHandler.SqlExecuteMapAll<List<LieferantenanfragenDruckenForm>, LieferantenanfragenDruckenForm>(new SelectBuilder()
+      {
+        Fields = new FieldCollection { TableName.FromMappableObject<Lieferant>(), TableName.FromMappableObject<DruckFormular>() },
+        From = JoinBuilder.FromMappableObject<Lieferant, DruckFormular>(Join.Left, nameof(Lieferant.StandardLetztSeite), right: nameof(DruckFormular.ID)),
+        Where = InBuilder<long>.CreateFromMappableObject<Lieferant>(nameof(Lieferant.ID), positions.Select(p => p.LieferantID).Distinct()),
+        OrderBy = OrderBy.FromMappableObject<Lieferant>(nameof(Lieferant.Name)),
+      });
+
+      return lieferanten.ConvertAll(lieferant =>
+      {
+        var anfrage = new PrintLieferantenanfage() { AngebotAuftrag = angebot };
+        anfrage.UpdateWWSProperties(lieferant);
+        // The inquiry goes to the supplier's inquiry address and contact, else to its main address.
+        var adresse = lieferant.Anfrageadresse ?? lieferant.Standartadresse;
+        if (adresse.HasValue)
+          anfrage.Adresse = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<PersonenAdresse>(adresse.Value);
+        if (lieferant.AnfrageAnsprechpartner.HasValue)
+          anfrage.Ansprechpartner = MySqlHandler.SqlExecuteMapSingleSelectAllFromMappable<Ansprechpartner>(lieferant.AnfrageAnsprechpartner.Value);
+
+        var selectedForms = forms.Clone();
+        selectedForms.LastPage = lieferant.LastPage ?? forms.LastPage;
+
+        var lieferantPositions = positions.FindItems(p => p.LieferantID == lieferant.ID);
+        foreach (var position in lieferantPositions)
+        {
+          position.AngebotAuftragPosition = PrintAngebotAuftragPositionHelper.Create(positionen.FindItem(p => p.ID == position.IDAnfragePosition));
+          position.Mengeneinheit = position.AngebotAuftragPosition.Mengeneinheit;
+          position.IncludeInPrint = !position.WasPrinted;
+        }
+        lieferantPositions.Sort();
+
+        return new LieferantenAnfragePrintInfo() { LieferantID = lieferant.ID, Lieferantenanfage = anfrage, SelectedPrintForms = selectedForms, Positions = lieferantPositions };
+      });
+    }
 
     protected override void OnIsInitializingChanged(bool isInitializing)
     {
