@@ -42,7 +42,7 @@ namespace WWS.Tests.Documents
             }
         }
 
-        private static T Insert<T>(T item) where T : MappableObjectID
+        internal static T Insert<T>(T item) where T : MappableObjectID
         {
             item.ID = ConnectionHandler.SqlExecuteNonQuery(item.ToInsertBuilder());
             return item;

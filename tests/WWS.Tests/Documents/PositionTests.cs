@@ -1,32 +1,35 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using de.BrileTia.Data;
-using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
+using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.MappableObjectFiles;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using WWS.Tests.Data;
 using Xunit;
+using static WWS.Tests.Documents.DocumentTests;
 
 namespace WWS.Tests.Documents
 {
     /// <summary>
-    /// The positions of the sales documents as their windows load and edit them, through the
-    /// program's own non-WPF code (the position select of part 001, the work-plan template file).
-    /// The position dialogs and list view models themselves load WPF and cannot run here.
+    /// The positions of the sales documents as their windows load, edit and print them, through the
+    /// program's own non-WPF code (the position select of part 001, the work-plan template file,
+    /// the supplier-inquiry print data). The windows and view models load WPF and cannot run here.
     /// </summary>
     [Collection("Database")]
     public class PositionTests
     {
         private static readonly DateTime Day = new DateTime(2024, 5, 6);
 
-        public PositionTests(DatabaseFixture db) { }
+        private readonly DatabaseFixture db;
 
-        private static T Insert<T>(T item) where T : MappableObjectID
-        {
-            item.ID = ConnectionHandler.SqlExecuteNonQuery(item.ToInsertBuilder());
-            return item;
-        }
+        public PositionTests(DatabaseFixture db) => this.db = db;
+
+        private static List<AngebotAuftragPosition> PositionsOf(Angebot angebot) =>
+            ConnectionHandler.SqlExecuteMapAll<List<AngebotAuftragPosition>, AngebotAuftragPosition>(
+                AngebotAuftragPosition.SelectAllCommandWhereFilter(nameof(AngebotAuftragPosition.AngebotID), angebot.ID));
 
         [Fact]
         public void OfferPositionsLoadWithTheirArticleAndSupplierName()
@@ -38,8 +41,7 @@ namespace WWS.Tests.Documents
             // Without article and supplier the position is still loaded.
             var ohne = Insert(new AngebotAuftragPosition { AngebotID = angebot.ID, Position = 2 });
 
-            var loaded = ConnectionHandler.SqlExecuteMapAll<System.Collections.Generic.List<AngebotAuftragPosition>, AngebotAuftragPosition>(
-                AngebotAuftragPosition.SelectAllCommandWhereFilter(nameof(AngebotAuftragPosition.AngebotID), angebot.ID));
+            var loaded = PositionsOf(angebot);
 
             var p1 = Assert.Single(loaded, p => p.ID == mit.ID);
             Assert.Equal(("Welle P6", "W-6", "V-6", "Dreherei P6"), (p1.ArtikelBezeichnung, p1.ArtikelTeilekennzeichnung, p1.ArtikelVersorgungsnumer, p1.LieferantName));
@@ -68,6 +70,48 @@ namespace WWS.Tests.Documents
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void SupplierInquiriesOfAnOfferArePrintedPerSupplierWithTheirPositions()
+        {
+            var artikel = Insert(new Artikel { Bezeichnung = "Flansch P14", ErstelltAm = Day });
+            var adresse = Insert(new PersonenAdresse { Bezeichnung = "Anfragen", Name1 = "Gießerei P14", Ort = "Ulm" });
+            var letzteSeite = Insert(new DruckFormular { Bezeichnung = "AGB Gießerei", InhalTyp = DruckInhaltType.Direkt, Inhalt = "<FlowDocument/>" });
+            var giesserei = Insert(new Lieferant { Name = "A Gießerei P14", Anfrageadresse = adresse.ID, StandardLetztSeite = letzteSeite.ID });
+            var haerterei = Insert(new Lieferant { Name = "B Härterei P14" });
+            var angebot = Insert(new Angebot { Type = AngebotAuftragType.Angebot, ErstelltAm = Day });
+            var p2 = Insert(new AngebotAuftragPosition { AngebotID = angebot.ID, Position = 2, ArtikelID = artikel.ID, Anfragemenge = 5 });
+            var p1 = new AngebotAuftragPosition { AngebotID = angebot.ID, Position = 1, ArtikelID = artikel.ID };
+            p1.Kalkulation.Menge = 3;
+            p1.InsertOrUpdateCalculationInDB(db.Handler);
+            Insert(p1);
+            Lieferantenanfrage Anfrage(AngebotAuftragPosition position, Lieferant lieferant, int? menge = null, DateTime? gedruckt = null) =>
+                Insert(new Lieferantenanfrage { AngebotAuftragPositionsID = position.ID, LieferantID = lieferant.ID, Anfragemenge = menge, LastPrintDate = gedruckt, AnfrageDatum = Day });
+            var a2 = Anfrage(p2, giesserei, gedruckt: Day);
+            var a1 = Anfrage(p1, giesserei, 7);
+            Anfrage(p2, haerterei);
+            // An inquiry of another offer's position is not printed with this offer.
+            Anfrage(Insert(new AngebotAuftragPosition { AngebotID = Insert(new Angebot { Type = AngebotAuftragType.Angebot, ErstelltAm = Day }).ID, Position = 1, ArtikelID = artikel.ID }), haerterei);
+            var dokument = Insert(new DruckFormular { Bezeichnung = "Anfrage", InhalTyp = DruckInhaltType.Direkt, Inhalt = "<FlowDocument/>" });
+            var standardLetzteSeite = Insert(new DruckFormular { Bezeichnung = "AGB", InhalTyp = DruckInhaltType.Direkt, Inhalt = "<FlowDocument/>" });
+            var forms = new PrintFormSelectionData(PrintFormKey.Liferantenanfragen) { Document = dokument, LastPage = standardLetzteSeite };
+
+            var infos = LieferantenAnfragePrintInfo.Load(angebot, PositionsOf(angebot), forms);
+
+            Assert.Equal(new[] { giesserei.ID, haerterei.ID }, infos.Select(i => i.LieferantID));
+            var g = infos[0];
+            Assert.Equal(("A Gießerei P14", "Ulm", angebot.ID), (g.Lieferantenanfage.Name, g.Lieferantenanfage.Adresse.Ort, g.Lieferantenanfage.AngebotAuftrag.ID));
+            // In position order: the quantity asked of the supplier, else the offer's, else the
+            // calculated; the printed inquiry is not marked for print again.
+            Assert.Equal(new[] { (a1.ID, 1, 7, true), (a2.ID, 2, 5, false) }, g.Positions.Select(p => (p.LieferantenanfrageID, p.Position, p.Menge.Value, p.IncludeInPrint)));
+            Assert.Equal(("Flansch P14", 3), (g.Positions.First().Bezeichnung, g.Positions.First().MengeKalkulation.Value));
+            Assert.Equal((1, 2), (g.CountOfPositionsToPrint, g.CountOfPositions));
+            Assert.Equal((dokument.ID, letzteSeite.ID), (g.SelectedPrintForms.Document.ID, g.SelectedPrintForms.LastPage.ID));
+            var h = infos[1];
+            Assert.Equal(p2.ID, Assert.Single(h.Positions).IDAnfragePosition);
+            Assert.Equal(standardLetzteSeite.ID, h.SelectedPrintForms.LastPage.ID);
+            Assert.Equal(standardLetzteSeite.ID, forms.LastPage.ID);
         }
     }
 }
