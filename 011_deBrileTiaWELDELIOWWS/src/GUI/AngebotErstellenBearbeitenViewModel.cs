@@ -154,9 +154,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private RelayICommand _PrintSupplierInquiriesCommand;
         /// <summary>
-        /// Enabled once a loaded position of the offer has supplier inquiries.
+        /// Enabled once the offer's positions are loaded; the inquiries are read when it runs.
         /// </summary>
-        public ICommand PrintSupplierInquiriesCommand => _PrintSupplierInquiriesCommand ?? (_PrintSupplierInquiriesCommand = new RelayICommand(p => Item != null && Positionen?.Items?.Contains(i => i.LieferantenanfragenGestellt) == true, p => PrintSupplierInquiries()));
+        public ICommand PrintSupplierInquiriesCommand => _PrintSupplierInquiriesCommand ?? (_PrintSupplierInquiriesCommand = new RelayICommand(p => Item != null && Positionen?.Items?.Count > 0, p => PrintSupplierInquiries()));
 
         private bool _IsRueckmeldungEintragen;
 
@@ -285,6 +285,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 // Without stored forms the forms are chosen per supplier in the selection window.
                 var forms = PrintFormHelper.GetDefaultFormFromSettings(PrintFormKey.Liferantenanfragen) ?? new PrintFormSelectionData(PrintFormKey.Liferantenanfragen);
                 var loaded = LieferantenAnfragePrintInfo.Load(Item, Positionen.Items, forms);
+                // An offer without supplier inquiries ends here with the nothing-to-print message.
+                PrintFormHelper.CheckIfPositionListIsEmpty(loaded);
                 foreach (var info in loaded)
                     info.PrintStreamInfo = PrintFormHelper.LoadDruckFormularsIntoPrintInfo(info.SelectedPrintForms);
                 infos = loaded;
