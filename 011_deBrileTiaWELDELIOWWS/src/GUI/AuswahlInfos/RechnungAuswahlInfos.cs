@@ -28,8 +28,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 		{
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("billNumber"), "ID");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("commissionNumber"), "AngebotAuftragNummer");
-			// This customer-number column binds to ID, the same path as the first column.
-			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("customerNumber"), "ID");
+			// The customer number is the invoice's KundeID.
+			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("customerNumber"), "KundeID");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("customer"), "KundeName");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum") { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("dueOn"), new Binding("FaelligAm") { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });

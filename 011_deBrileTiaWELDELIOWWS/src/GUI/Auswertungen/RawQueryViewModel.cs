@@ -38,7 +38,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen {
         public ICommand CancelCommand {
             get {
                 if (_CancelCommand == null) 
-                    _CancelCommand = new RelayICommand(p => IsLoading, p => cancellationTokenSource?.Cancel());
+                    _CancelCommand = new RelayICommand(p => IsLoading, p => { cancellationTokenSource?.Cancel(); IsLoading = false; });
                 return _CancelCommand;
             }
         }
@@ -117,8 +117,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen {
                                         MetroMessageBox.ShowError(ex);
                                     }
                                     finally {
-                                        // After a cancel IsLoading stays true here and is not
-                                        // reset by this block.
+                                        // After a cancel the cancel command has reset IsLoading
+                                        // already, and a run started since may be loading.
                                         if (!ct.IsCancellationRequested)
                                             IsLoading = false;
                                     }

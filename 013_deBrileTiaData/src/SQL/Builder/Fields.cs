@@ -129,7 +129,7 @@ namespace de.BrileTia.Data.SQL.Builder
 				return;
 			}
 
-			if (this.Table != null)
+			if (this.Table != null && !(writer.HavingAliases?.Contains(this.Name) ?? false))
 			{
 				writer.Name(this.Table).Append(".");
 			}

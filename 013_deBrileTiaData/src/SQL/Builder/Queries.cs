@@ -113,7 +113,9 @@ namespace de.BrileTia.Data.SQL.Builder
 				this.Group.WriteGroupBy(writer);
 			}
 
+			writer.HavingAliases = ComputedAliases(this.Fields).ToList();
 			WriteWhere(writer, "HAVING", this.Having);
+			writer.HavingAliases = null;
 			if (this.OrderBy != null)
 			{
 				writer.Clause("ORDER BY");
@@ -126,6 +128,15 @@ namespace de.BrileTia.Data.SQL.Builder
 				this.Limit.WriteLimit(writer);
 			}
 		}
+
+		/// <summary>
+		/// The aliases of the computed fields (subqueries, functions) of a select list.
+		/// </summary>
+		private static IEnumerable<string> ComputedAliases(ISelectField field) =>
+			field is FieldCollection fields ? fields.Where(item => item != null).SelectMany(ComputedAliases)
+			: field is SubqueryField subquery ? new[] { subquery.Alias }
+			: field is SelectFieldBase computed && !(field is Field) ? new[] { computed.Alias }
+			: Enumerable.Empty<string>();
 	}
 
 	/// <summary>

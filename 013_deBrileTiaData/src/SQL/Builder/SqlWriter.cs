@@ -119,6 +119,12 @@ namespace de.BrileTia.Data.SQL.Builder
 
 		public int Indent { get; set; }
 
+		/// <summary>
+		/// While a HAVING is written: the aliases of the select's computed fields. A column named
+		/// as one of them is written there as the bare alias, since it is no column of a table.
+		/// </summary>
+		internal ICollection<string> HavingAliases { get; set; }
+
 		public List<KeyValuePair<string, object>> Parameters { get; } = new List<KeyValuePair<string, object>>();
 
 		public SqlWriter Append(string sql)

@@ -163,13 +163,14 @@ namespace de.BrileTia.Data.SQL.Builder
 		/// <summary>
 		/// The key column of one type equal to the column of the other that refers to it through a
 		/// <see cref="RelationAttribute"/> or <see cref="ForeignKeyAttribute"/>, looked up on TLeft
-		/// first, then on TRight.
+		/// first, then on TRight. A relation of a type to itself (a position's ChildOf) links no two
+		/// types and is passed over.
 		/// </summary>
 		public static FieldComparer FromMappableRelation<TLeft, TRight>()
 		{
 			foreach (var (from, to) in new[] { (typeof(TLeft), typeof(TRight)), (typeof(TRight), typeof(TLeft)) })
 			{
-				var field = MappableObject.GetMap(from).FirstOrDefault(f => f.Relation != null && (f.Relation.Type.IsAssignableFrom(to) || to.IsAssignableFrom(f.Relation.Type)));
+				var field = MappableObject.GetMap(from).FirstOrDefault(f => f.Relation != null && !f.Relation.Type.IsAssignableFrom(from) && (f.Relation.Type.IsAssignableFrom(to) || to.IsAssignableFrom(f.Relation.Type)));
 				if (field != null)
 				{
 					var key = Mapped.Column(to, to, field.Relation.PropertyName);

@@ -131,6 +131,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
             s.Fields = new FieldCollection {
                 s.Fields,
                 Field.FromMappableObject<Objects.Auftrag, AuftragsBestandItem>(nameof(Objects.Auftrag.Status), nameof(AuftragsBestandItem.StatusAuftrag)),
+                Field.FromMappableObject<Objects.Auftrag, AuftragsBestandItem>(nameof(Objects.Auftrag.Datum), nameof(AuftragsBestandItem.AuftragDatum)),
                 new SubqueryField {
                     Select = new SelectBuilder {
                         Fields = Sum.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.Menge)),
@@ -145,12 +146,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
             s.AddKalkulationSelectAndJoin<AuftragsBestandItem>();
             s.AddArtikelSelectAndJoin<AuftragsBestandItem>(nameof(AuftragsBestandItem.ArtikelID));
             // Added as HAVING because the delivered quantity is a computed alias. If nothing was
-            // delivered, the sum is NULL and matches neither Equal nor NotEqual, so those
-            // positions drop out whenever this filter is set.
+            // delivered, the sum is NULL; the null-safe comparison counts such a position as not
+            // completely delivered.
             if (FilterVollstaendingGeliefert != null) {
                 s.GetHavingAsAnd().Add(FieldComparer.FromMappableObject<CalculationWithTradeCalculation, AuftragsBestandItem>(
                     nameof(CalculationWithTradeCalculation.Menge),
-                    FilterVollstaendingGeliefert.Value ? Operator.Equal : Operator.NotEqual,
+                    FilterVollstaendingGeliefert.Value ? Operator.Is : Operator.IsNot,
                     nameof(AuftragsBestandItem.GelieferteMenge)));
             }
             return s;

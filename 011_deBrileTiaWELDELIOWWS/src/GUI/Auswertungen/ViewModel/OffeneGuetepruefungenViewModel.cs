@@ -5,14 +5,11 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
 {
     /// <summary>
-    /// An order position with a quality check, with its article's fields from the query.
+    /// An order position with a quality check, with its article's fields and its supplier's name
+    /// from the query.
     /// </summary>
     internal class OffeneGuetepruefungenItem : AngebotAuftragPosition
     {
-        [Mappable(Direction = MapDirection.ToObject)] public string ArtikelBezeichnung { get; set; }
-        [Mappable(Direction = MapDirection.ToObject)] public string ArtikelVersorgungsnumer { get; set; }
-        [Mappable(Direction = MapDirection.ToObject)] public string ArtikelTeilekennzeichnung { get; set; }
-        [Mappable(Direction = MapDirection.ToObject)] public string LieferantName { get; set; }
     }
 
     /// <summary>
@@ -57,6 +54,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
         {
             var s = base.GetBaseSelectCommand();
             s.AddArtikelSelectAndJoin<OffeneGuetepruefungenItem>(nameof(OffeneGuetepruefungenItem.ArtikelID), nameof(OffeneGuetepruefungenItem.ArtikelBezeichnung), nameof(OffeneGuetepruefungenItem.ArtikelVersorgungsnumer), nameof(OffeneGuetepruefungenItem.ArtikelTeilekennzeichnung), true);
+            s.AddLieferantSelectAndJoin<OffeneGuetepruefungenItem>(nameof(OffeneGuetepruefungenItem.Lieferant), nameof(OffeneGuetepruefungenItem.LieferantName), true);
             return s;
         }
     }

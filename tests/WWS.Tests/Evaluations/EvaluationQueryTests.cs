@@ -1,0 +1,109 @@
+using System;
+using System.Runtime.Serialization;
+using de.BrileTia.Core.Mapper;
+using de.BrileTia.Data;
+using de.BrileTia.Data.SQL.Builder;
+using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen;
+using de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel;
+using de.BrileTia.WELDELIO.WWS.Objects;
+using WWS.Tests.Data;
+using Xunit;
+
+namespace WWS.Tests.Evaluations
+{
+    /// <summary>
+    /// The queries of the evaluations in the schema's database: the delivery-note totals, the
+    /// order backlog's filter on the delivered quantity, and the raw query's cancel. The backlog,
+    /// open-quality-check and notification view models load WPF types and cannot run under Mono.
+    /// </summary>
+    [Collection("Database")]
+    public class EvaluationQueryTests
+    {
+        private readonly DatabaseFixture db;
+
+        public EvaluationQueryTests(DatabaseFixture db) => this.db = db;
+
+        private static T Insert<T>(T item) where T : MappableObjectID
+        {
+            item.ID = ConnectionHandler.SqlExecuteNonQuery(item.ToInsertBuilder());
+            return item;
+        }
+
+        /// <summary>
+        /// An order position whose calculation has the quantity menge at 20.00 net each.
+        /// </summary>
+        private AngebotAuftragPosition Position(Auftrag auftrag, int position, int menge)
+        {
+            var item = new AngebotAuftragPosition { AuftragID = auftrag.ID, Position = position };
+            item.Kalkulation.Menge = menge;
+            item.Kalkulation.PriceValue = 20m;
+            item.InsertOrUpdateCalculationInDB(db.Handler);
+            return Insert(item);
+        }
+
+        private static void Deliver(Lieferschein lieferschein, AngebotAuftragPosition position, int menge)
+            => Insert(new LieferscheinPosition { LieferscheinID = lieferschein.ID, AngebotAuftragPositionID = position.ID, Menge = menge, Position = position.Position });
+
+        [Fact]
+        public void DeliveryNoteTotalsAreThoseOfItsPositions()
+        {
+            var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 4) });
+            var zehn = Position(auftrag, 1, 10);
+            var fuenf = Position(auftrag, 2, 5);
+            var lieferschein = Insert(new Lieferschein { AuftragID = auftrag.ID });
+            Deliver(lieferschein, zehn, 4);
+            Deliver(lieferschein, fuenf, 5);
+            Deliver(Insert(new Lieferschein { AuftragID = auftrag.ID }), zehn, 6);
+
+            // The totals are summed when the list has loaded; its view model (the constructor's
+            // argument) loads WPF, so the totals are taken without it. 200.00 * 4 / 10 + 100.00.
+            var sums = (LieferscheinCalculationSumResultViewModel)FormatterServices.GetUninitializedObject(typeof(LieferscheinCalculationSumResultViewModel));
+            sums.Calculate(new LieferscheinBase[] { lieferschein });
+            Assert.Equal(180m, (decimal)sums.Result.Netto.Value);
+        }
+
+        [Fact]
+        public void AComputedAliasInHavingFiltersTheRows()
+        {
+            var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 5) });
+            var geliefert = Position(auftrag, 1, 10);
+            var teilweise = Position(auftrag, 2, 10);
+            var lieferschein = Insert(new Lieferschein { AuftragID = auftrag.ID });
+            Deliver(lieferschein, geliefert, 6);
+            Deliver(lieferschein, geliefert, 4);
+            Deliver(lieferschein, teilweise, 4);
+
+            var select = new SelectBuilder
+            {
+                Fields = new FieldCollection
+                {
+                    TableName.FromMappableObject<AuftragsBestandItem>(),
+                    new SubqueryField(new SelectBuilder
+                    {
+                        Fields = Sum.FromMappableObject<LieferscheinPosition>(nameof(LieferscheinPosition.Menge)),
+                        From = TableName.FromMappableObject<LieferscheinPosition>(),
+                        Where = FieldComparer.FromMappableObject<AngebotAuftragPosition, LieferscheinPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, nameof(LieferscheinPosition.AngebotAuftragPositionID))
+                    }, nameof(AuftragsBestandItem.GelieferteMenge))
+                },
+                From = TableName.FromMappableObject<AuftragsBestandItem>(),
+                Where = FieldValueComparer.FromMappableObject<AuftragsBestandItem>(nameof(AuftragsBestandItem.AuftragID), Operator.Equal, auftrag.ID),
+                Having = FieldComparer.FromMappableObject<CalculationWithTradeCalculation, AuftragsBestandItem>(nameof(CalculationWithTradeCalculation.Menge), Operator.Equal, nameof(AuftragsBestandItem.GelieferteMenge))
+            }.AddKalkulationSelectAndJoin<AuftragsBestandItem>();
+
+            var row = Assert.Single(ConnectionHandler.SqlExecuteMapAll<AuftragsBestandItem>(select));
+            Assert.Equal((geliefert.ID, 10L), (row.ID, row.GelieferteMenge.Value));
+        }
+
+        [Fact]
+        public void RawQueryCanBeEditedAndRunAgainAfterCancel()
+        {
+            var raw = new RawQueryViewModel { Query = "SELECT SLEEP(1)" };
+            raw.ExecuteCommand.Execute(null);
+            Assert.False(raw.CanEdit);
+
+            raw.CancelCommand.Execute(null);
+            Assert.True(raw.CanEdit);
+            Assert.True(raw.ExecuteCommand.CanExecute(null));
+        }
+    }
+}
