@@ -142,9 +142,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
             // Midnight at the start of tomorrow, in local time.
             DateTime startOfTomorowD = new DateTime(nowD.Year, nowD.Month, nowD.Day).AddDays(1);
             DateTime endOfTodayD = startOfTomorowD.AddTicks(-1);
-            // With offset 3 on the 10th the cutoff is the 7th at 23:59:59.9999999; the value is
-            // negated and so goes back in time.
-            DateTime withOffsetD = endOfTodayD.AddDays(GetWarnOffsetInDays * -1);
+            // With offset 3 on the 10th the cutoff is the 13th at 23:59:59.9999999: items due
+            // within the next 3 days, or overdue, are listed.
+            DateTime withOffsetD = endOfTodayD.AddDays(GetWarnOffsetInDays);
 
             andWhere.Add(FieldValueComparer.FromMappableObject<TItem>(DueOnPropertyName, Operator.SmallerThanOrEqual, withOffsetD));
         
