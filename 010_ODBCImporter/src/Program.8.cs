@@ -148,8 +148,8 @@ namespace ODBCImporter
                 if (!CommandLineArgument.ContainsKey("upd"))
                 {
                     // Without "upd", every command created by the connection handler also goes
-                    // through Current_CommandCreation.
-                    ConnectionHandler.Current.CommandCreation += Current_CommandCreation;
+                    // through Current_CommandCreation, which keeps the rows already there.
+                    KeepExistingRows();
                 }
 
                 DateTime start = DateTime.Now;

@@ -113,8 +113,37 @@ namespace ODBCImporter
 
 			return result;
 		}
+		/// <summary>
+		/// Without upd: per table its auto-increment key and the highest key before the import.
+		/// Rows above it are the import's own.
+		/// </summary>
+		private static readonly Dictionary<string, (string Key, long Max)> keysBeforeImport = new Dictionary<string, (string Key, long Max)>(StringComparer.OrdinalIgnoreCase);
+		/// <summary>
+		/// Without upd: notes the keys of the rows already in the database, then hooks
+		/// <see cref="Current_CommandCreation"/> into every command.
+		/// </summary>
+		private static void KeepExistingRows()
+		{
+			ConnectionHandler.SqlExecuteReader("SELECT TABLE_NAME, COLUMN_NAME FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND EXTRA LIKE '%auto_increment%'", reader =>
+			{
+				while (reader.Read())
+					keysBeforeImport[reader.GetString(0)] = (reader.GetString(1), 0);
+			});
+			foreach (var table in keysBeforeImport.Keys.ToList())
+				keysBeforeImport[table] = (keysBeforeImport[table].Key, ConnectionHandler.SqlExecuteScalar<long?>($"SELECT MAX(`{keysBeforeImport[table].Key}`) FROM `{table}`") ?? 0);
+			ConnectionHandler.Current.CommandCreation += Current_CommandCreation;
+		}
+		/// <summary>
+		/// Leaves the rows that were there before the import as they are: an upsert or REPLACE
+		/// only inserts new keys (INSERT IGNORE), an UPDATE reaches only the import's own rows, and
+		/// on a table without auto-increment key it does nothing.
+		/// </summary>
 		private static void Current_CommandCreation(object sender, ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.CommandCreationEventArgs e)
 		{
+			const System.Text.RegularExpressions.RegexOptions options = System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+			var sql = System.Text.RegularExpressions.Regex.Replace(e.DbCommand.CommandText, @"^\s*(?:REPLACE\s+INTO\b(.*)|INSERT\s+INTO\b(.*?)\s+ON\s+DUPLICATE\s+KEY\s+UPDATE\b.*)$", "INSERT IGNORE INTO$1$2", options);
+			e.DbCommand.CommandText = System.Text.RegularExpressions.Regex.Replace(sql, @"^(\s*UPDATE\s+`?(\w+)`?\s.*?)(?:\sWHERE\s(.*))?$", m => !keysBeforeImport.TryGetValue(m.Groups[2].Value, out var key) ? "DO 0"
+				: $"{m.Groups[1].Value} WHERE `{key.Key}` > {key.Max}" + (m.Groups[3].Success ? $" AND ({m.Groups[3].Value})" : ""), options);
 		}
 		/// <summary>
 		///  Export als CSV

@@ -8,6 +8,7 @@ using de.BrileTia.Core;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS.Objects;
+using MySqlConnector;
 using ODBCImporter;
 using WWS.Tests.Data;
 using Xunit;
@@ -98,6 +99,52 @@ namespace WWS.Tests.Importer
             Assert.Equal(rechnung.ID, lookups.EingangsRechnungByLieferantAndRechnungsnummer[lookups.MakeEingangsrechnungKey(lieferant.ID, "R-" + Tag)].Single().ID);
             Assert.Equal(rechnung.ID, lookups.EingangsRechnungByID[rechnung.ID].Single().ID);
             Assert.Equal("KST " + Tag, lookups.KostenstelleByID[kostenstelle.ID].Single().Bezeichnung);
+        }
+
+        [Fact]
+        public void WithoutUpdTheRowsThatWereThereStayAndOnlyTheImportsOwnChange()
+        {
+            var alt = Insert(new Kunde { Name = "alt " + Tag });
+            var altesLand = new Land { Kuerzel = "A" + Tag.Substring(0, 3), Name = "Altland" };
+            ConnectionHandler.SqlExecuteNonQuery(altesLand.ToInsertBuilder(true));
+            string NameOf(Kunde kunde) => MappableObjectID.SelectAndMapSingle<Kunde>(kunde.ID).Name;
+            string LandName(Land land) => ConnectionHandler.SqlExecuteScalar<string>(new SelectBuilder { Fields = Field.FromMappableObject<Land>(nameof(Land.Name)),
+                From = TableName.FromMappableObject<Land>(), Where = FieldValueComparer.FromMappableObject<Land>(nameof(Land.Kuerzel), Operator.Equal, land.Kuerzel) });
+
+            // Without upd the importer hooks its command handler, as Main does.
+            CallPrivate("KeepExistingRows");
+            var hook = (EventHandler<ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.CommandCreationEventArgs>)Delegate.CreateDelegate(
+                typeof(EventHandler<ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.CommandCreationEventArgs>),
+                typeof(Program).GetMethod("Current_CommandCreation", BindingFlags.NonPublic | BindingFlags.Static));
+            try
+            {
+                alt.Name = "überschrieben " + Tag;
+                Assert.False(alt.InsertOrUpdate());
+                ConnectionHandler.SqlExecuteNonQuery(alt.ToUpdateBuilder());
+                ConnectionHandler.SqlExecuteNonQuery($"REPLACE INTO Kunde (idKunde, Name) VALUES ({alt.ID}, 'ersetzt')");
+                Assert.Equal("alt " + Tag, NameOf(alt));
+                altesLand.Name = "geändert";
+                ConnectionHandler.SqlExecuteNonQuery(altesLand.ToUpdateBuilder());
+                Assert.Equal("Altland", LandName(altesLand));
+
+                // New rows are written, and a row the import inserts is its own: it can still be linked.
+                var land = new Land { Kuerzel = "N" + Tag.Substring(0, 3), Name = "Neuland" };
+                ConnectionHandler.SqlExecuteNonQuery(land.ToInsertIntoOnDuplicateKeyUpdateBuilder());
+                Assert.Equal("Neuland", LandName(land));
+                var neu = new Kunde { Name = "neu " + Tag };
+                Assert.True(neu.InsertOrUpdate());
+                neu.Name = "verknüpft " + Tag;
+                ConnectionHandler.SqlExecuteNonQuery(neu.ToUpdateBuilder());
+                Assert.Equal("verknüpft " + Tag, NameOf(neu));
+            }
+            finally
+            {
+                ConnectionHandler.Current.CommandCreation -= hook;
+            }
+
+            // With upd the same upsert overwrites the row.
+            Assert.True(alt.InsertOrUpdate());
+            Assert.Equal("überschrieben " + Tag, NameOf(alt));
         }
 
         [Fact]
