@@ -30,49 +30,48 @@ namespace WWS.Tests.Evaluations
         }
 
         /// <summary>
-        /// An order position whose calculation has the quantity menge at 20.00 net each.
+        /// An order with two positions at 20.00 net each: the first of 10, delivered 4 by the
+        /// returned delivery note and 6 by another one, the second of 5, delivered 3.
         /// </summary>
-        private AngebotAuftragPosition Position(Auftrag auftrag, int position, int menge)
+        private (Auftrag Auftrag, AngebotAuftragPosition Geliefert, Lieferschein Lieferschein) Delivered()
         {
-            var item = new AngebotAuftragPosition { AuftragID = auftrag.ID, Position = position };
-            item.Kalkulation.Menge = menge;
-            item.Kalkulation.PriceValue = 20m;
-            item.InsertOrUpdateCalculationInDB(db.Handler);
-            return Insert(item);
-        }
+            var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 4) });
+            AngebotAuftragPosition Position(int position, int menge)
+            {
+                var item = new AngebotAuftragPosition { AuftragID = auftrag.ID, Position = position };
+                item.Kalkulation.Menge = menge;
+                item.Kalkulation.PriceValue = 20m;
+                item.InsertOrUpdateCalculationInDB(db.Handler);
+                return Insert(item);
+            }
+            void Deliver(Lieferschein lieferschein, AngebotAuftragPosition position, int menge)
+                => Insert(new LieferscheinPosition { LieferscheinID = lieferschein.ID, AngebotAuftragPositionID = position.ID, Menge = menge, Position = position.Position });
 
-        private static void Deliver(Lieferschein lieferschein, AngebotAuftragPosition position, int menge)
-            => Insert(new LieferscheinPosition { LieferscheinID = lieferschein.ID, AngebotAuftragPositionID = position.ID, Menge = menge, Position = position.Position });
+            var zehn = Position(1, 10);
+            var fuenf = Position(2, 5);
+            var erster = Insert(new Lieferschein { AuftragID = auftrag.ID });
+            Deliver(erster, zehn, 4);
+            Deliver(erster, fuenf, 3);
+            Deliver(Insert(new Lieferschein { AuftragID = auftrag.ID }), zehn, 6);
+            return (auftrag, zehn, erster);
+        }
 
         [Fact]
         public void DeliveryNoteTotalsAreThoseOfItsPositions()
         {
-            var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 4) });
-            var zehn = Position(auftrag, 1, 10);
-            var fuenf = Position(auftrag, 2, 5);
-            var lieferschein = Insert(new Lieferschein { AuftragID = auftrag.ID });
-            Deliver(lieferschein, zehn, 4);
-            Deliver(lieferschein, fuenf, 5);
-            Deliver(Insert(new Lieferschein { AuftragID = auftrag.ID }), zehn, 6);
+            var lieferschein = Delivered().Lieferschein;
 
             // The totals are summed when the list has loaded; its view model (the constructor's
-            // argument) loads WPF, so the totals are taken without it. 200.00 * 4 / 10 + 100.00.
+            // argument) loads WPF, so the totals are taken without it. 200.00 * 4 / 10 + 100.00 * 3 / 5.
             var sums = (LieferscheinCalculationSumResultViewModel)FormatterServices.GetUninitializedObject(typeof(LieferscheinCalculationSumResultViewModel));
             sums.Calculate(new LieferscheinBase[] { lieferschein });
-            Assert.Equal(180m, (decimal)sums.Result.Netto.Value);
+            Assert.Equal(140m, (decimal)sums.Result.Netto.Value);
         }
 
         [Fact]
         public void AComputedAliasInHavingFiltersTheRows()
         {
-            var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 5) });
-            var geliefert = Position(auftrag, 1, 10);
-            var teilweise = Position(auftrag, 2, 10);
-            var lieferschein = Insert(new Lieferschein { AuftragID = auftrag.ID });
-            Deliver(lieferschein, geliefert, 6);
-            Deliver(lieferschein, geliefert, 4);
-            Deliver(lieferschein, teilweise, 4);
-
+            var (auftrag, geliefert, _) = Delivered();
             var select = new SelectBuilder
             {
                 Fields = new FieldCollection
