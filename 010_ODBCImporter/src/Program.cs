@@ -142,8 +142,13 @@ namespace ODBCImporter
 		{
 			const System.Text.RegularExpressions.RegexOptions options = System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase;
 			var sql = System.Text.RegularExpressions.Regex.Replace(e.DbCommand.CommandText, @"^\s*(?:REPLACE\s+INTO\b(.*)|INSERT\s+INTO\b(.*?)\s+ON\s+DUPLICATE\s+KEY\s+UPDATE\b.*)$", "INSERT IGNORE INTO$1$2", options);
-			e.DbCommand.CommandText = System.Text.RegularExpressions.Regex.Replace(sql, @"^(\s*UPDATE\s+`?(\w+)`?\s.*?)(?:\sWHERE\s(.*))?$", m => !keysBeforeImport.TryGetValue(m.Groups[2].Value, out var key) ? "DO 0"
-				: $"{m.Groups[1].Value} WHERE `{key.Key}` > {key.Max}" + (m.Groups[3].Success ? $" AND ({m.Groups[3].Value})" : ""), options);
+			e.DbCommand.CommandText = System.Text.RegularExpressions.Regex.Replace(sql, @"^(\s*UPDATE\s+`?(\w+)`?\s.*?)(?:\sWHERE\s(.*))?$", m =>
+			{
+				if (!keysBeforeImport.TryGetValue(m.Groups[2].Value, out var key))
+					return "DO 0";
+				e.DbCommand.Parameters.Add(new MySqlParameter("@keyBeforeImport", key.Max));
+				return $"{m.Groups[1].Value} WHERE `{key.Key}` > @keyBeforeImport" + (m.Groups[3].Success ? $" AND ({m.Groups[3].Value})" : "");
+			}, options);
 		}
 		/// <summary>
 		///  Export als CSV
