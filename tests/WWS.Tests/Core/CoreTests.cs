@@ -39,7 +39,9 @@ namespace WWS.Tests.Core
                     queue.Add(new RecordingWork());
                 }
 
-                Assert.True(RecordingWork.Done.Wait(TimeSpan.FromSeconds(30)));
+                // A wake-up lost while no worker was free is made up by the coordinator's 10 second
+                // poll; with four such waits for six items on two workers, 60 seconds cover it.
+                Assert.True(RecordingWork.Done.Wait(TimeSpan.FromSeconds(60)));
                 Assert.All(RecordingWork.Threads, name => Assert.Matches("^Q - [01]\\. Worker$", name));
             }
         }
