@@ -568,7 +568,7 @@ namespace de.BrileTia.WELDELIO.WWS
 				}
 				catch (Exception ex)
 				{
-					MetroMessageBox.Show(FindString("saveErrorMessage", ex.GetMessage()), FindString("error"));
+					Dispatcher.Invoke(() => MetroMessageBox.Show(FindString("saveErrorMessage", ex.GetMessage()), FindString("error")));
 				}
 			});
 			progress.ShowDialog();

@@ -77,7 +77,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                     // On failure the window is re-enabled so the user can retry or cancel; the
                     // dialog stays open.
                     Dispatcher.Invoke(() => IsEnabled = true);
-                    ex.ShowAsErrorMessageBox();
+                    Dispatcher.Invoke(() => ex.ShowAsErrorMessageBox());
                 }
             });
         }

@@ -102,7 +102,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                                         App.Current.Dispatcher.Invoke(() => Items.Add(newUser));
                                     });
                                 }
-                                catch (Exception ex) { ex.ShowAsErrorMessageBox(); }
+                                catch (Exception ex) { App.Current.Dispatcher.Invoke(() => ex.ShowAsErrorMessageBox()); }
                             });
                         });
                 }

@@ -114,7 +114,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen {
                                         Items = items;
                                     }
                                     catch (Exception ex) {
-                                        MetroMessageBox.ShowError(ex);
+                                        Application.Current.Dispatcher.Invoke(() => MetroMessageBox.ShowError(ex));
                                     }
                                     finally {
                                         // After a cancel the cancel command has reset IsLoading
