@@ -60,7 +60,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// <summary>
         /// Both bounds are inclusive, and a null bound leaves that side open. With both bounds null
         /// the AndWhere has no conditions. Example: 1 Mar to 31 Mar gives field &gt;= 1 Mar AND
-        /// field &lt;= 31 Mar.
+        /// field &lt; 1 Apr, so every time of 31 Mar is included.
         /// </summary>
         internal virtual IWhereBuilder GetWhereFromMappableObject<T>(string nameOfProperty) where T : MappableObject
         {
@@ -70,7 +70,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.GreaterThanOrEqual, StartDate, true));
 
             if (EndDate != null)
-                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.SmallerThanOrEqual, EndDate, true));
+                where.Add(FieldValueComparer.FromMappableObject<T>(nameOfProperty, Operator.LessThan, EndDate.Value.Date.AddDays(1), true));
 
             return where;
         }

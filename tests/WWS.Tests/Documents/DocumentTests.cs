@@ -7,6 +7,7 @@ using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
 using de.BrileTia.WELDELIO.WWS.Factories;
+using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.MappableObjectFiles;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using WWS.Tests.Data;
@@ -138,6 +139,19 @@ namespace WWS.Tests.Documents
 
             p2.SetRecievedAmount(3);
             Assert.True(p2.CheckReceivedAllPositions());
+        }
+
+        [Fact]
+        public void DateRangeFindsTheDocumentsOfItsLastDay()
+        {
+            var note = Insert(new Lieferschein { Datum = Day.AddHours(10.25) });
+            var range = new DateTimeRange(Day.AddDays(-1), Day).GetWhereFromMappableObject<Lieferschein>(nameof(Lieferschein.Datum));
+            Assert.Equal(1, ConnectionHandler.SqlExecuteScalar<long>(new SelectBuilder
+            {
+                Fields = Count.All,
+                From = TableName.FromMappableObject<Lieferschein>(),
+                Where = new AndWhere(range, FieldValueComparer.FromMappableObject<Lieferschein>(nameof(Lieferschein.ID), Operator.Equal, note.ID))
+            }));
         }
 
         [Fact]
