@@ -37,6 +37,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public T ParentItem { get; private set; }
 
+        protected override long? ParentID => ParentItem.ID;
+
         private RelayICommand<AngebotAuftragPosition> _CopySupplierOfferSuppliersToOtherPositionsCommand;
         public ICommand CopySupplierOfferSuppliersToOtherPositionsCommand => _CopySupplierOfferSuppliersToOtherPositionsCommand ?? (_CopySupplierOfferSuppliersToOtherPositionsCommand = new RelayICommand<AngebotAuftragPosition>((p) => p != null, (p) =>
         {

@@ -30,6 +30,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public T Person { get; }
 
+        protected override long? ParentID => Person.ID;
+
         #endregion Public Properties
 
         #region Protected Methods

@@ -31,6 +31,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     }
 
     public long ArtikelID { get; protected set; }
+
+    protected override long? ParentID => ArtikelID;
     private ChangeSortIndexCommand _ChangeSortIndexDownCommand;
     public System.Windows.Input.ICommand ChangeSortIndexDownCommand
     {

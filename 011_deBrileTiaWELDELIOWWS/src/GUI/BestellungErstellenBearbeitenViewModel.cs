@@ -208,7 +208,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             });
         }
 
-        private bool XRefreshOrderCommand(object obj) => Item != null && Item.AuftragID.HasValue;
+        private bool XRefreshOrderCommand(object obj) => Item != null && IsItemInsertedIntoDatabase && Item.AuftragID.HasValue;
 
         /// <summary>
         /// Only customer order lines assigned to this order's supplier are taken over.

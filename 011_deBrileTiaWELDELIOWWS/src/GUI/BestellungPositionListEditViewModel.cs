@@ -31,6 +31,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		#region properties
 		public Bestellung Bestellung { get; private set; }
 
+		protected override long? ParentID => Bestellung.ID;
+
 		#endregion
 
 		#region commands

@@ -21,6 +21,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public long LieferantenID { get; private set; }
 
+        protected override long? ParentID => LieferantenID;
+
         public override void InitForTesting()
         {
             LieferantenID = MySqlHandler.SelectSingleForCommandTesting<Lieferant>().ID;

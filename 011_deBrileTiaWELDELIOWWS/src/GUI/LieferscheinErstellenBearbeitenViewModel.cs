@@ -74,7 +74,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 if (_AddRemainingCommand == null)
                 {
-                    _AddRemainingCommand = new RelayICommand(p => Item != null, p =>
+                    _AddRemainingCommand = new RelayICommand(p => Item != null && IsItemInsertedIntoDatabase, p =>
                     {
                         ProgressDialog.Show((dlg, d) =>
                         {

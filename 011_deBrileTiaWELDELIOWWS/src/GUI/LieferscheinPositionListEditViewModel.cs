@@ -23,6 +23,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public Lieferschein Lieferschein { get; private set; }
 
+        protected override long? ParentID => Lieferschein.ID;
+
         /// <summary>
         /// Builds a delivery-note position from an order position, linked through
         /// AngebotAuftragPositionID. MengeMax and the unit come from the position's Kalkulation.

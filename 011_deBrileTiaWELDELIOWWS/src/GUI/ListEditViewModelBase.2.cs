@@ -35,6 +35,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		private RelayICommand<T> _ChangeCommand;
 		private RelayICommand<T> _DeleteCommand;
 		private T createNewEntryitem;
+		private T selectedItemBeforeCreateNewEntry;
 
 		#endregion
 
@@ -48,7 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			get
 			{
 				if (_AddCommand == null)
-					_AddCommand = new RelayICommand(p =>
+					_AddCommand = new RelayICommand(p => ParentID != 0, p =>
 						{
 							TItemEditResultWithItemCollection results;
 
@@ -134,7 +135,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 								});
 							}
 							else if (SelectedItem == createNewEntryitem)
-								SelectedValue = default; // Not nice but works to clear the current search entry
+								SelectedItem = selectedItemBeforeCreateNewEntry; // An add cancelled from the placeholder selects the entry before it again
 							
 							ExecuteItemResultActions(results);
 						});
@@ -232,6 +233,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 		protected virtual bool InsertUsesAutoIncrementKey => false;
 
+		/// <summary>
+		/// ID of the record whose child rows the list holds, null for a list of its own. Add is
+		/// offered only once that record is in the database, so no row is stored under ID 0.
+		/// </summary>
+		protected virtual long? ParentID => null;
+
 		protected virtual bool ReloadCompleteListAfterInsert => false;
 
 		protected virtual bool SelectItemsAfterInsert => true;
@@ -312,9 +319,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
 		protected override void SelectedItemChanged(T oldItem, T newItem)
 		{
-			// Picking the placeholder entry starts an add instead of selecting a record.
+			// Picking the placeholder entry starts an add instead of selecting a record. The add runs
+			// once the box has finished its selection, so a cancelled add puts the box, and the
+			// value bound to it, back on the entry selected before.
 			if (newItem != null && newItem == createNewEntryitem)
-				AddCommand.ExecuteIfEnabled();
+			{
+				selectedItemBeforeCreateNewEntry = oldItem;
+				Application.Current.Dispatcher.InvokeAsync(() => AddCommand.ExecuteIfEnabled());
+			}
 		}
 
 		protected virtual TItemEditResult UpdateSelectedItem(ref T item) => throw new NotSupportedException();

@@ -26,6 +26,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public Materialbeistellung Bereitstellung { get; }
 
+        protected override long? ParentID => Bereitstellung.ID;
+
         public override void InitForTesting()
         {
             Bereitstellung.UpdateWWSProperties(MySqlHandler.SelectSingleForCommandTesting<Materialbeistellung>());

@@ -27,6 +27,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         protected override bool InsertUsesAutoIncrementKey => true;
 
+        protected override long? ParentID => Person.ID;
+
         protected override ItemEditResultWithItemCollection<PersonenAdresse> CreateNew()
         {
             var addWindow = new PersonenadresseErstellenBearbeiten();

@@ -200,7 +200,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       {
         if (_RefreshBillCommand == null)
         {
-          _RefreshBillCommand = new RelayICommand(p => Item != null,
+          _RefreshBillCommand = new RelayICommand(p => Item != null && IsItemInsertedIntoDatabase,
             p =>
             {
               // Rebuilding overwrites the invoice lines, so the user must confirm. Anything but

@@ -22,6 +22,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         }
 
         public Rechnung Rechnung { get; private set; }
+
+        protected override long? ParentID => Rechnung.ID;
         
         public override void InitForTesting()
         {

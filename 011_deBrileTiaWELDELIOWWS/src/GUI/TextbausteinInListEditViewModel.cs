@@ -45,6 +45,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         public T Parent { get; private set; }
 
+        protected override long? ParentID => Parent.ID;
+
         #endregion Public Properties
 
         #region Protected Methods

@@ -35,6 +35,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
         protected override bool InsertUsesAutoIncrementKey => true;
 
+        protected override long? ParentID => lieferantenID ?? artikelID;
+
         protected override Werkzeug CreateDummyItem()
         {
             var item = base.CreateDummyItem();
