@@ -53,12 +53,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 TableName.FromMappableObject<PersonenAdresse>(),
                 Field.FromMappableObject<Land>(nameof(Land.Name), "LandName")
             };
-            // Both joins are inner joins, so addresses without a matching country row are left out
-            // of the list.
+            // The country is joined with a left join, so an address without a country is listed
+            // with an empty country name.
             command.From = new JoinBuilder
             {
                 Left = JoinBuilder.FromMappableRelation<PersonenAdresse, T>(Join.Inner),
-                Join = Join.Inner,
+                Join = Join.Left,
                 Right = TableName.FromMappableObject<Land>(),
                 On = FieldComparer.FromMappableRelation<Land, PersonenAdresse>()
             };

@@ -50,9 +50,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     nameof(PersonenAdresse.Ort)
                 ),
             };
-            // A left join keeps persons that have no address, with the address columns set to
-            // null.
-            builder.From = JoinBuilder.FromMappableRelation<T, PersonenAdresse>(Join.Left);
+            // Joined on the default address only, so each person is one row; a left join keeps
+            // persons that have no default address, with the address columns set to null.
+            builder.From = JoinBuilder.FromMappableObject<T, PersonenAdresse>(Join.Left, nameof(Person.Standartadresse), Operator.Equal, nameof(PersonenAdresse.ID));
             return builder;
         }
 

@@ -78,8 +78,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 
         public override IEnumerable<AuswahlBaseColumnInfo> GetColumns()
         {
-            // The country column binds Land.Name, so an address without a country shows an empty
-            // cell.
+            // The country column binds the loaded country name, empty for an address without a
+            // country.
             return new AuswahlBaseColumnInfo[]
             {
                 new AuswahlBaseColumnInfo(
@@ -99,7 +99,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
                     "Strasse"),
                 new AuswahlBaseColumnInfo(
                     AppEx.AppFindString("country"),
-                    "Land.Name"),
+                    "LandName"),
                 new AuswahlBaseColumnInfo(
                     AppEx.AppFindString("postCode"),
                     "PLZ"),

@@ -48,9 +48,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
                 this.changePreview.Visibility = Visibility.Collapsed;
                 this.changeFile.Visibility = Visibility.Collapsed;
             }
-            // OK is only re-evaluated after a property of the item changes, so until then it keeps
-            // its XAML state.
+            // OK is evaluated once here for an editable form and again after each property change
+            // of the item.
             item.PropertyChanged += this.Item_PropertyChanged;
+            if (enableEdit)
+                this.Item_PropertyChanged(item, null);
         }
         #endregion
 
@@ -72,7 +74,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
                 () =>
                 this.ok.IsEnabled = !string.IsNullOrWhiteSpace(this.vModel.Item.Speicherort)
                                     && !string.IsNullOrWhiteSpace(this.vModel.Item.Bezeichnung)
-                                    && this.vModel.Item.ArtikelID != null);
+                                    && this.vModel.Item.ArtikelID != 0);
         }
 
         void Ok_Click(object sender, RoutedEventArgs e)

@@ -30,12 +30,22 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         private RelayICommand _SelectItemCommand;
 
         /// <summary>
+        /// The stored files of the drawing as it was opened: once replaced, the list removes them
+        /// after OK (PostUpdate), so Cancel leaves them.
+        /// </summary>
+        private readonly string _GespeicherterSpeicherort;
+
+        private readonly string _GespeicherteVorschauDatei;
+
+        /// <summary>
         /// isEdit locks item selection; picking a file also sets it.
         /// </summary>
         public ZeichnungErstellenBearbeitenViewModel(Zeichnung item, bool isEdit)
         {
             Item = item;
             IsEdit = isEdit;
+            _GespeicherterSpeicherort = item.Speicherort;
+            _GespeicherteVorschauDatei = item.VorschauDatei;
         }
 
         public ICommand ChangeFileCommand
@@ -173,15 +183,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
             string destinationfile = Zeichnung.GetFinalFileNameFromSourceFile(dlg.FileName, isPreviewFile);
             if (isPreviewFile)
             {
-                // The old file is deleted before the path changes, while it can still be found
-                // through the item.
-                Item.TryDeletePreviewFile();
+                // A file copied earlier in this form is deleted before the path changes, while it
+                // can still be found through the item; the stored file stays until OK.
+                if (Item.VorschauDatei != _GespeicherteVorschauDatei)
+                    Item.TryDeletePreviewFile();
                 Item.VorschauDatei = destinationfile;
                 destinationfile = Item.AbsolutePreviewFilePath;
             }
             else
             {
-                Item.TryDeleteFile();
+                if (Item.Speicherort != _GespeicherterSpeicherort)
+                    Item.TryDeleteFile();
                 Item.Speicherort = destinationfile;
                 destinationfile = Item.AbsoluteFilePath;
             }
