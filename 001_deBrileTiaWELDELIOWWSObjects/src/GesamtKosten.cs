@@ -34,15 +34,13 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
                 total += item.Kalkulation.FinalPriceTotalNetto ?? 0;
                 totalmwst += item.Kalkulation.FinalPriceTotalBrutto ?? 0;
 
-                if (item.Kalkulation.MwSt != null)
+                // The VAT amount is taken as gross minus net of the item, e.g. 119.00 - 100.00
+                // = 19.00.
+                var mwstValue = item.Kalkulation.FinalPriceTotalBrutto - item.Kalkulation.FinalPriceTotalNetto;
+                // Zero or negative VAT, or a missing price, adds no rate entry; only the VAT step is
+                // skipped, the extra costs below are still listed.
+                if (item.Kalkulation.MwSt != null && mwstValue != null && mwstValue.Value > 0)
                 {
-                    // The VAT amount is taken as gross minus net of the item, e.g. 119.00 - 100.00
-                    // = 19.00.
-                    var mwstValue = item.Kalkulation.FinalPriceTotalBrutto - item.Kalkulation.FinalPriceTotalNetto;
-                    // Zero or negative VAT, or a missing price, adds no rate entry; continue skips
-                    // only the rest of the VAT step, because the extra costs below run later in
-                    // the same loop pass.
-                    if (mwstValue == null || mwstValue.Value <= 0) continue;
                     // Rates are grouped by Kuerzel, so several items with the same rate add up in
                     // one entry.
                     var gkosten = mwSts.FindItem(i => i.Kuerzel == item.Kalkulation.MwSt.Kuerzel);

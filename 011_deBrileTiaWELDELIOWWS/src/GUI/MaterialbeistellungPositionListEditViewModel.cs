@@ -77,8 +77,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 TableName.FromMappableObject<MaterialbeistellungPosition>()
             };
-            // Both joins are inner joins, so a position whose order position or that position's
-            // supplier has no matching row does not appear in the list.
+            // The order position is inner-joined, so a position without one does not appear; its
+            // supplier is left-joined, so a position whose order position has none is listed too.
             command.From = new JoinBuilder
             {
                 Left = new JoinBuilder
@@ -88,7 +88,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     Right = TableName.FromMappableObject<AngebotAuftragPosition>(),
                     On = FieldComparer.FromMappableObject<MaterialbeistellungPosition, AngebotAuftragPosition>(nameof(MaterialbeistellungPosition.AngebotAuftragPositionID), Operator.Equal, nameof(AngebotAuftragPosition.ID))
                 },
-                Join = Join.Inner,
+                Join = Join.Left,
                 Right = TableName.FromMappableObject<Lieferant>(),
                 On = FieldComparer.FromMappableObject<Lieferant, AngebotAuftragPosition>(nameof(Lieferant.ID), Operator.Equal, nameof(AngebotAuftragPosition.Lieferant))
             };

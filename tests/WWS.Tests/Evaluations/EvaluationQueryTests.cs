@@ -30,28 +30,30 @@ namespace WWS.Tests.Evaluations
         }
 
         /// <summary>
-        /// An order with two positions at 20.00 net each: the first of 10, delivered 4 by the
-        /// returned delivery note and 6 by another one, the second of 5, delivered 3.
+        /// An order with two positions: the first 10 at 20.00 net plus 50.00 extra cost, delivered 4
+        /// by the returned delivery note and 6 by another one, the second 3 at 100.00 net in total,
+        /// delivered 1.
         /// </summary>
         private (Auftrag Auftrag, AngebotAuftragPosition Geliefert, Lieferschein Lieferschein) Delivered()
         {
             var auftrag = Insert(new Auftrag { Datum = new DateTime(2024, 3, 4) });
-            AngebotAuftragPosition Position(int position, int menge)
+            AngebotAuftragPosition Position(int position, int menge, decimal preis, Action<Calculation> setze)
             {
                 var item = new AngebotAuftragPosition { AuftragID = auftrag.ID, Position = position };
                 item.Kalkulation.Menge = menge;
-                item.Kalkulation.PriceValue = 20m;
+                item.Kalkulation.PriceValue = preis;
+                setze(item.Kalkulation);
                 item.InsertOrUpdateCalculationInDB(db.Handler);
                 return Insert(item);
             }
             void Deliver(Lieferschein lieferschein, AngebotAuftragPosition position, int menge)
                 => Insert(new LieferscheinPosition { LieferscheinID = lieferschein.ID, AngebotAuftragPositionID = position.ID, Menge = menge, Position = position.Position });
 
-            var zehn = Position(1, 10);
-            var fuenf = Position(2, 5);
+            var zehn = Position(1, 10, 20m, k => k.Zusatzkosten1Value = 50m);
+            var drei = Position(2, 3, 100m, k => k.PriceUnitType = KalkulationZuschlagTyp.Total);
             var erster = Insert(new Lieferschein { AuftragID = auftrag.ID });
             Deliver(erster, zehn, 4);
-            Deliver(erster, fuenf, 3);
+            Deliver(erster, drei, 1);
             Deliver(Insert(new Lieferschein { AuftragID = auftrag.ID }), zehn, 6);
             return (auftrag, zehn, erster);
         }
@@ -62,10 +64,11 @@ namespace WWS.Tests.Evaluations
             var lieferschein = Delivered().Lieferschein;
 
             // The totals are summed when the list has loaded; its view model (the constructor's
-            // argument) loads WPF, so the totals are taken without it. 200.00 * 4 / 10 + 100.00 * 3 / 5.
+            // argument) loads WPF, so the totals are taken without it. 250.00 * 4 / 10 + 100.00 * 1 / 3;
+            // without VAT gross alike.
             var sums = (LieferscheinCalculationSumResultViewModel)FormatterServices.GetUninitializedObject(typeof(LieferscheinCalculationSumResultViewModel));
             sums.Calculate(new LieferscheinBase[] { lieferschein });
-            Assert.Equal(140m, (decimal)sums.Result.Netto.Value);
+            Assert.Equal((133.33m, 133.33m), (Math.Round((decimal)sums.Result.Netto.Value, 2), Math.Round((decimal)sums.Result.Brutto.Value, 2)));
         }
 
         [Fact]

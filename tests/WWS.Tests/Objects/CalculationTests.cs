@@ -118,19 +118,22 @@ namespace WWS.Tests.Objects
         public void GesamtKostenSumsVatPerRateAndExtraCosts()
         {
             // 2 x 50.00 at 19 % = 100.00 / 119.00; 200.00 at 7 % plus 10.00 extra = 210.00 / 224.70;
-            // 100.00 at 19 % = 100.00 / 119.00. VAT: 19 % -> 38.00, 7 % -> 14.70.
+            // 100.00 at 19 % = 100.00 / 119.00; 30.00 at 0 % plus 5.00 extra = 35.00 / 35.00, no rate
+            // entry. VAT: 19 % -> 38.00, 7 % -> 14.70.
             var p2 = Position(1, 200m, Mwst7);
             p2.Kalkulation.Zusatzkosten1Value = 10m;
             p2.Kalkulation.Zusatzkosten1Text = "Fracht";
-            var kosten = new GesamtKosten(new IHaveCalculation[] { Position(2, 50m, Mwst19), p2, Position(1, 100m, Mwst19) });
+            var p4 = Position(1, 30m, new MwStSatz { Kuerzel = "C", Satz = 0 });
+            p4.Kalkulation.Zusatzkosten1Value = 5m;
+            p4.Kalkulation.Zusatzkosten1Text = "Verpackung";
+            var kosten = new GesamtKosten(new IHaveCalculation[] { Position(2, 50m, Mwst19), p2, Position(1, 100m, Mwst19), p4 });
 
-            Assert.Equal(410m, kosten.Netto.Value);
-            Assert.Equal(462.7m, kosten.Brutto.Value);
+            Assert.Equal(445m, kosten.Netto.Value);
+            Assert.Equal(497.7m, kosten.Brutto.Value);
+            Assert.Equal(new[] { "A", "B" }, kosten.MwSts.Select(m => m.Kuerzel));
             Assert.Equal(38m, kosten.MwSts.Single(m => m.Kuerzel == "A").TotalAmount.Value);
             Assert.Equal(14.7m, kosten.MwSts.Single(m => m.Kuerzel == "B").TotalAmount.Value);
-            var zusatz = Assert.Single(kosten.Zusatzkosten);
-            Assert.Equal("Fracht", zusatz.Text);
-            Assert.Equal(10.7m, zusatz.Brutto.Value.Value);
+            Assert.Equal(new[] { ("Fracht", 10.7m), ("Verpackung", 5m) }, kosten.Zusatzkosten.Select(z => (z.Text, z.Brutto.Value.Value)));
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
 		{
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("materialProvisionNumber"), "ID");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("commissionNumber"), "AngebotAuftragNummer");
-			// This supplier-number column binds to ID, the same path as the first column.
-			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("supplierNumber"), "ID");
+			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("supplierNumber"), "LieferantID");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("supplier"), "LieferantName");
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("date"), new Binding("Datum") { Converter = LSValueConverter<NullableDateTimeToStringConverter>.Instance });
 			yield return new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("status"), new Binding("Status") { Converter = new EnumValueToStringConverter() });

@@ -21,7 +21,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
             // Prorates the calculation's gross total to the delivered quantity: total 200 for a
             // calculation quantity of 10, with 4 delivered, gives 200 * 4 / 10 = 80. Null if the
             // calculation has no gross total.
-            var endpreisNetto = ((pos.Kalkulation.FinalPriceTotalBrutto != null) ? pos.Kalkulation.FinalPriceTotalBrutto * pos.Menge : null);
+            var endpreisNetto = ((pos.Kalkulation.FinalPriceTotalBrutto != null) ? pos.Kalkulation.FinalPriceTotalBrutto * pos.GelieferteMenge : null);
             return ((endpreisNetto != null) ? endpreisNetto / pos.Kalkulation.Menge : null);
         }
 
@@ -30,7 +30,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
         /// </summary>
         protected override Money? GetFinalPriceTotalNetto(Position pos)
         {
-            var endpreisNetto = ((pos.Kalkulation.FinalPriceTotalNetto != null) ? pos.Kalkulation.FinalPriceTotalNetto * pos.Menge : null);
+            var endpreisNetto = ((pos.Kalkulation.FinalPriceTotalNetto != null) ? pos.Kalkulation.FinalPriceTotalNetto * pos.GelieferteMenge : null);
             return ((endpreisNetto != null) ? endpreisNetto / pos.Kalkulation.Menge : null);
         }
 
@@ -38,7 +38,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
         {
             var sb = new SelectBuilder()
             {
-                Fields = TableName.FromMappableObject<LieferscheinPositionBase>(),
+                // The delivered quantity under its own name, so that the row's Menge is the
+                // calculation's (the ordered quantity).
+                Fields = Field.FromMappableObject<LieferscheinPositionBase, Position>(nameof(LieferscheinPositionBase.Menge), nameof(Position.GelieferteMenge)),
                 From = JoinBuilder.FromMappableRelation<AngebotAuftragPositionBase, LieferscheinPositionBase>()
             };
             // Loads only the positions that belong to the selected delivery notes, matched by
@@ -91,6 +93,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel
                 }
             }
             Calculation IHaveCalculation.Kalkulation => Kalkulation;
+
+            [Mappable(nameof(GelieferteMenge), Direction = MapDirection.ToObject)]
+            public int GelieferteMenge { get; set; }
 
             public override void Map(ColumnValueSource source, MapConversionFlags flags)
             {
