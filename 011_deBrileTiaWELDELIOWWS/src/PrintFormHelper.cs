@@ -363,6 +363,20 @@ namespace de.BrileTia.WELDELIO.WWS
     }
 
     /// <summary>
+    /// Stores printDate as the last print date (the column of property nameofPrintDate) of the
+    /// printed rows of T with the IDs, so their windows and the next print show it.
+    /// </summary>
+    public static void StorePrintDate<T>(string nameofPrintDate, DateTime printDate, IEnumerable<long> ids) where T : MappableObjectID
+    {
+      Data.ConnectionHandler.SqlExecuteNonQuery(new Data.SQL.Builder.UpdateBuilder()
+      {
+        TableName = Data.SQL.Builder.TableName.FromMappableObject<T>(),
+        SetList = Data.SQL.Builder.KeyValuePair.FromMappableObject<T>(nameofPrintDate, printDate),
+        Where = Data.SQL.Builder.InBuilder<long>.CreateFromMappableObject<T>(nameof(MappableObjectID.ID), ids)
+      });
+    }
+
+    /// <summary>
     /// Keeps only the positions that match the flags, copied into new print-position objects. A
     /// null flags value is passed on to MatchesPrintFlagsFilter as it is.
     /// </summary>

@@ -305,12 +305,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 dlg.IsIndeterminate = true;
                 var now = DateTime.Now;
                 var documents = new List<LSDocumentPaginator>();
+                var printed = new List<long>();
                 foreach (var info in infos)
                 {
                     // A supplier left out, without positions to print or without a document form
                     // prints nothing.
                     if (info.IncludeInPrint && info.HasPositionsToPrint && info.PrintStreamInfo != null)
-                        documents.Add(PrintFormHelper.CreateListPageDocumentPaginator<PrintLieferantenanfage, PrintLieferantenanfragePosition, XAMLListPage>(info.PrintStreamInfo, info.Lieferantenanfage, info.Positions.FindItems(i => i.IncludeInPrint), now, PrintFormHelper.MakeDocumentFileName(AppEx.AppFindString("supplierInquiry"), info.Lieferantenanfage.Name), PrintFormKey.Liferantenanfragen));
+                    {
+                        var positions = info.Positions.FindItems(i => i.IncludeInPrint);
+                        documents.Add(PrintFormHelper.CreateListPageDocumentPaginator<PrintLieferantenanfage, PrintLieferantenanfragePosition, XAMLListPage>(info.PrintStreamInfo, info.Lieferantenanfage, positions, now, PrintFormHelper.MakeDocumentFileName(AppEx.AppFindString("supplierInquiry"), info.Lieferantenanfage.Name), PrintFormKey.Liferantenanfragen));
+                        printed.AddRange(positions.Select(i => i.LieferantenanfrageID));
+                    }
                 }
                 PrintFormHelper.CheckIfPositionListIsEmpty(documents);
 
@@ -318,6 +323,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     PrintFormHelper.ShowPeview(new MergedLSDocumentPaginator(new DocumentProperties() { Date = now, Name = PrintFormHelper.MakeDocumentFileName(AppEx.AppFindString("supplierInquiries"), Item.AngebotAuftragNummer?.ToString()), GroupName = PrintFormKey.Liferantenanfragen.ToString() }, documents));
                 else
                     documents.ForEach(PrintFormHelper.ShowPeview);
+                // The printed inquiries keep the print date, so the next print leaves them unmarked.
+                PrintFormHelper.StorePrintDate<Lieferantenanfrage>(nameof(Lieferantenanfrage.LastPrintDate), now, printed);
             }, true);
         }
     }

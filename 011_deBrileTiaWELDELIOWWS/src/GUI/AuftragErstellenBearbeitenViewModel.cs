@@ -47,6 +47,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         protected override SelectBuilder GetSearchItemcommand(string str)
         {
             var sb = base.GetSearchItemcommand(str);
+            // The order's view under the table's name also gives the first and last expected
+            // delivery dates of its positions.
+            sb.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Auftrag>()), Alias = Core.Mapper.MappableObject.GetTableName<Auftrag>() };
             sb.AddKundeSelectAndJoin<Auftrag>(nameof(Auftrag.KundeID), nameof(Auftrag.KundeName), true);
             sb.AddAnsprechpartnerSelectAndJoin<Auftrag>(nameof(Auftrag.AnsprechpartnerBezeichnung), true);
             return sb;

@@ -160,6 +160,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		protected override SelectBuilder GetSearchItemcommand(string str)
 		{
 			SelectBuilder command = base.GetSearchItemcommand(str);
+			// The provision's view under the table's name also gives the order number.
+			command.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Materialbeistellung>()), Alias = Core.Mapper.MappableObject.GetTableName<Materialbeistellung>() };
 			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName), true);
 			return command;
 		}

@@ -355,6 +355,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     protected override SelectBuilder GetSearchItemcommand(string str)
     {
       var builder = base.GetSearchItemcommand(str);
+      // The invoice's view under the table's name also gives the order number.
+      builder.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Rechnung>()), Alias = Core.Mapper.MappableObject.GetTableName<Rechnung>() };
 
       builder.AddKundeSelectAndJoin<Rechnung>("KundeID", "KundeName");
 

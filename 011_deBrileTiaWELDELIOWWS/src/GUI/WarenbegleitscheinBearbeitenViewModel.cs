@@ -124,9 +124,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                   // Opens a paginated preview rather than printing directly. The current time is
                   // passed as the print date.
+                  var now = DateTime.Now;
                   PrintFormHelper.ShowListPageDocumentPaginatorPeview<PrintWarenbegleitschein, Textbaustein, XAMLListPage>(
                       PrintStreamInfo, PrintWarenbegleitschein, TextbausteinList,
-                      DateTime.Now, PageHeader, PrintFormKey.Warenbegleitschein);
+                      now, PageHeader, PrintFormKey.Warenbegleitschein);
+                  // Once printed, the print date is stored and shown, without marking the slip
+                  // as changed.
+                  PrintFormHelper.StorePrintDate<Warenbegleitschein>(nameof(Warenbegleitschein.DatumLetzterDruck), now, new[] { Item.ID });
+                  d.Invoke(() => { IsLoading = true; Item.DatumLetzterDruck = now; IsLoading = false; });
                 });
 
               }
@@ -150,6 +155,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     protected override SelectBuilder GetSearchItemcommand(string str)
     {
       var ret = base.GetSearchItemcommand(str);
+      // The slip's view under the table's name also gives the order number.
+      ret.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Warenbegleitschein>()), Alias = Core.Mapper.MappableObject.GetTableName<Warenbegleitschein>() };
       // Keeps the base fields and adds the article ID and article name under the slip's own
       // property names, so they map onto Warenbegleitschein.
       ret.Fields = new FieldCollection { ret.Fields, Field.FromMappableObject<AngebotAuftragPosition, Warenbegleitschein>(nameof(AngebotAuftragPosition.ArtikelID), nameof(Warenbegleitschein.ArtikelID)),
@@ -193,8 +200,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     }
 
     /// <summary>
-    /// Loads the full order line row of the current slip for the print form. Requires Item to be
-    /// set.
+    /// Loads the full order line row of the current slip with its calculation (quantity, price)
+    /// for the print form. Requires Item to be set.
     /// </summary>
     private SelectBuilder GetPrintAuftragPositionSelectBuilder()
     {
@@ -203,7 +210,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         Fields = TableName.FromMappableObject<AngebotAuftragPosition>(),
         From = TableName.FromMappableObject<AngebotAuftragPosition>(),
         Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.ID), Operator.Equal, Item.AngebotAuftragPositionID)
-      };
+      }.AddKalkulationSelectAndJoin<AngebotAuftragPosition>();
     }
   }
 }

@@ -113,5 +113,25 @@ namespace WWS.Tests.Documents
             Assert.Equal(standardLetzteSeite.ID, h.SelectedPrintForms.LastPage.ID);
             Assert.Equal(standardLetzteSeite.ID, forms.LastPage.ID);
         }
+
+        [Fact]
+        public void PrintedNoteAndSupplierInquiriesKeepTheirPrintDate()
+        {
+            var schein = Insert(new Warenbegleitschein { Menge = 1, Datum = Day });
+            var artikel = Insert(new Artikel { Bezeichnung = "Kern P9", ErstelltAm = Day });
+            var angebot = Insert(new Angebot { Type = AngebotAuftragType.Angebot, ErstelltAm = Day });
+            var lieferant = Insert(new Lieferant { Name = "Gießerei P9" });
+            Lieferantenanfrage Anfrage(int position) => Insert(new Lieferantenanfrage { AngebotAuftragPositionsID = Insert(new AngebotAuftragPosition { AngebotID = angebot.ID, Position = position, ArtikelID = artikel.ID }).ID, LieferantID = lieferant.ID, AnfrageDatum = Day });
+            var gedruckt = Anfrage(1);
+            var offen = Anfrage(2);
+            var now = new DateTime(2024, 5, 7, 8, 9, 10);
+
+            PrintFormHelper.StorePrintDate<Warenbegleitschein>(nameof(Warenbegleitschein.DatumLetzterDruck), now, new[] { schein.ID });
+            PrintFormHelper.StorePrintDate<Lieferantenanfrage>(nameof(Lieferantenanfrage.LastPrintDate), now, new[] { gedruckt.ID });
+
+            Assert.Equal(now, MappableObjectID.SelectAndMapSingle<Warenbegleitschein>(schein.ID).DatumLetzterDruck);
+            var positions = LieferantenAnfragePrintInfo.Load(angebot, PositionsOf(angebot), new PrintFormSelectionData(PrintFormKey.Liferantenanfragen)).Single().Positions;
+            Assert.Equal(new[] { (gedruckt.ID, (DateTime?)now, false), (offen.ID, null, true) }, positions.Select(p => (p.LieferantenanfrageID, p.DateOfLastPrint, p.IncludeInPrint)));
+        }
     }
 }
