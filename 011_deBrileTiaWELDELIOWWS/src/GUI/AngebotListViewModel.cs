@@ -161,17 +161,18 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 					Select = new SelectBuilder()
 					{
 						Fields = Count.All,
-						From = JoinBuilder.FromMappableRelation<AngebotAuftragPosition, Lieferantenanfrage>(Join.Left),
+						From = JoinBuilder.FromMappableRelation<AngebotAuftragPosition, Lieferantenanfrage>(Join.Inner),
 						Where = FieldComparer.FromMappableRelation<AngebotAuftragPosition, Angebot>()
 					}
 				}
 			};
 
-			// The join type here is RIGHT, where the order list uses LEFT.
+			// With a LEFT join, as in the order list, every offer appears once, with or without a
+			// customer.
 			selectBuilder.From = new JoinBuilder()
 			{
 				Left = TableName.FromMappableObject<Angebot>(),
-				Join = Join.Right,
+				Join = Join.Left,
 				Right = TableName.FromMappableObject<Kunde>(),
 				On = FieldComparer.FromMappableObject<Angebot, Kunde>("KundeID", Operator.Equal, "ID")
 			};

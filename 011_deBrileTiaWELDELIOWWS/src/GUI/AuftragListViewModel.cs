@@ -43,11 +43,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         public Kunde SelectedKunde
         {
             get { return _SelectedKunde; }
-            // This setter does not clear Items, unlike SelectedType and the date ranges.
+            // Like SelectedType and the date ranges, this clears Items, so the list reloads for
+            // the chosen customer or, when cleared, for all customers.
             set
             {
                 _SelectedKunde = value;
                 RaisePropertyChanged("SelectedKunde");
+                Items = null;
             }
         }
 

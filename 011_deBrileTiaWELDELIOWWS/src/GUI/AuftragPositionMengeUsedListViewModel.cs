@@ -96,10 +96,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     Right = TableName.FromMappableObject<Artikel>(),
                     On = FieldComparer.FromMappableObject<AngebotAuftragPosition, Artikel>("ArtikelID", Operator.Equal, "ID")
                 },
+                // With no positions yet the IN list is FALSE, which NOT turns into TRUE, so every
+                // position of the order is offered; after that those not yet taken.
                 Where = new AndWhere()
                 {
                     FieldValueComparer.FromMappableObject<AngebotAuftragPosition>("AuftragID", Operator.Equal, AuftragID, true),
-                    InBuilder<long>.CreateFromMappableObject<AngebotAuftragPosition>("ID", Existing, true, InBuilderNoItemsBehavior.AlwaysTrue, true)
+                    InBuilder<long>.CreateFromMappableObject<AngebotAuftragPosition>("ID", Existing, true, InBuilderNoItemsBehavior.NoRowsReturned, true)
                 }
             };
             select.AddKalkulationSelectAndJoin<AuftragPositionMengeUsed>("KalkulationID");

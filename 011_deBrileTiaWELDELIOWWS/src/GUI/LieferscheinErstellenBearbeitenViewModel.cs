@@ -466,8 +466,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         /// <summary>
         /// Builds the query behind AddRemainingCommand. It returns all positions of the current
-        /// note's order with supplier, article, calculation quantity and price, and the delivered
-        /// sum.
+        /// note's order with supplier, article, calculation quantity, price and unit, and the
+        /// delivered sum.
         /// </summary>
         SelectBuilder GetAuftragPositionMengeUsedSelectBuilder() => new SelectBuilder()
         {
@@ -503,7 +503,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 On = FieldComparer.FromMappableRelation<AngebotAuftragPosition, CalculationWithTradeCalculation>()
             },
             Where = FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragID), Operator.Equal, Item.AuftragID)
-        };
+        }.AddMengeneinheitSelectAndJoin<CalculationWithTradeCalculation>(nameof(CalculationWithTradeCalculation.MengeneinheitID), nameof(CalculationWithTradeCalculation.MengeneinheitBezeichnung));
 
         #endregion
 

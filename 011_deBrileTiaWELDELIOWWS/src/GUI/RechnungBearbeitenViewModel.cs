@@ -259,6 +259,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                   auftragPosition.CopyKalkulationTo(rechnungPosition);
 
+                  // The calculation is stored first, as the partial bill from a delivery note
+                  // does: a new line is inserted with its calculation's ID, an existing line's
+                  // calculation is updated.
+                  rechnungPosition.InsertOrUpdateCalculationInDB(ConnectionHandler.Current);
+
                   if (added)
                   {
                     // A new line must be inserted and receive its generated ID before it joins

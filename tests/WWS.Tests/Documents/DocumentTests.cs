@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using de.BrileTia.Core.Mapper;
 using de.BrileTia.Data;
 using de.BrileTia.Data.SQL.Builder;
 using de.BrileTia.WELDELIO.WWS;
 using de.BrileTia.WELDELIO.WWS.Factories;
+using de.BrileTia.WELDELIO.WWS.GUI;
 using de.BrileTia.WELDELIO.WWS.MappableObjectFiles;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using WWS.Tests.Data;
@@ -97,6 +100,54 @@ namespace WWS.Tests.Documents
             Assert.Equal(10, position.MengeFree);
             position.MengeBenutzt = 12;
             Assert.Equal(-2, position.MengeFree);
+        }
+
+        /// <summary>
+        /// Mono cannot lay out the first list view model that meets ListViewModelBase's CurrentAppEx
+        /// (a WPF type); the customer list takes that failure, so the lists tested here load.
+        /// </summary>
+        private static void LoadListViewModels()
+        {
+            try { FormatterServices.GetUninitializedObject(typeof(KundenListViewModel)); }
+            catch (TypeLoadException) { }
+        }
+
+        [Fact]
+        public void OfferListShowsEveryOfferOnceWithItsSupplierInquiryCount()
+        {
+            var kunde = Insert(new Kunde { Name = "Kunde T26 Angebot" });
+            var ohneAngebot = Insert(new Kunde { Name = "Kunde T26 ohne Angebot" });
+            var mitKunde = Insert(new Angebot { KundeID = kunde.ID, Type = AngebotAuftragType.Angebot, ErstelltAm = Day });
+            var ohneKunde = Insert(new Angebot { Type = AngebotAuftragType.Angebot, ErstelltAm = Day });
+            var angefragt = Position(mitKunde.ID, null, 1, 1);
+            Position(mitKunde.ID, null, 2, 1);
+            var lieferant = Insert(new Lieferant { Name = "Lieferant T26" });
+            for (int i = 0; i < 2; i++)
+                Insert(new Lieferantenanfrage { AngebotAuftragPositionsID = angefragt.ID, LieferantID = lieferant.ID, AnfrageDatum = Day });
+
+            LoadListViewModels();
+            var select = Call<SelectBuilder>(typeof(AngebotListViewModel), FormatterServices.GetUninitializedObject(typeof(AngebotListViewModel)), "GetBaseSelectCommand");
+            // The customer without an offer is asked for too: it must not give a row.
+            select.Where = new OrWhere(InBuilder<long>.CreateFromMappableObject<Angebot>(nameof(Angebot.ID), new[] { mitKunde.ID, ohneKunde.ID }),
+                FieldValueComparer.FromMappableObject<Kunde>(nameof(Kunde.ID), Operator.Equal, ohneAngebot.ID));
+
+            var rows = ConnectionHandler.SqlExecuteMapAll<Angebot>(select).Select(a => (a.ID, a.LieferantenAnfragenAnzahl)).OrderBy(a => a.ID);
+            Assert.Equal(new[] { (mitKunde.ID, 2L), (ohneKunde.ID, 0L) }, rows);
+        }
+
+        [Fact]
+        public void DeliveryNotePickerOffersEveryOrderPositionFirstThenThoseNotOnTheNote()
+        {
+            var auftrag = Insert(new Auftrag { Datum = Day, ErstelltAm = Day });
+            var p1 = Position(null, auftrag.ID, 1, 2);
+            var p2 = Position(null, auftrag.ID, 2, 3);
+
+            LoadListViewModels();
+            IEnumerable<long> Offered(params long[] existing) => ConnectionHandler.SqlExecuteMapAll<AuftragPositionMengeUsed>(Call<SelectBuilder>(typeof(AuftragPositionMengeUsedListViewModel),
+                new LieferscheinAuftragPositionMengeUsedListViewModel(auftrag.ID, existing), "GetBaseSelectCommand")).Select(p => p.ID).OrderBy(id => id);
+
+            Assert.Equal(new[] { p1.ID, p2.ID }, Offered());
+            Assert.Equal(new[] { p2.ID }, Offered(p1.ID));
         }
 
         [Fact]

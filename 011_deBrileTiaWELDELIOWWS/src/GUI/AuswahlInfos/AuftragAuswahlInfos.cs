@@ -56,7 +56,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.AuswahlInfos
                                                                                                .Instance
                                                                                        }),
                                                              new AuswahlBaseColumnInfo(AppEx.CurrentAppEx.FindString("dueOn"),
-                                                                                       new Binding("Datum")
+                                                                                       new Binding("FaelligAm")
                                                                                        {
                                                                                            Converter =
                                                                                                LSValueConverter
