@@ -49,7 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             var sb = base.GetSearchItemcommand(str);
             // The order's view under the table's name also gives the first and last expected
             // delivery dates of its positions.
-            sb.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Auftrag>()), Alias = Core.Mapper.MappableObject.GetTableName<Auftrag>() };
+            sb.From = ViewUnderTableName;
             sb.AddKundeSelectAndJoin<Auftrag>(nameof(Auftrag.KundeID), nameof(Auftrag.KundeName), true);
             sb.AddAnsprechpartnerSelectAndJoin<Auftrag>(nameof(Auftrag.AnsprechpartnerBezeichnung), true);
             return sb;

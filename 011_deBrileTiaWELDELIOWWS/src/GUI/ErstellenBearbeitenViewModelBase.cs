@@ -284,6 +284,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             };
         }
 
+        /// <summary>
+        /// T's view (v + table) under the table's name, for a load that also needs the view's
+        /// load-only columns.
+        /// </summary>
+        protected static TableAlias ViewUnderTableName => new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<T>()), Alias = Core.Mapper.MappableObject.GetTableName<T>() };
+
         protected virtual UpdateBuilder GetUpdateCommand(T item) => item.ToUpdateBuilder();
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		{
 			SelectBuilder command = base.GetSearchItemcommand(str);
 			// The provision's view under the table's name also gives the order number.
-			command.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Materialbeistellung>()), Alias = Core.Mapper.MappableObject.GetTableName<Materialbeistellung>() };
+			command.From = ViewUnderTableName;
 			command.AddLieferantSelectAndJoin<Materialbeistellung>(nameof(Materialbeistellung.LieferantID), nameof(Materialbeistellung.LieferantName), true);
 			return command;
 		}

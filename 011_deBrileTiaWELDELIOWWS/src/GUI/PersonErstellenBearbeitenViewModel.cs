@@ -140,7 +140,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             Data.SQL.Builder.SelectBuilder cmd = base.GetSearchItemcommand(str);
             // The person's view (v + table) under the table's name also gives the load-only
             // columns: the default address and, for a supplier, the request address's name.
-            cmd.From = new Data.SQL.Builder.TableAlias { From = new Data.SQL.Builder.TableName("v" + Core.Mapper.MappableObject.GetTableName<T>()), Alias = Core.Mapper.MappableObject.GetTableName<T>() };
+            cmd.From = ViewUnderTableName;
             // The search matches on ID or Name, or on whatever condition the base search already
             // built, so any one of the three is enough for a hit.
             cmd.Where = new Data.SQL.Builder.OrWhere

@@ -361,7 +361,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       var builder = base.GetSearchItemcommand(str);
       // The invoice's view under the table's name also gives the order number.
-      builder.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Rechnung>()), Alias = Core.Mapper.MappableObject.GetTableName<Rechnung>() };
+      builder.From = ViewUnderTableName;
 
       builder.AddKundeSelectAndJoin<Rechnung>("KundeID", "KundeName");
 

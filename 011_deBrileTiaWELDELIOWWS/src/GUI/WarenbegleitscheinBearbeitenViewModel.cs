@@ -156,7 +156,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
     {
       var ret = base.GetSearchItemcommand(str);
       // The slip's view under the table's name also gives the order number.
-      ret.From = new TableAlias { From = new TableName("v" + Core.Mapper.MappableObject.GetTableName<Warenbegleitschein>()), Alias = Core.Mapper.MappableObject.GetTableName<Warenbegleitschein>() };
+      ret.From = ViewUnderTableName;
       // Keeps the base fields and adds the article ID and article name under the slip's own
       // property names, so they map onto Warenbegleitschein.
       ret.Fields = new FieldCollection { ret.Fields, Field.FromMappableObject<AngebotAuftragPosition, Warenbegleitschein>(nameof(AngebotAuftragPosition.ArtikelID), nameof(Warenbegleitschein.ArtikelID)),
