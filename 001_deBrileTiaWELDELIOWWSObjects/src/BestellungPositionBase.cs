@@ -160,10 +160,12 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         /// <summary>
-        /// Fills this line from a quote or order line. The price is always stored as a net value.
+        /// Fills this line from a quote or order line, with its position number. The price is
+        /// always stored as a net value.
         /// </summary>
         public virtual void SetValuesFromAuftragPosition(AngebotAuftragPositionBase pos, LieferantenanfrageBase lieferantenanfrage)
         {
+            this.Position = pos.Position;
             this.ArtikelID = pos.ArtikelID;
             this.AngebotAuftragPositionID = pos.ID;
             this.GuetePruefung = pos.GuetePruefung;

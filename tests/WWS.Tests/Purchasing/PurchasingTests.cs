@@ -8,7 +8,7 @@ using Xunit;
 namespace WWS.Tests.Purchasing
 {
     /// <summary>
-    /// The purchasing and goods jobs (material provisions, tool receipts) through the program's own
+    /// The purchasing and goods jobs (purchase orders, material provisions, tool receipts) through the program's own
     /// non-WPF code that their windows run. The windows' view models load WPF and cannot run here.
     /// </summary>
     [Collection("Database")]
@@ -37,6 +37,15 @@ namespace WWS.Tests.Purchasing
             Assert.Equal(ohneWerkzeug, Assert.Single(Positions(Operator.Equal)).ID);
             Assert.Equal(mitWerkzeug, Assert.Single(Positions(Operator.NotEqual)).ID);
             Assert.EndsWith("WHERE ((`MaterialbeistellungPosition`.`Materialbeistellung` = @p0) AND `MaterialbeistellungPosition`.`WerkzeugMenge` IS NOT NULL)", Select(Operator.NotEqual).Build().Text);
+        }
+
+        [Fact]
+        public void PurchaseOrderLinesTakenFromTheOrderKeepTheirPositionNumbers()
+        {
+            var bestellungPosition = new BestellungPosition();
+            bestellungPosition.SetValuesFromAuftragPosition(new AngebotAuftragPosition { Position = 3 }, null);
+
+            Assert.Equal(3, bestellungPosition.Position);
         }
     }
 }

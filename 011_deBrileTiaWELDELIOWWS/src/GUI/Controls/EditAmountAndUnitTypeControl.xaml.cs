@@ -188,9 +188,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
             }
 
             // The "Items" path resolves against the combo box's DataContext, set to Einheiten
-            // below. SelectedValue has an explicit Source, so it still binds to this control. Each
-            // DataContext change rebuilds both bindings.
+            // below. SelectedItem and SelectedValue have an explicit Source, so they still bind to
+            // the list and this control. Each DataContext change rebuilds the bindings. The box
+            // follows the list's selection, so a cancelled "<Neu anlegen>" selects the unit
+            // before it again.
             einheitenComboBox.SetBinding(ComboBox.ItemsSourceProperty, "Items");
+            einheitenComboBox.SetBinding(ComboBox.SelectedItemProperty, new Binding(nameof(Einheiten.SelectedItem)) { Source = this.Einheiten, Mode = BindingMode.OneWay });
             einheitenComboBox.SetBinding(ComboBox.SelectedValueProperty, new Binding("UnitTypeID") { Source = this });
             einheitenComboBox.DataContext = this.Einheiten;
         }

@@ -169,9 +169,11 @@ using System.Windows.Input;
                 {
                     this._MwStSaetze = new MwStSatzListEditViewModel();
                     // Adds an entry to the list for creating a new rate. Rates created through it
-                    // reach MwStSaetze_ItemAddedEvent.
+                    // reach MwStSaetze_ItemAddedEvent. The rate chosen in the list becomes the
+                    // calculation's rate.
                     this._MwStSaetze.AddCreateNewEntryEntry();
                     this._MwStSaetze.ItemAddedEvent += MwStSaetze_ItemAddedEvent;
+                    this._MwStSaetze.SelectedItemChangedEvent += (sender, mwSt) => { if (this.VModel != null) this.VModel.Kalkulation.MwSt = mwSt; };
                 }
 
                 return this._MwStSaetze;
@@ -334,11 +336,12 @@ using System.Windows.Input;
             // "Items" resolves against the combo box's own DataContext, which is set to MwStSaetze
             // below, not against the position.
             this.mwstComboBox.SetBinding(ItemsControl.ItemsSourceProperty, "Items");
-            // Source pins the current calculation object, so these bindings must be rebuilt on
-            // every DataContext change. Otherwise they would keep editing the previous
-            // calculation.
+            // The box selects in the rates list, so its "<Neu anlegen>" entry starts the add and
+            // a cancelled add selects the rate before it again. Source pins the current
+            // calculation object, so these bindings must be rebuilt on every DataContext change.
+            // Otherwise they would keep editing the previous calculation.
+            this.mwstComboBox.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Source = this.MwStSaetze });
             this.mwstComboBox.SetBinding(Selector.SelectedValueProperty, new Binding("MwStKuerzel") { Source = this.VModel?.Kalkulation });
-            this.mwstComboBox.SetBinding(Selector.SelectedItemProperty, new Binding("MwSt") { Source = this.VModel?.Kalkulation });
             this.mwstComboBox.DataContext = this.MwStSaetze;
         }
 
