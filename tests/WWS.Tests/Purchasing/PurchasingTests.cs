@@ -8,8 +8,9 @@ using Xunit;
 namespace WWS.Tests.Purchasing
 {
     /// <summary>
-    /// The purchasing and goods jobs (purchase orders, material provisions, tool receipts) through the program's own
-    /// non-WPF code that their windows run. The windows' view models load WPF and cannot run here.
+    /// The purchasing and goods jobs (purchase orders, material provisions, tool receipts) through
+    /// the program's own non-WPF code that their windows run. The windows' view models load WPF and
+    /// cannot run here.
     /// </summary>
     [Collection("Database")]
     public class PurchasingTests
