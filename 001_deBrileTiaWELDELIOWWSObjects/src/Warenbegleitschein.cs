@@ -3,7 +3,7 @@ using de.BrileTia.Core.Mapper;
 namespace de.BrileTia.WELDELIO.WWS.Objects
 {
     /// <summary>
-    /// Docket with read-only data of its order line: the article and the order number.
+    /// Docket with read-only data of its order line: the article, the order and its number.
     /// </summary>
     public class Warenbegleitschein : WarenbegleitscheinBase, IArtikelInfo
     {
@@ -66,5 +66,17 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
             }
         }
         private string _ArtikelVersorgungsnumer;
+
+        [Mappable("AuftragID", Direction = MapDirection.ToObject)]
+        public long? AuftragID
+        {
+            get => _AuftragID;
+            set
+            {
+                _AuftragID = value;
+                RaisePropertyChanged();
+            }
+        }
+        private long? _AuftragID;
     }
 }

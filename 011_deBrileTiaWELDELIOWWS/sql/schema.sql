@@ -703,7 +703,7 @@ FROM MaterialbeistellungPosition mp
 
 CREATE VIEW vWarenbegleitschein AS
 SELECT wb.*, p.Artikel AS ArtikelID, a.Bezeichnung AS ArtikelBezeichnung, a.TeilKennzeichnung AS ArtikelTeilekennzeichnung,
-  a.Versorgungsnummer AS ArtikelVersorgungsnumer, au.AngebotAuftragNummer
+  a.Versorgungsnummer AS ArtikelVersorgungsnumer, au.AngebotAuftragNummer, p.Auftrag AS AuftragID
 FROM Warenbegleitschein wb
   LEFT JOIN AngebotAuftragPosition p ON p.idAngebotAuftragPosition = wb.AngebotAuftragPosition
   LEFT JOIN Artikel a ON a.idArtikel = p.Artikel

@@ -59,6 +59,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             this.DialogResult = false;
         }
 
+        /// <summary>
+        /// Edits the inspection text in the dialog with its insert buttons; only OK takes the edited
+        /// text.
+        /// </summary>
+        private void EditGuetePruefung_Click(object sender, RoutedEventArgs e)
+        {
+            var dlg = new GuetepruefungTextEditDialog(this.vModel.Item.GuetePruefung) { Owner = this };
+            if (dlg.ShowDialog() == true)
+                this.vModel.Item.GuetePruefung = dlg.Text;
+        }
+
         private void ListBox_MouseEnter(object sender, MouseEventArgs e)
         {
             // Only the active window takes focus, so hovering over an inactive dialog does not

@@ -70,6 +70,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 		}
 
 		/// <summary>
+		/// A double click in the parent or child list shows the selected linked article.
+		/// </summary>
+		private void LinkList_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			if (((System.Windows.Controls.ListView)sender).SelectedItem is LinkArtikelBase link)
+			{
+				Link_ItemDoubleClicked(sender, link);
+			}
+		}
+
+		/// <summary>
 		/// Restores the last search text only when the option is on and no search text was set
 		/// before the state loaded.
 		/// </summary>

@@ -64,6 +64,17 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
            this.deleteCommand.ExecuteIfEnabled(this.allOtherItems.FindItem(i => i.ID == vModel.Item.ID));
         }
 
+        /// <summary>
+        /// Edits the inspection text in the dialog with its insert buttons; only OK takes the edited
+        /// text.
+        /// </summary>
+        private void EditGuetePruefung_Click(object sender, RoutedEventArgs e)
+        {
+            var dlg = new GuetepruefungTextEditDialog(this.vModel.Item.GuetePruefung) { Owner = this };
+            if (dlg.ShowDialog() == true)
+                this.vModel.Item.GuetePruefung = dlg.Text;
+        }
+
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
             // OK without changes yields false, the same result as Cancel.
