@@ -1,4 +1,5 @@
 using de.BrileTia.Core;
+using de.BrileTia.WELDELIO.WWS.GUI.Validator;
 using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using MahApps.Metro.Controls;
@@ -6,6 +7,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 
@@ -30,6 +32,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
             this.vModel = new MaterialberetistellungPositionBearbeitenViewModel(position, allOtherItems);
             this.DataContext = this.vModel;
+            // The wrapper of the number rule is no part of the visual tree: it gets the other
+            // positions and the edited one's SortIndex from the view model here.
+            var numberUnusedWrapper = (NumberUnusedValidationRuleBindingWrapper)this.positionBox.Resources["numberUnusedWrapper"];
+            numberUnusedWrapper.AllOtherItems = this.vModel.AllOtherItems;
+            BindingOperations.SetBinding(numberUnusedWrapper, NumberUnusedValidationRuleBindingWrapper.SortIndexProperty, new Binding(nameof(PositionBase.SortIndex)) { Source = this.vModel.Item });
             this.deleteCommand = deleteCommand;
             this.allOtherItems = allOtherItems;
         }

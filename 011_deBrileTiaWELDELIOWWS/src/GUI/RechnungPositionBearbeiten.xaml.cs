@@ -1,9 +1,11 @@
 namespace de.BrileTia.WELDELIO.WWS.GUI
 {
+    using de.BrileTia.WELDELIO.WWS.GUI.Validator;
     using de.BrileTia.WELDELIO.WWS.Objects;
     using de.BrileTia.WELDELIO.WWS.Resources;
     using System.Collections.Generic;
     using System.Windows;
+    using System.Windows.Data;
 
     internal partial class RechnungPositionBearbeiten : IHaveItemEditResult
     {
@@ -18,6 +20,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             InitializeComponent();
             vModel = new RechnungsPositionBearbeitenViewModel(item, allOtherItems, kundeID);
             this.DataContext = vModel;
+            // The wrapper of the number rule is no part of the visual tree: it gets the other
+            // positions and the edited one's SortIndex from the view model here.
+            var numberUnusedWrapper = (NumberUnusedValidationRuleBindingWrapper)positionBox.Resources["numberUnusedWrapper"];
+            numberUnusedWrapper.AllOtherItems = vModel.AllOtherItems;
+            BindingOperations.SetBinding(numberUnusedWrapper, NumberUnusedValidationRuleBindingWrapper.SortIndexProperty, new Binding(nameof(PositionBase.SortIndex)) { Source = vModel.Item });
 
             if(showKalkulationOnOpen)
             {
