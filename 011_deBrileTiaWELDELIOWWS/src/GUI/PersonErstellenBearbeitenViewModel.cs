@@ -160,5 +160,16 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             Adressen = null;
             Ansprechpartner = null;
         }
+
+        protected override void ItemPropertyChanged(string name)
+        {
+            base.ItemPropertyChanged(name);
+            // The address list's default mark binds to Item itself, so Item is raised again for
+            // the mark to move to the new default address.
+            if (name == nameof(Person.Standartadresse))
+            {
+                RaisePropertyChanged(nameof(Item));
+            }
+        }
     }
 }
