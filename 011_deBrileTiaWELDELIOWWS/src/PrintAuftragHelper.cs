@@ -50,6 +50,35 @@ namespace de.BrileTia.WELDELIO.WWS
         }
 
         /// <summary>
+        /// Shows the work plan of one position of the order in the form chosen for Arbeitsplan,
+        /// inside a progress dialog; nothing is shown when the form selection is cancelled.
+        /// </summary>
+        public static void PrintArbeitsplan(this Auftrag auftrag, AngebotAuftragPosition position, string title)
+        {
+            Metro.Dialogs.ProgressDialog.Show((dlg, d) =>
+            {
+                var documentName = PrintFormHelper.MakeDocumentFileName(title, auftrag.AngebotAuftragNummer?.ToString());
+                var info = PrintFormHelper.GetPrintStreamInfo(PrintFormKey.Arbeitsplan, documentName, d);
+                if (info == null) return;
+
+                PrintFormHelper.ShowSinglePageDocumentPaginatorPeviewAsync<PrintArbeitsplan, XAMLPage>(info, CreateArbeitsplan(auftrag, position), System.DateTime.Now, documentName, PrintFormKey.Arbeitsplan).Wait();
+            });
+        }
+
+        /// <summary>
+        /// The order with its customer and the position with its article and work-plan texts;
+        /// company, CEOs and user are set when the preview is built.
+        /// </summary>
+        internal static PrintArbeitsplan CreateArbeitsplan(Auftrag auftrag, AngebotAuftragPosition position)
+        {
+            return new PrintArbeitsplan()
+            {
+                Auftrag = Create(auftrag),
+                Position = PrintAngebotAuftragPositionHelper.Create(position)
+            };
+        }
+
+        /// <summary>
         /// Copies the order's stored fields, then loads customer, shipping method, quote and
         /// contact.
         /// </summary>

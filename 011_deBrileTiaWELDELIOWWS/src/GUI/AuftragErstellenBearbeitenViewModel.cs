@@ -9,7 +9,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 {
     /// <summary>
     /// View model for a single order: customer and contact person, searching orders and printing
-    /// the order, its positions and the order confirmation.
+    /// the order, its positions, the order confirmation and a position's work plan.
     /// </summary>
     class AuftragErstellenBearbeitenViewModel : AngebotAuftragErstellenBearbeitenViewModelBase<Auftrag, AuftragPositionListEditViewModel, TextbausteinInAuftrag>
     {
@@ -21,6 +21,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private RelayICommand<PrintFlags?> _PrintConfirmationCommand;
         public ICommand PrintConfirmationCommand => _PrintConfirmationCommand ?? (_PrintConfirmationCommand = new RelayICommand<PrintFlags?>(CanPrint, p => Print(p, PrintFormKey.AuftragBestaetigung, "offerConfirmation")));
+
+        private RelayICommand<AngebotAuftragPosition> _PrintArbeitsplanCommand;
+        public ICommand PrintArbeitsplanCommand => _PrintArbeitsplanCommand ?? (_PrintArbeitsplanCommand = new RelayICommand<AngebotAuftragPosition>(p => Item != null && p != null, p => Item.PrintArbeitsplan(p, AppEx.AppFindString("workPlan"))));
 
         public override bool ItemHasKunde => Item != null && Item.KundeID != 0;
 

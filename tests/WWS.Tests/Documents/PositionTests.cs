@@ -16,7 +16,8 @@ namespace WWS.Tests.Documents
     /// <summary>
     /// The positions of the sales documents as their windows load, edit and print them, through the
     /// program's own non-WPF code (the position select of part 001, the work-plan template file,
-    /// the supplier-inquiry print data). The windows and view models load WPF and cannot run here.
+    /// the supplier-inquiry and work-plan print data). The windows and view models load WPF and
+    /// cannot run here.
     /// </summary>
     [Collection("Database")]
     public class PositionTests
@@ -112,6 +113,23 @@ namespace WWS.Tests.Documents
             Assert.Equal(p2.ID, Assert.Single(h.Positions).IDAnfragePosition);
             Assert.Equal(standardLetzteSeite.ID, h.SelectedPrintForms.LastPage.ID);
             Assert.Equal(standardLetzteSeite.ID, forms.LastPage.ID);
+        }
+
+        [Fact]
+        public void WorkPlanPrintCarriesTheOrderWithItsCustomerAndTheListedPositionWithArticleAndWorkPlan()
+        {
+            var kunde = Insert(new Kunde { Name = "Kunde P33" });
+            var artikel = Insert(new Artikel { Bezeichnung = "Welle P33", ErstelltAm = Day });
+            var auftrag = Insert(new Auftrag { KundeID = kunde.ID, Type = AngebotAuftragType.Auftrag, Datum = Day, ErstelltAm = Day });
+            Insert(new AngebotAuftragPosition { AuftragID = auftrag.ID, Position = 1, ArtikelID = artikel.ID, ArbeitsplanSchweißenBearbeiten = "WIG" });
+            // The position as the order window's list holds it.
+            var position = ConnectionHandler.SqlExecuteMapAll<List<AngebotAuftragPosition>, AngebotAuftragPosition>(
+                AngebotAuftragPosition.SelectAllCommandWhereFilter(nameof(AngebotAuftragPosition.AuftragID), auftrag.ID)).Single();
+
+            var plan = PrintAuftragHelper.CreateArbeitsplan(auftrag, position);
+
+            Assert.Equal((auftrag.ID, "Kunde P33"), (plan.Auftrag.ID, plan.Auftrag.Kunde.Name));
+            Assert.Equal((position.ID, "Welle P33", "WIG"), (plan.Position.ID, plan.Position.Artikel.Bezeichnung, plan.Position.ArbeitsplanSchweißenBearbeiten));
         }
 
         [Fact]
