@@ -40,8 +40,8 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
         {
             get
             {
-                // Built once on first read and then cached. NoCopy leaves the cached text out when
-                // the object is copied.
+                // Built on first read and then cached until an address field changes. NoCopy leaves
+                // the cached text out when the object is copied.
                 if (_FullAddress is null)
                     _FullAddress = this.BuildAddressString();
 
@@ -66,6 +66,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Land = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Land;
@@ -78,6 +79,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Name1 = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Name1;
@@ -90,6 +92,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Name2 = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Name2;
@@ -102,6 +105,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Name3 = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Name3;
@@ -114,6 +118,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Ort = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Ort;
@@ -126,6 +131,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _PLZ = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _PLZ;
@@ -138,6 +144,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
             {
                 _Strasse = value;
                 RaisePropertyChanged();
+                FullAddress = null;
             }
         }
         private string _Strasse;
@@ -146,7 +153,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects {
         {
             var fields = new FieldCollection();
 
-            foreach (var info in Core.Mapper.MappableObject.GetFields<Adresse>())
+            foreach (var info in Core.Mapper.MappableObject.GetFields<PersonenAdresseBase>())
                 fields.Add(new Field(info.Name));
 
             return fields;
