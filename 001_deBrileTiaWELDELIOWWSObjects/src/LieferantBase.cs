@@ -31,7 +31,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         }
 
         /// <summary>
-        /// Holds the ID of an Ansprechpartner linked through its LieferantenID; null means no
+        /// Holds the ID of an Ansprechpartner linked through its own ID; null means no
         /// particular contact person is chosen.
         /// </summary>
         private System.Int64? _AnfrageAnsprechpartner;
@@ -39,7 +39,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         /// Die ID des Ansprechpartners an welchen die Anfrage gesendet wird
         /// </summary>
         [Mappable(nameof(AnfrageAnsprechpartner))]
-        [Relation(typeof(Ansprechpartner), nameof(Ansprechpartner.LieferantenID))]
+        [Relation(typeof(Ansprechpartner), nameof(Ansprechpartner.ID))]
         public System.Int64? AnfrageAnsprechpartner
         {
             get
