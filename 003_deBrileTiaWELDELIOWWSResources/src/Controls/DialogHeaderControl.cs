@@ -68,8 +68,9 @@ namespace de.BrileTia.WELDELIO.WWS.Resources.Controls
             base.OnVisualParentChanged(oldParent);
 
             // Assigning ActionWindow raises no notification, so ActualActionButtonVisibility is
-            // recomputed only when EnableActionButtons changes.
+            // recomputed here as well as when EnableActionButtons changes.
             ActionWindow = Window.GetWindow(this) as IHaveItemEditResult;
+            UpdateActualActionButtonVisibility();
         }
 
         private static void ActionWindowPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
