@@ -38,11 +38,11 @@ namespace de.BrileTia.CodeGenerator.CCpp
 			RemoveSharedPathSegments(parentSeq, includeSeq);
 
 
-			// One segment left on each side means both files share a directory, yet the full path
-			// of the include is written rather than its file name.
+			// One segment left on each side means both files share a directory, so only the
+			// file name of the include is written.
 			if (parentSeq.Count == 1 && includeSeq.Count == 1)
 			{
-				writer.Write(includeFullPath);
+				writer.Write(includeSeq[0]);
 			}
 			else
 			{
