@@ -45,6 +45,6 @@ namespace de.BrileTia.CodeGenerator.CSharp
 		/// CharSet = CharSet.Ansi, Pack = 0" for a default sequential attribute.
 		/// </summary>
 		protected override string GetConstructorContent(StructLayoutAttribute instance) =>
-			$"{nameof(LayoutKind)}.{instance.Value}, {nameof(CharSet)} = {nameof(CharSet)}.{instance.CharSet}, {nameof(instance.Pack)} = {instance.Pack}";
+			$"{nameof(LayoutKind)}.{instance.Value}, {nameof(CharSet)} = {nameof(CharSet)}.{(instance.CharSet == 0 ? CharSet.Ansi : instance.CharSet)}, {nameof(instance.Pack)} = {instance.Pack}";
 	}
 }
