@@ -81,14 +81,15 @@ namespace de.BrileTia.Core.Collection
 
 					var tcs = new TaskCompletionSource<TPoolItemHandle>();
 
-					// The registration is never removed, so a token that fires later still cancels
-					// a waiter that has not been served yet.
+					// The registration is removed once the waiter completes; until then a token that
+					// fires still cancels a waiter that has not been served yet.
 					if (cancellationToken != null)
 					{
-						cancellationToken.GetValueOrDefault().Register(() =>
+						var registration = cancellationToken.GetValueOrDefault().Register(() =>
 						{
 							tcs.TrySetCanceled();
 						});
+						tcs.Task.ContinueWith(t => registration.Dispose(), CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
 					}
 
 					// Waiters are kept in arrival order, and Release serves the oldest one that is
@@ -291,7 +292,10 @@ namespace de.BrileTia.Core.Collection
 			{
 				var poolItemHandle = MakePoolItemHandle(poolItem);
 
-				completionSource.SetResult(poolItemHandle);
+				if (!completionSource.TrySetResult(poolItemHandle))
+				{
+					poolItemHandle.Dispose();
+				}
 			}
 			finally
 			{
