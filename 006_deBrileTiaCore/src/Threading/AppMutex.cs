@@ -97,15 +97,12 @@ namespace de.BrileTia.Core.Threading
                 {
                     this.mutex.Dispose();
 
-                    // Waits on pending async operations, which can block until a client connects
-                    // or data arrives.
-                    if (this.pipeWaitforConnectionResult != null)
+                    // Closing the pipe cancels pending async operations; their callbacks see
+                    // disposedValue and stop.
+                    disposedValue = true;
+                    if (this.pipeServer != null)
                     {
-                        this.pipeServer.EndWaitForConnection(this.pipeWaitforConnectionResult);
-                    }
-                    if (this.pipeReadResult != null)
-                    {
-                        this.pipeServer.EndRead(this.pipeReadResult);
+                        this.pipeServer.Dispose();
                     }
                 }
 
@@ -120,6 +117,10 @@ namespace de.BrileTia.Core.Threading
         /// </summary>
         private void pipe_Connected(IAsyncResult ar)
         {
+            if (this.disposedValue)
+            {
+                return;
+            }
             this.pipeServer.EndWaitForConnection(ar);
             this.pipeWaitforConnectionResult = null;
             // Each message is gathered in a fresh MemoryStream, so large messages arrive over
@@ -135,6 +136,10 @@ namespace de.BrileTia.Core.Threading
         private void pipe_Receive(IAsyncResult ar)
         {
             ReadState state = (ReadState)ar.AsyncState;
+            if (this.disposedValue)
+            {
+                return;
+            }
             var read = this.pipeServer.EndRead(ar);
             bool flush = false;
             if (read == 0)
