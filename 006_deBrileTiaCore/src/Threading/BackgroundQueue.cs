@@ -58,7 +58,7 @@ namespace de.BrileTia.Core.Threading
             // Storage comes first, then the signal, so the coordinator cannot wake and miss the
             // new item.
             this.SaveWorkItemToStorage(item);
-            this.TraceSource.TraceInformation("Added " + item, Thread.CurrentThread.Name ?? Thread.CurrentThread.ManagedThreadId.ToString());
+            this.TraceSource.TraceInformation("Added {0}", item, Thread.CurrentThread.Name ?? Thread.CurrentThread.ManagedThreadId.ToString());
             this.coordinatorWaitHandle.Set();
         }
 
