@@ -3,10 +3,10 @@ namespace de.BrileTia.Core.Windows.WinAPI
 	public enum AccentState
 	{
         /// <summary>
-        /// The numbers are not in declaration order: Gradient is 0 and Disabled is 1.
+        /// The numbers follow declaration order: Disabled is 0 and Gradient is 1.
         /// </summary>
-        Disabled			= 1,
-		Gradient			= 0,
+        Disabled			= 0,
+		Gradient			= 1,
 		TransparentGradient	= 2,
 		Blurbehind			= 3,
         InvaludState        = 4
