@@ -850,18 +850,21 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport {
 				return;
 			}
 			// A previous load is cancelled only in the sense that its token stops it from clearing
-			// IsLoading. The older task still runs and can still set CurrentDataSourceReader.
+			// IsLoading and from storing its reader. The older task still runs.
 			cancellationTokenSource?.Cancel();
 			IsLoading = true;
 			cancellationTokenSource = new CancellationTokenSource();
+			// The token is read before the task starts, so each task keeps the token of its own load.
+			CancellationToken token = cancellationTokenSource.Token;
 			Task.Run(delegate () {
-				// The token is read inside the task. If LoadFile is called again before this line
-				// runs, the task reads the newer source's token.
-				CancellationToken token = cancellationTokenSource.Token;
 				try {
 					IDataSourceReader reader = SelectedDataSource.GetDataSourceReader();
 
-					CurrentDataSourceReader = reader;
+					if (token.IsCancellationRequested) {
+						reader?.Dispose();
+					} else {
+						CurrentDataSourceReader = reader;
+					}
 				} catch (Exception ex) {
 					CurrentDataSourceReader = null;
 					if (MetroMessageBox.ShowError(ex, MessageBoxButton.OKCancel, null) == MessageBoxResult.OK) {
