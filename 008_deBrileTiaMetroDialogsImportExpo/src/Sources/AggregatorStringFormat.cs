@@ -54,12 +54,27 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
         {
             string format = Format;
             int numOfParameters = 0;
-            // Each opening brace counts as one parameter, including escaped ones like "{{", so the
-            // count is an upper bound that only needs to cover the indexes used.
+            // Each opening brace counts as one parameter, including escaped ones like "{{", and the
+            // count is raised to cover the highest index that follows any opening brace. Like
+            // string.Format, digits stop being read once the index reaches 1000000.
             foreach (char item in format)
             {
                 if (item == '{')
                     numOfParameters++;
+            }
+            for (int i = 0; i < format.Length; i++)
+            {
+                if (format[i] != '{')
+                    continue;
+                int index = 0;
+                int j = i + 1;
+                while (j < format.Length && format[j] >= '0' && format[j] <= '9' && index < 1000000)
+                {
+                    index = index * 10 + (format[j] - '0');
+                    j++;
+                }
+                if (j > i + 1)
+                    numOfParameters = Math.Max(numOfParameters, index + 1);
             }
 
             // Without dots every sample argument is a letter, e.g. "{0}-{1}" previews as "A-B".
