@@ -88,10 +88,9 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
         {
             get
             {
-                // FieldName is already upper-cased here but not trimmed, while the lookup keys are
-                // trimmed, so a name with surrounding spaces finds no match.
+                // FieldName is trimmed and upper-cased here in the same way as the lookup keys.
                 if (_UpperFieldName == null)
-                    _UpperFieldName = FieldName?.ToUpper();
+                    _UpperFieldName = FieldName?.Trim().ToUpper();
                 return _UpperFieldName;
             }
             private set
