@@ -183,6 +183,11 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
                 if (_Items != null)
                 {
                     _Items.CollectionChanged += Items_CollectionChanged;
+                    foreach (var item in _Items)
+                    {
+                        item.PropertyChanged -= Item_PropertyChanged;
+                        item.PropertyChanged += Item_PropertyChanged;
+                    }
                     Items_CollectionChanged(this, null);
                 }
             }
