@@ -136,13 +136,14 @@ namespace ODBCImporter
                         {
                             gesPrice += eingangsrechnung.Price;
                             // PayedAmount is never set while reading, so every row adds 0 here and
-                            // the stored PayedAmount comes out as zero.
+                            // a new invoice stores a PayedAmount of zero.
                             gesPayd += eingangsrechnung.PayedAmount ?? (Money)0m;
                         }
 
                         // An existing invoice with the same supplier and invoice number is reused
-                        // and overwritten with the summed totals; only when none exists does the
-                        // first row of the group become the new record.
+                        // and its price overwritten with the summed total, keeping its paid
+                        // amount; only when none exists does the first row of the group become
+                        // the new record.
                         if (!Lookups.EingangsRechnungByLieferantAndRechnungsnummer.TryGetFirst(Lookups.MakeEingangsrechnungKey(lieferantGruppe.Key, nrGruppe.Key), out EingangsRechnungBase eingangsRechnung))
                         {
                             // The first row supplies date, due date, order, cost centre and
@@ -154,7 +155,8 @@ namespace ODBCImporter
                         }
 
                         eingangsRechnung.Price = gesPrice;
-                        eingangsRechnung.PayedAmount = gesPayd;
+                        if (eingangsRechnung.ID == 0)
+                            eingangsRechnung.PayedAmount = gesPayd;
 
                         // ID 0 marks a record not yet in the database; the insert result is kept
                         // as the new ID.
