@@ -252,8 +252,8 @@ namespace ODBCImporter
             Console.WriteLine("LFS -> Lieferschein...");
 
 
-            Dictionary<long, Tuple<LieferscheinBase, List<LieferscheinPositionBase>>> lieferscheine =
-              new Dictionary<long, Tuple<LieferscheinBase, List<LieferscheinPositionBase>>>();
+            Dictionary<(long, long), Tuple<LieferscheinBase, List<LieferscheinPositionBase>>> lieferscheine =
+              new Dictionary<(long, long), Tuple<LieferscheinBase, List<LieferscheinPositionBase>>>();
 
             long max = 0;
             using (OdbcCommand odbcCommand = new OdbcCommand("SELECT COUNT(*) FROM LFS", odbcConnection))
@@ -288,10 +288,9 @@ namespace ODBCImporter
                                 {
                                     // Delivery notes are grouped by this key, so several LFS rows
                                     // that share LSNUM and KUNDNUM collect their positions under
-                                    // one note. Because * binds tighter than ^, the key is (LSNUM
-                                    // * 3) XOR KUNDNUM; for LSNUM 10 and KUNDNUM 5 that is 30 ^ 5
-                                    // = 27.
-                                    long compoundKey = lsnum.Value * 3 ^ kundenNum.Value;
+                                    // one note. The key is the pair (LSNUM, KUNDNUM); for LSNUM 10
+                                    // and KUNDNUM 5 that is (10, 5).
+                                    var compoundKey = (lsnum.Value, kundenNum.Value);
 
 
 
