@@ -168,6 +168,7 @@ namespace ODBCImporter
 			pos = 0;
 			Console.WriteLine("Inserting");
 			var consoleLock = new object();
+			var insertLock = new object();
 
 			// Records are written in parallel; pos and the console are shared, so both are updated
 			// under consoleLock.
@@ -180,13 +181,16 @@ namespace ODBCImporter
 					Console.Write((pos * 100 / bestellungen.Count).ToString("000") + " %"); // max 999
 				}
 				var bestellung = angebotEntry.Item1;
-				// An existing row is matched by supplier and date only, so two records with the
-				// same supplier and date map to one ID.
-				bestellung.ID = Data.ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteScalar<long?>("SELECT idMaterialbeistellung FROM Materialbeistellung WHERE Lieferant = " + bestellung.LieferantID + " AND Datum=" + bestellung.Datum.ToSQLValueString()) ?? 0;
-				if (bestellung.ID == 0)
+				// An existing row is matched by supplier, date and order; lookup and insert run
+				// under one lock so parallel records cannot both insert the same row.
+				lock (insertLock)
 				{
-					// The return value of SqlExecuteNonQuery is used as the new ID.
-					bestellung.ID = Data.ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteNonQuery(bestellung.ToInsertBuilder());
+					bestellung.ID = Data.ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteScalar<long?>("SELECT idMaterialbeistellung FROM Materialbeistellung WHERE Lieferant = " + bestellung.LieferantID + " AND Datum=" + bestellung.Datum.ToSQLValueString() + " AND Auftrag=" + bestellung.AuftragID) ?? 0;
+					if (bestellung.ID == 0)
+					{
+						// The return value of SqlExecuteNonQuery is used as the new ID.
+						bestellung.ID = Data.ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteNonQuery(bestellung.ToInsertBuilder());
+					}
 				}
 				foreach (var position in angebotEntry.Item2)
 				{
