@@ -21,7 +21,7 @@ namespace ODBCImporter
         {
             Console.WriteLine("JUR -> Rechnungen...");
 
-            Dictionary<long, Tuple<RechnungBase, List<RechnungPositionBase>>> idToItemPair = new Dictionary<long, Tuple<RechnungBase, List<RechnungPositionBase>>>();
+            Dictionary<(long, long), Tuple<RechnungBase, List<RechnungPositionBase>>> idToItemPair = new Dictionary<(long, long), Tuple<RechnungBase, List<RechnungPositionBase>>>();
 
             long count = 0;
 
@@ -64,11 +64,9 @@ namespace ODBCImporter
                                 {
                                     // The grouping key comes from both the invoice number and the
                                     // customer number, so JUR rows that share both land in one
-                                    // invoice. C# binds * tighter than ^, so this is (RECHNUM * 3)
-                                    // XOR KUNDNUM, e.g. 10 * 3 = 30, and 30 ^ 7 = 25. Different
-                                    // pairs can give the same key (30 ^ 7 and 27 ^ 4 are both 25),
-                                    // and then their rows merge into the first invoice.
-                                    var id = tmpRechID.Value * 3 ^ tmpKunde.Value;
+                                    // invoice. The key is the pair (RECHNUM, KUNDNUM) itself, so
+                                    // different pairs always give different keys.
+                                    var id = (tmpRechID.Value, tmpKunde.Value);
 
                                     List<RechnungPositionBase> positionen;
                                     RechnungBase rech;
