@@ -321,6 +321,7 @@ namespace ODBCImporter
                             // Customer, date and request number come from the order built while
                             // reading, and the address comes from the quote.
                             auftrag.AnfrageNummer = entry.Item2.AnfrageNummer;
+                            auftrag.Status = entry.Item2.Status;
                             auftrag.KundeID = entry.Item2.KundeID;
                             auftrag.Datum = entry.Item2.Datum;
                             angebot.CopyAdresseTo(auftrag);
@@ -336,6 +337,7 @@ namespace ODBCImporter
                         }
                     }
 
+                    var matchedIds = new HashSet<long>();
                     foreach (var aczp in entry.Item3)
                     {
 
@@ -343,16 +345,22 @@ namespace ODBCImporter
                         // Positions of quotes without a written order get a null order ID.
                         aczp.AuftragID = auftrag?.ID;
 
-                        // An existing position is matched by quote and article. Its position ID
+                        // An existing position is matched by quote and article, skipping rows
+                        // already matched by another position of this quote. Its position ID
                         // and calculation ID are taken over, so repeated runs update rows instead
                         // of duplicating them.
                         var t = Db.SqlExecuteReader<Tuple<long?, long?>>("SELECT idAngebotAuftragPosition, Kalkulation FROM AngebotAuftragPosition WHERE Angebot=" + angebot.ID.ToString() + " AND Artikel=" + aczp.ArtikelID.ToString(),
                             reader =>
                             {
-                                if (!reader.Read())
-                                    return null!;
-                                return new Tuple<long?, long?>(reader["idAngebotAuftragPosition"].ChangeType<long?>(),
-                                                              reader[@"Kalkulation"].ChangeType<long?>());
+                                while (reader.Read())
+                                {
+                                    var rowId = reader["idAngebotAuftragPosition"].ChangeType<long?>();
+                                    if (rowId.HasValue && matchedIds.Contains(rowId.Value))
+                                        continue;
+                                    return new Tuple<long?, long?>(rowId,
+                                                                  reader[@"Kalkulation"].ChangeType<long?>());
+                                }
+                                return null!;
                             });
 
                         if (t != null && t.Item1.HasValue)
@@ -370,6 +378,7 @@ namespace ODBCImporter
                             aczp.ID = Db.SqlExecuteNonQuery(aczp.ToInsertBuilder());
                         else
                             Db.SqlExecuteNonQuery(aczp.ToUpdateBuilder());
+                        matchedIds.Add(aczp.ID);
                     }
                 });
             }
