@@ -45,7 +45,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				{
 					this._SwitchRecievedOrderCommand = new RelayICommand<AngebotAuftragPosition>(p => this.SelectedItem != null || p != null, p =>
 					{
-						var position = this.SelectedItem ?? p;
+						var position = p ?? this.SelectedItem;
 						// The target value is taken once from the clicked position and applied to
 						// every affected position, so children are forced to match the parent
 						// rather than each being toggled individually.
