@@ -160,8 +160,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         /// <summary>
         /// Adds menge to an existing position for the same article anywhere in the list, including
-        /// child positions, or inserts a new top-level position. The update path writes only the
-        /// position row, not the calculation.
+        /// child positions, or inserts a new top-level position. The update path writes the
+        /// calculation and the position row.
         /// </summary>
         public T AddPositionFormArtikel(Artikel art, int menge)
         {
@@ -170,7 +170,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 var k = ret.Kalkulation;
                 k.Menge += menge;
-                ConnectionHandler.SqlExecuteNonQuery(GetUpdateCommand(ret));
+                ConnectionHandler.SqlUseTransaction(transaction =>
+                {
+                    ret.InsertOrUpdateCalculationInDB(transaction);
+                    transaction.ExecuteNonQuery(GetUpdateCommand(ret));
+                });
             }
             else
             {
