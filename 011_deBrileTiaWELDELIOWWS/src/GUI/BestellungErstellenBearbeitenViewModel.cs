@@ -103,7 +103,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             // The picker is preset to today only when the line has no confirmation date yet;
             // otherwise it opens without a preset.
-            DateTime? date = DatePickerDialog.Show(AppEx.CurrentAppEx.FindString("offerConfirmation"), selectedDate: pos.DatumAuftragsbestaetigung.HasValue ? (DateTime?)null : DateTime.Now);
+            DateTime? date = DatePickerDialog.Show(AppEx.CurrentAppEx.FindString("offerConfirmation"), out bool confirmed, selectedDate: pos.DatumAuftragsbestaetigung.HasValue ? (DateTime?)null : DateTime.Now);
+            // Only a cancel leaves the line alone; OK without a date still clears it.
+            if (!confirmed)
+                return;
 
             ProgressDialog.Show((dlg, d) =>
             {
