@@ -107,6 +107,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
             this.id = id;
             if (needNull)
             {
+                cancelTokenSource?.Cancel();
+                IsLoading = false;
                 Item = null;
             }
         }
@@ -118,21 +120,24 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
 
         /// <summary>
         /// Item and IsLoading are bound in the UI, so their setters run on the dispatcher captured
-        /// in the constructor, not on the worker thread.
+        /// in the constructor, not on the worker thread. The token is checked there too, so a load
+        /// cancelled by SetID on that thread sets nothing after it.
         /// </summary>
-        private void DispatcherSetIsLoading(bool loading)
+        private void DispatcherSetIsLoading(bool loading, System.Threading.CancellationToken token)
         {
             currentDispatcher?.Invoke(() =>
             {
-                return IsLoading = loading;
+                if (!token.IsCancellationRequested)
+                    IsLoading = loading;
             });
         }
 
-        private void DispatcherSetItem(T item)
+        private void DispatcherSetItem(T item, System.Threading.CancellationToken token)
         {
             currentDispatcher?.Invoke(() =>
             {
-                return Item = item;
+                if (!token.IsCancellationRequested)
+                    Item = item;
             });
         }
 
@@ -153,16 +158,15 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
                 return;
             }
             cancelTokenSource = new System.Threading.CancellationTokenSource();
+            // The token is taken before the task starts, so it belongs to the source created for
+            // this call even if another call replaces the field in the meantime.
+            System.Threading.CancellationToken token = cancelTokenSource.Token;
             System.Threading.Tasks.Task.Run(() =>
             {
-                // The token is read inside the task from the field, so it belongs to the source
-                // created for this call unless another call has replaced it before the task
-                // starts.
-                System.Threading.CancellationToken token = cancelTokenSource.Token;
-                DispatcherSetIsLoading(true);
+                DispatcherSetIsLoading(true, token);
                 // A placeholder item is shown while the query runs, so the bound view has
                 // something to render in the meantime.
-                DispatcherSetItem(MappableWWSObject.GetLoadingItem<T>());
+                DispatcherSetItem(MappableWWSObject.GetLoadingItem<T>(), token);
                 try
                 {
 
@@ -187,8 +191,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
                         item = new T();
                     }
 
-                    DispatcherSetItem(item);
-                    DispatcherSetIsLoading(false);
+                    DispatcherSetItem(item, token);
+                    DispatcherSetIsLoading(false, token);
                 }
                 catch (Exception ex)
                 {
@@ -196,8 +200,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
                     // placeholder and loading ends.
                     if (!token.IsCancellationRequested)
                     {
-                        DispatcherSetItem(MappableWWSObject.GetMessageItem<T>(ex.Message));
-                        DispatcherSetIsLoading(false);
+                        DispatcherSetItem(MappableWWSObject.GetMessageItem<T>(ex.Message), token);
+                        DispatcherSetIsLoading(false, token);
                     }
                 }
             }, cancelTokenSource.Token);
