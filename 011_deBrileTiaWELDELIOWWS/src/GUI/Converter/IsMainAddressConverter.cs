@@ -18,7 +18,9 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Converter
 
             // A null in either slot yields false rather than an error, since bindings are often
             // not yet resolved.
-            if (values[0] == null || values[1] == null)
+            if (values[0] == null || values[1] == null
+                || values[0] == System.Windows.DependencyProperty.UnsetValue
+                || values[1] == System.Windows.DependencyProperty.UnsetValue)
                 return false;
 
             if (!(values[0] is Person pers))
