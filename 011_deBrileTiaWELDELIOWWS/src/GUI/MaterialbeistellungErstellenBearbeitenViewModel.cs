@@ -113,7 +113,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			get
 			{
 				if (_SelectSupplierCommand == null)
-					_SelectSupplierCommand = new RelayICommand(p =>
+					_SelectSupplierCommand = new RelayICommand(p => Item != null, p =>
 					{
 						LieferantAuswahl auswahl = new LieferantAuswahl();
 						if (auswahl.ShowDialog() != true)
