@@ -26,8 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
             /// on one grid row. Example: "SELECT *\r\n\tFROM t" becomes "SELECT * FROM t".
             /// </summary>
             private unsafe static string GetOneLineCommand(string command) {
-                // Throws on a null command, and a null command reaches here for unknown command
-                // types.
+                // Throws on a null command.
                 int len = command.Length;
                 bool lastWasSpace = false;
                 var result = new StringBuilder(len);
@@ -81,7 +80,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Services {
                 cmdQueryBuilder.QueryBuilder.Build(cmd, formating, 1);
                 command = cmd.ToString();
             } else {
-                command = null;
+                command = e.Command?.ToString() ?? string.Empty;
             }
             // Commands can be created on worker threads, so the item is added on the UI thread.
             // The newest command goes on top.
