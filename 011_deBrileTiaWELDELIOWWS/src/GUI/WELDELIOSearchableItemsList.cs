@@ -101,8 +101,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                                                               continue;
 
                                                             // Content can still be null here when the column has
-                                                            // no cell template; ToString would then throw.
-                                                            header = headerCol.Content.ToString();
+                                                            // no cell template; the column is then skipped below.
+                                                            header = headerCol.Content?.ToString();
                                                           }
                                                           else if (column.Header is not null)
                                                             header = column.Header.ToString();
