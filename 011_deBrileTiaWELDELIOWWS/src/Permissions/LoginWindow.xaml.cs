@@ -40,7 +40,16 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
             {
                 // Login runs off the UI thread so the loading overlay stays responsive; results
                 // are marshalled back through the Dispatcher.
-                if (manager.Login(user, pw))
+                bool loggedIn;
+                try
+                {
+                    loggedIn = manager.Login(user, pw);
+                }
+                catch (System.Exception)
+                {
+                    loggedIn = false;
+                }
+                if (loggedIn)
                     this.Dispatcher.Invoke(() => this.DialogResult = true);
                 else
                     this.Dispatcher.Invoke(() =>
