@@ -49,6 +49,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                         p => p != null || this.SelectedItem != null,
                         p =>
                         {
+                            p = p ?? this.SelectedItem;
                             string username = TextEingabeDialog.Show(AppEx.AppFindString("username"), false);
                             // Empty input or the source's own username cancels the copy.
                             if (string.IsNullOrWhiteSpace(username) || username == p.Benutzername) return;
