@@ -187,9 +187,12 @@ namespace de.BrileTia.WELDELIO.WWS
     /// </returns>
     public static PrintStreamInfo GetPrintStreamInfo(PrintFormKey key, String documentName, Dispatcher uiDispatcher)
     {
-      // The dialog is only shown when the defaults ask for it. Otherwise the stored forms are used
-      // as they are.
+      // The dialog is shown when the defaults ask for it or when there are none for the key.
+      // Otherwise the stored forms are used as they are.
       PrintFormSelectionData data = GetDefaultFormFromSettings(key);
+
+      if (data == null)
+        data = new PrintFormSelectionData(key) { ShowFormSelectDialog = true };
 
       if (data.ShowFormSelectDialog)
       {
