@@ -182,7 +182,7 @@ namespace de.BrileTia.Core.Threading
                 // what happens to the item.
                 if (this.TryGetNextWorkItem(out IWorkItem item))
                 {
-                    this.TraceSource.TraceInformation("Found work! " + item?.ToString(), this.coordinatorThread.Name);
+                    this.TraceSource.TraceInformation("Found work! {0}", item, this.coordinatorThread.Name);
                     var handle = this.workerPool.GetFreeWorkerHandle();
                     if (handle != null)
                     {
