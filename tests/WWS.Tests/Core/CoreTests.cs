@@ -53,8 +53,13 @@ namespace WWS.Tests.Core
 
         private sealed class StringPool : Pool<string, Handle>
         {
+            public Action MakingHandle;
             public StringPool(params string[] items) : base(items) { }
-            protected override Handle GetPoolItemHandleInstance() => new Handle();
+            protected override Handle GetPoolItemHandleInstance()
+            {
+                MakingHandle?.Invoke();
+                return new Handle();
+            }
         }
 
         [Fact]
@@ -90,6 +95,21 @@ namespace WWS.Tests.Core
 
             Assert.True(cancelled.IsCanceled);
             Assert.Equal("a", waiting.Result.Value);
+        }
+
+        [Fact]
+        public void PoolKeepsTheItemWhenTheWaiterIsCancelledWhileServed()
+        {
+            var pool = new StringPool("a");
+            var first = pool.Get();
+            var cancel = new CancellationTokenSource();
+            var waiting = pool.GetAsync(PoolGetMode.Blocking, cancel.Token);
+            // The token fires after Release picked the waiter, before its result is set.
+            pool.MakingHandle = cancel.Cancel;
+            first.Release();
+
+            Assert.True(waiting.IsCanceled);
+            Assert.Equal(1, pool.UnusedItemsCount);
         }
 
         [Fact]
