@@ -31,6 +31,20 @@ namespace WWS.Tests.CodeGenerator
             protected override void WriteBody(TextWriter writer, int indents) => writer.WriteLine("id_t next(void);");
         }
 
+        private sealed class ConfigHeader : CGenerator
+        {
+            public override string FilePath => Path.Combine(Dir, "config.h");
+            protected override void WriteBody(TextWriter writer, int indents) { }
+        }
+
+        [Fact]
+        public void IncludeOfHeaderInTheSameFolderIsItsFileName()
+        {
+            var writer = new StringWriter();
+            new IncludeOtherGenerator(new ApiHeader(), new ConfigHeader()).WriteValue(writer, 0);
+            Assert.Equal("#include \"config.h\"", writer.ToString());
+        }
+
         [Fact]
         public void CHeaderWritesPragmaIncludesAndExternCBlock()
         {
