@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using de.BrileTia.Core;
 using de.BrileTia.Core.Collection;
 using de.BrileTia.Core.Data;
@@ -110,6 +111,14 @@ namespace WWS.Tests.Core
 
             Assert.True(waiting.IsCanceled);
             Assert.Equal(1, pool.UnusedItemsCount);
+        }
+
+        [Fact]
+        public void AppMutexServerDisposesWithoutAClient()
+        {
+            var mutex = AppMutex.Get("WWS.Tests." + Guid.NewGuid().ToString("N"), false);
+            Assert.False(mutex.Exists);
+            Assert.True(Task.Run(() => mutex.Dispose()).Wait(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]
