@@ -1,6 +1,8 @@
 using System.IO;
+using System.Runtime.InteropServices;
 using de.BrileTia.CodeGenerator;
 using de.BrileTia.CodeGenerator.CCpp;
+using de.BrileTia.CodeGenerator.CSharp;
 using Xunit;
 
 namespace WWS.Tests.CodeGenerator
@@ -43,6 +45,14 @@ namespace WWS.Tests.CodeGenerator
             var writer = new StringWriter();
             new IncludeOtherGenerator(new ApiHeader(), new ConfigHeader()).WriteValue(writer, 0);
             Assert.Equal("#include \"config.h\"", writer.ToString());
+        }
+
+        [Fact]
+        public void StructLayoutWithoutCharSetWritesAnsi()
+        {
+            var writer = new StringWriter();
+            new StructLayoutAttributeWriter(new StructLayoutAttribute(LayoutKind.Sequential)).WriteValue(writer, 0);
+            Assert.StartsWith("StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = ", writer.ToString());
         }
 
         [Fact]
