@@ -332,6 +332,16 @@ namespace WWS.Tests.Objects
         }
 
         [Fact]
+        public void PersonAddressTextFollowsAChangedField()
+        {
+            var lieferant = Insert(new Lieferant { Name = "Lieferant K" });
+            var adresse = Insert(new PersonenAdresse { LieferantenID = lieferant.ID, Name1 = "Lieferant K", Ort = "Bonn" });
+            Assert.Equal("Lieferant K" + Environment.NewLine + "Bonn", adresse.FullAddress);
+            adresse.Ort = "Köln";
+            Assert.Equal("Lieferant K" + Environment.NewLine + "Köln", adresse.FullAddress);
+        }
+
+        [Fact]
         public void UsersRightsAndGroupsRoundTrip()
         {
             var user = RoundTrip(new User { Benutzername = "mmuster", Anzeigename = "M. Muster", IsCEO = true }, u => u.IsEnabled = false, false);
