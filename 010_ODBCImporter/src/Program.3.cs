@@ -23,7 +23,7 @@ namespace ODBCImporter
         {
             Console.WriteLine("BST -> Bestellung...");
 
-            Dictionary<long, Tuple<BestellungBase, List<BestellungPositionBase>>> bestellungen = new Dictionary<long, Tuple<BestellungBase, List<BestellungPositionBase>>>();
+            Dictionary<(long, long), Tuple<BestellungBase, List<BestellungPositionBase>>> bestellungen = new Dictionary<(long, long), Tuple<BestellungBase, List<BestellungPositionBase>>>();
 
             long max = 0;
             using (OdbcCommand command = new OdbcCommand("SELECT COUNT(*) FROM BST", odbcConnection))
@@ -52,10 +52,9 @@ namespace ODBCImporter
                         long? lfrno = reader["BSTLIF"].ChangeType<long?>();
                         if (lfrno == null)
                             continue;
-                        // Grouping key for rows of the same order. For example, EANFNO 10 and
-                        // BSTLIF 5 give (10 * 3) ^ 5 = 30 ^ 5 = 27. Different pairs can yield the
-                        // same key and would then share one order.
-                        long bhash = (anfno.Value * 3) ^ lfrno.Value;
+                        // Grouping key for rows of the same order: the pair (EANFNO, BSTLIF), so
+                        // different pairs never share one order.
+                        var bhash = (anfno.Value, lfrno.Value);
 
                         BestellungBase best;
                         List<BestellungPositionBase> positionen;
