@@ -220,12 +220,22 @@ namespace ODBCImporter
                 if (a.ID == 0)
                     a.ID = SqlHandler.SqlExecuteNonQuery(a.ToInsertBuilder());
 
+                var matchedIds = new HashSet<long>();
                 foreach (BestellungPositionBase position in angebotEntry.Item2)
                 {
                     position.BestellungID = a.ID;
-                    // A position is matched by order and article. Two positions with the same
-                    // article therefore resolve to the same existing record.
-                    position.ID = SqlHandler.SqlExecuteScalar<long?>("SELECT idBestellungPosition FROM BestellungPosition WHERE Bestellung=" + a.ID + " AND Artikel=" + position.ArtikelID) ?? 0;
+                    // A position is matched by order and article, skipping rows already matched
+                    // by another position of this order.
+                    position.ID = SqlHandler.SqlExecuteReader("SELECT idBestellungPosition FROM BestellungPosition WHERE Bestellung=" + a.ID + " AND Artikel=" + position.ArtikelID, reader =>
+                    {
+                        while (reader.Read())
+                        {
+                            var rowId = reader["idBestellungPosition"].ChangeType<long>();
+                            if (!matchedIds.Contains(rowId))
+                                return rowId;
+                        }
+                        return 0L;
+                    });
 
                     if (a.AuftragID.HasValue)
                         position.AngebotAuftragPositionID = SqlHandler.SqlExecuteScalar<long?>("SELECT idAngebotAuftragPosition FROM AngebotAuftragPosition WHERE Auftrag=" + a.AuftragID + " AND Artikel = " + position.ArtikelID);
@@ -241,6 +251,7 @@ namespace ODBCImporter
                         position.ID = SqlHandler.SqlExecuteNonQuery(position.ToInsertBuilder());
                     else
                         SqlHandler.SqlExecuteNonQuery(position.ToUpdateBuilder());
+                    matchedIds.Add(position.ID);
                 }
 
 
