@@ -247,6 +247,16 @@ namespace ODBCImporter
                     Console.Write((cur * 100 / idToItemPair.Count).ToString("000") + " %");
                 }
 
+                // An invoice already stored keeps its paid amount and date, which JUR does not
+                // hold.
+                var gespeichert = MappableObjectID.SelectAndMapSingle<RechnungBase>(rech.ID);
+                if (gespeichert != null)
+                {
+                    rech.GezahlterBetragBrutto = gespeichert.GezahlterBetragBrutto;
+                    rech.GezahlterBetragNetto = gespeichert.GezahlterBetragNetto;
+                    rech.BezahltAm = gespeichert.BezahltAm;
+                }
+
                 // The invoice is written before its positions, so rech.ID is set when each
                 // position's RechnungID is taken from it.
                 rech.InsertOrUpdate<RechnungBase>();
