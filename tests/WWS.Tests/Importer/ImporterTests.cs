@@ -242,5 +242,43 @@ namespace WWS.Tests.Importer
             Assert.Null(ohneKunde);
             Assert.Empty(keine);
         }
+
+        [Fact]
+        public void AngWriteStoresTheOrderStatusAndKeepsTwoPositionsOfOneArticleApartOnRerun()
+        {
+            CallPrivate("LoadCreateImportUser");
+            var artikel = Insert(new ArtikelBase { Bezeichnung = "Stift " + Tag, TeilKennzeichnung = "S-" + Tag });
+            var kunde = Insert(new Kunde { Name = "Auftrag " + Tag });
+            var id = Unique();
+
+            AngebotAuftragPositionBase Position(int nr, string text)
+            {
+                var position = new AngebotAuftragPositionBase { ArtikelID = artikel.ID, Position = nr, AuftragErhalten = true, Freitext = text };
+                position.Kalkulation.Menge = nr;
+                return position;
+            }
+
+            // Each run gets the entry as ImportAngebotAuftragRead builds it: an order read with
+            // STATUS 8 (closed) and two positions of the same article.
+            for (int lauf = 0; lauf < 2; lauf++)
+            {
+                var angebot = new AngebotBase { ID = id, AngebotAuftragNummer = id, AnfrageNummer = "S " + Tag, KundeID = kunde.ID, AnfrageDatum = new DateTime(2022, 3, 1), ErfassungsDatum = new DateTime(2022, 3, 1) };
+                var auftrag = new AuftragBase { AngebotAuftragNummer = id, KundeID = kunde.ID, Datum = new DateTime(2022, 3, 2), AnfrageNummer = angebot.AnfrageNummer, Status = AuftragStatus.Geschlossen };
+                CallPrivate("ImportAngebotAuftragWrite", new Dictionary<long, Tuple<AngebotBase, AuftragBase, List<AngebotAuftragPositionBase>>>
+                {
+                    { id, Tuple.Create(angebot, auftrag, new List<AngebotAuftragPositionBase> { Position(1, "erste"), Position(2, "zweite") }) }
+                });
+            }
+
+            Assert.Equal(AuftragStatus.Geschlossen, MappableObjectID.SelectAndMapSingle<AuftragBase>(id).Status);
+            var texte = ConnectionHandler.SqlExecuteReader($"SELECT Zusatztext FROM AngebotAuftragPosition WHERE Angebot = {id} ORDER BY Position", reader =>
+            {
+                var list = new List<string>();
+                while (reader.Read())
+                    list.Add(reader.GetString(0));
+                return list;
+            });
+            Assert.Equal(new[] { "erste", "zweite" }, texte);
+        }
     }
 }
