@@ -16,10 +16,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 			InitializeComponent();
 		}
 
-		public KalkulationszuschlagErstellenBearbeiten(Kalkulationszuschlag vs)
+		public KalkulationszuschlagErstellenBearbeiten(Kalkulationszuschlag kalkulationszuschlag)
 		{
 			InitializeComponent();
-			DataContext = vs;
+			DataContext = kalkulationszuschlag;
 		}
 
 		public Kalkulationszuschlag Kalkulationszuschlag

@@ -22,12 +22,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         /// Editing an existing country locks the code field, so the code can only be entered when
         /// the country is created.
         /// </summary>
-        public LandBearbeiten(ref Land zb)
+        public LandBearbeiten(ref Land land)
 
         {
             this.InitializeComponent();
 
-            this.DataContext = zb;
+            this.DataContext = land;
             this.kuerzel.IsEnabled = false;
         }
 

@@ -19,11 +19,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         /// The record is bound directly, so edits land on the passed object while the dialog is
         /// open.
         /// </summary>
-        public MwStSatzBearbeiten(ref MwStSatz zb)
+        public MwStSatzBearbeiten(ref MwStSatz mwStSatz)
         {
             InitializeComponent();
 
-            this.DataContext = zb;
+            this.DataContext = mwStSatz;
 
             // The short code is read-only when an existing rate is edited.
             kuerzel.IsEnabled = false;
