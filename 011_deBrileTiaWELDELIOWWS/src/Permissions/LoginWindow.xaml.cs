@@ -119,7 +119,7 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
             // overwrites what was saved.
             if (this.DialogResult == true)
             {
-                var libj = new WindowSettings.SavedLoginData
+                var loginData = new WindowSettings.SavedLoginData
                 {
                     UserName = username.Text,
                     AutoLogin = autoLoginCheckBox.IsChecked == true
@@ -128,10 +128,10 @@ namespace de.BrileTia.WELDELIO.WWS.Permissions
                 // dropped.
                 if (savepasswordCheckBox.IsChecked == true)
                 {
-                    libj.SavePassword = true;
-                    libj.Password = password.Password;
+                    loginData.SavePassword = true;
+                    loginData.Password = password.Password;
                 }
-                windowStatesHandler.States.Additional = libj;
+                windowStatesHandler.States.Additional = loginData;
             }
             else
             {
