@@ -118,9 +118,9 @@ namespace de.BrileTia.Metro.Dialogs.ImportExport.Sources
             {
                 // The transformation snapshot becomes a child, and its output replaces the node's
                 // output, so the tree shows raw and final values.
-                var ters = Transformation.GetValueSnapshots(ret.Output, target);
-                ret.Childs.Add(ters);
-                ret.Output = ters.Output;
+                var transformationSnapshot = Transformation.GetValueSnapshots(ret.Output, target);
+                ret.Childs.Add(transformationSnapshot);
+                ret.Output = transformationSnapshot.Output;
             }
             return ret;
         }
