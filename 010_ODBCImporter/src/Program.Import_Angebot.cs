@@ -338,18 +338,18 @@ namespace ODBCImporter
                     }
 
                     var matchedIds = new HashSet<long>();
-                    foreach (var aczp in entry.Item3)
+                    foreach (var position in entry.Item3)
                     {
 
-                        aczp.AngebotID = angebot.ID;
+                        position.AngebotID = angebot.ID;
                         // Positions of quotes without a written order get a null order ID.
-                        aczp.AuftragID = auftrag?.ID;
+                        position.AuftragID = auftrag?.ID;
 
                         // An existing position is matched by quote and article, skipping rows
                         // already matched by another position of this quote. Its position ID
                         // and calculation ID are taken over, so repeated runs update rows instead
                         // of duplicating them.
-                        var t = Db.SqlExecuteReader<Tuple<long?, long?>>("SELECT idAngebotAuftragPosition, Kalkulation FROM AngebotAuftragPosition WHERE Angebot=" + angebot.ID.ToString() + " AND Artikel=" + aczp.ArtikelID.ToString(),
+                        var t = Db.SqlExecuteReader<Tuple<long?, long?>>("SELECT idAngebotAuftragPosition, Kalkulation FROM AngebotAuftragPosition WHERE Angebot=" + angebot.ID.ToString() + " AND Artikel=" + position.ArtikelID.ToString(),
                             reader =>
                             {
                                 while (reader.Read())
@@ -365,20 +365,20 @@ namespace ODBCImporter
 
                         if (t != null && t.Item1.HasValue)
                         {
-                            aczp.ID = t.Item1.Value;
+                            position.ID = t.Item1.Value;
                             // A missing calculation ID becomes 0.
-                            aczp.Kalkulation.ID = t.Item2 ?? 0;
+                            position.Kalkulation.ID = t.Item2 ?? 0;
                         }
                         // The calculation is written before its position.
-                        InsertUpdateKalkulation(aczp);
+                        InsertUpdateKalkulation(position);
 
                         // An ID of 0 means no matching row exists, so the position is inserted and
                         // takes the value returned by the insert as its ID.
-                        if (aczp.ID == 0)
-                            aczp.ID = Db.SqlExecuteNonQuery(aczp.ToInsertBuilder());
+                        if (position.ID == 0)
+                            position.ID = Db.SqlExecuteNonQuery(position.ToInsertBuilder());
                         else
-                            Db.SqlExecuteNonQuery(aczp.ToUpdateBuilder());
-                        matchedIds.Add(aczp.ID);
+                            Db.SqlExecuteNonQuery(position.ToUpdateBuilder());
+                        matchedIds.Add(position.ID);
                     }
                 });
             }
