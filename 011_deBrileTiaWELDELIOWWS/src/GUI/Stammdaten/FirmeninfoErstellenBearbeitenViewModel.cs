@@ -44,11 +44,11 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
                 if (_SelectDefualtZuschlagCommand == null) _SelectDefualtZuschlagCommand = new RelayICommand(p => 
                 {
                     // Built without a calculation, so the picker offers every surcharge.
-                    var blk = new KalkulationszuschlagAuswahl();
-                    if (blk.ShowDialog() == true)
+                    var auswahl = new KalkulationszuschlagAuswahl();
+                    if (auswahl.ShowDialog() == true)
                     {
-                        Item.ZuschlagID = blk.SelectedItem.ID;
-                        Item.ZuschlagName = blk.SelectedItem.Bezeichnung;
+                        Item.ZuschlagID = auswahl.SelectedItem.ID;
+                        Item.ZuschlagName = auswahl.SelectedItem.Bezeichnung;
                     }
                 });
                 return _SelectDefualtZuschlagCommand;
@@ -147,13 +147,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         /// </summary>
         protected override Resources.ItemEditResultWithItemCollection<FirmenInfoFeld> CreateNew()
         {
-            var blk = new FirmenInfoFeldBearbeiten();
-            if(blk.ShowDialog() != true)
+            var dialog = new FirmenInfoFeldBearbeiten();
+            if(dialog.ShowDialog() != true)
             {
                 return null;
             }
-            blk.Feld.FirmaInfoID = Info.ID;
-            return blk.Feld;
+            dialog.Feld.FirmaInfoID = Info.ID;
+            return dialog.Feld;
         }
 
         /// <summary>
@@ -172,10 +172,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
         protected override Resources.ItemEditResult UpdateSelectedItem(ref FirmenInfoFeld item)
         {
-            var blk = new FirmenInfoFeldBearbeiten(ref item);
+            var dialog = new FirmenInfoFeldBearbeiten(ref item);
             // The dialog edits the item through the reference; a confirmed dialog counts as an
             // update.
-            return blk.ShowDialog() == true;
+            return dialog.ShowDialog() == true;
         }
     }
 }
