@@ -79,22 +79,22 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
         private void CChangeSupplierCommand(object obj)
         {
-            var ls = new LieferantAuswahl();
+            var auswahl = new LieferantAuswahl();
 
-            if (!ls.ShowDialog().GetValueOrDefault())
+            if (!auswahl.ShowDialog().GetValueOrDefault())
                 return;
 
             // The supplier changes even when the user declines to take over an address, so the old
             // supplier's address can remain on the order.
-            this.Item.LieferantID = ls.SelectedItem.ID;
-            this.Item.LieferantName = ls.SelectedItem.Name;
+            this.Item.LieferantID = auswahl.SelectedItem.ID;
+            this.Item.LieferantName = auswahl.SelectedItem.Name;
 
             MessageBoxResult result = MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("takeAddressQuestion"), AppEx.CurrentAppEx.FindString("take"), MessageBoxButton.YesNo);
 
             if (result != MessageBoxResult.Yes)
                 return;
 
-            PersonenAdressAuswahl<Lieferant>.SelectAndSet(ls.SelectedItem.ID, this.Item);
+            PersonenAdressAuswahl<Lieferant>.SelectAndSet(auswahl.SelectedItem.ID, this.Item);
         }
 
         private bool XChangeSupplierCommand(object obj) => Item != null;
