@@ -26,7 +26,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// Inserts an incoming invoice whose price is the sum of the net line totals, then opens it
         /// in the invoice window.
         /// </summary>
-        private void CCreateIncomingInvoiceCommand(object obj)
+        private void ExecuteCreateIncomingInvoice(object obj)
         {
             long? newID = null;
 
@@ -59,25 +59,25 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// <summary>
         /// Requires loaded lines, since the invoice price is summed from Positionen.
         /// </summary>
-        private bool XCreateIncomingInvoiceCommand(object obj) => Item != null && this.Positionen != null && !this.Positionen.IsLoading;
+        private bool CanExecuteCreateIncomingInvoice(object obj) => Item != null && this.Positionen != null && !this.Positionen.IsLoading;
 
-        private void CShowIncomingInvoicesCommand(object obj)
+        private void ExecuteShowIncomingInvoices(object obj)
         {
             EingangsRechnungAuswahl ea = new EingangsRechnungAuswahl(Item);
             if (ea.ShowDialog().GetValueOrDefault())
                 AppEx.CurrentAppEx.SendCommandToWindow<EingangsRechnungBearbeiten, EingangsRechnungBase>(ea.SelectedItem);
         }
 
-        private bool XShowIncomingInvoicesCommand(object obj) => Item != null;
+        private bool CanExecuteShowIncomingInvoices(object obj) => Item != null;
 
         /// <summary>
         /// Only reachable while AuftragID has a value, as the can-execute check ensures.
         /// </summary>
-        private void COpenAssignmentCommand(object obj) => AppEx.CurrentAppEx.SendCommandToWindow<AuftragErstellenBearbeiten, long>(Item.AuftragID.Value);
+        private void ExecuteOpenAssignment(object obj) => AppEx.CurrentAppEx.SendCommandToWindow<AuftragErstellenBearbeiten, long>(Item.AuftragID.Value);
 
-        private bool XOpenAssignmentCommand(object obj) => Item != null && Item.AuftragID.HasValue;
+        private bool CanExecuteOpenAssignment(object obj) => Item != null && Item.AuftragID.HasValue;
 
-        private void CChangeSupplierCommand(object obj)
+        private void ExecuteChangeSupplier(object obj)
         {
             var auswahl = new LieferantAuswahl();
 
@@ -97,7 +97,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             PersonenAdressAuswahl<Lieferant>.SelectAndSet(auswahl.SelectedItem.ID, this.Item);
         }
 
-        private bool XChangeSupplierCommand(object obj) => Item != null;
+        private bool CanExecuteChangeSupplier(object obj) => Item != null;
 
         private void ChangeOrderConfirmationDate(BestellungPosition pos)
         {
@@ -132,7 +132,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         /// Updates supplier name, default address and lines from the customer order, overwriting
         /// existing line values after the user confirms.
         /// </summary>
-        private void CRefreshOrderCommand(object obj)
+        private void ExecuteRefreshOrder(object obj)
         {
             var res = MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("overrideItemsQuestion"), AppEx.CurrentAppEx.FindString("update"), MessageBoxButton.YesNo);
             if (res != MessageBoxResult.Yes)
@@ -211,7 +211,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             });
         }
 
-        private bool XRefreshOrderCommand(object obj) => Item != null && IsItemInsertedIntoDatabase && Item.AuftragID.HasValue;
+        private bool CanExecuteRefreshOrder(object obj) => Item != null && IsItemInsertedIntoDatabase && Item.AuftragID.HasValue;
 
         /// <summary>
         /// Only customer order lines assigned to this order's supplier are taken over.

@@ -143,7 +143,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_OpenAssignmentCommand == null)
-                    _OpenAssignmentCommand = new RelayICommand(XOpenAssignmentCommand, COpenAssignmentCommand);
+                    _OpenAssignmentCommand = new RelayICommand(CanExecuteOpenAssignment, ExecuteOpenAssignment);
                 return _OpenAssignmentCommand;
             }
         }
@@ -154,7 +154,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_ShowIncomingInvoicesCommand == null)
-                    _ShowIncomingInvoicesCommand = new RelayICommand(XShowIncomingInvoicesCommand, CShowIncomingInvoicesCommand);
+                    _ShowIncomingInvoicesCommand = new RelayICommand(CanExecuteShowIncomingInvoices, ExecuteShowIncomingInvoices);
                 return _ShowIncomingInvoicesCommand;
             }
         }
@@ -165,7 +165,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_CreateIncomingInvoiceCommand == null)
-                    _CreateIncomingInvoiceCommand = new RelayICommand(XCreateIncomingInvoiceCommand, CCreateIncomingInvoiceCommand);
+                    _CreateIncomingInvoiceCommand = new RelayICommand(CanExecuteCreateIncomingInvoice, ExecuteCreateIncomingInvoice);
                 return _CreateIncomingInvoiceCommand;
             }
         }
@@ -190,7 +190,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_ChangeSupplierCommand == null)
-                    _ChangeSupplierCommand = new RelayICommand(XChangeSupplierCommand, CChangeSupplierCommand);
+                    _ChangeSupplierCommand = new RelayICommand(CanExecuteChangeSupplier, ExecuteChangeSupplier);
                 return _ChangeSupplierCommand;
             }
         }
@@ -201,7 +201,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             get
             {
                 if (_RefreshOrderCommand == null)
-                    _RefreshOrderCommand = new RelayICommand(XRefreshOrderCommand, CRefreshOrderCommand);
+                    _RefreshOrderCommand = new RelayICommand(CanExecuteRefreshOrder, ExecuteRefreshOrder);
                 return _RefreshOrderCommand;
             }
         }
