@@ -79,8 +79,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                                 Item.Status = AngebotStatus.AngebotAngenommen;
                                 save = true;
                             }
-                            // Clears the loaded positions after the order has been created from
-                            // them.
+                            // Null makes the list load the positions again from the database on the
+                            // next read, so it shows the AuftragID and AuftragErhalten the factory wrote.
                             Positionen.Items = null;
                         }, true);
                         // If the factory throws, this line is never reached, and neither is the
