@@ -43,7 +43,7 @@ class ArtikelPositionItemEditResult<T> : NotifyBase, IArtikelPositionItemEditRes
     {
         Fields = Count.All,
         From = TableName.FromMappableObject<ArtikelLinks>(),
-        Where = FieldValueComparer.FromMappableObject<ArtikelLinks>("Oberartikel", Operator.Equal, ((ArtikelPositionBase)Item).ArtikelID, true)
+        Where = FieldValueComparer.FromMappableObject<ArtikelLinks>("Oberartikel", Operator.Equal, Item.ArtikelID, true)
     }).GetValueOrDefault() > 0));
     public bool HasSucceeded => Item is not null && Item.Kalkulation.Menge > 0;
     public T Item { get; }

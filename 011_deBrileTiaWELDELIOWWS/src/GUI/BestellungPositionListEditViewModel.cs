@@ -85,7 +85,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							// touching the database.
 							if (p.Kalkulation.Menge != p.MengeErhalten)
 							{
-								if (MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("notAllItemsReceivedSetStorageLocationQuestion"), AppEx.CurrentAppEx.FindString("interimStorage"), System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, (string)null, (string)null, (string)null, (string)null, (IList<KeyAction>)null, (Window)null) != System.Windows.MessageBoxResult.Yes)
+								if (MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("notAllItemsReceivedSetStorageLocationQuestion"), AppEx.CurrentAppEx.FindString("interimStorage"), System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, null) != System.Windows.MessageBoxResult.Yes)
 									return;
 							}
 							try
@@ -152,7 +152,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			};
 			// Passing null asks the collection for the next free position number rather than one
 			// relative to an existing position.
-			result.Position = Items.GetNextPositionNumber((PositionBase)null);
+			result.Position = Items.GetNextPositionNumber(null);
 			// New positions start with an ordered quantity of 1.
 			result.Kalkulation.Menge = 1;
 
@@ -192,7 +192,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				// The progress dialog is cast to a Window so the question is centred on it rather
 				// than on the main window.
 				Window owner = (Window)progress;
-				if (MetroMessageBox.Show(text, caption, System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, (string)null, (string)null, (string)null, (string)null, (IList<KeyAction>)null, owner) == MessageBoxResult.Yes)
+				if (MetroMessageBox.Show(text, caption, System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, owner) == MessageBoxResult.Yes)
 				{
 					// Only the in-memory order status changes here; the order itself is not saved
 					// in this method.

@@ -192,7 +192,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             base.PostLoad(item);
             Werkzeuge = new WerkzeugListEditViewModel(Item.ID, null);
-            FachgebietZuordnung = new LieferantFachgebietZuordnungViewModel(((MappableObjectID)Item).ID);
+            FachgebietZuordnung = new LieferantFachgebietZuordnungViewModel(Item.ID);
         }
 
         /// <summary>

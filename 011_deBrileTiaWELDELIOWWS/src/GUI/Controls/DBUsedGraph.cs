@@ -33,7 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Controls
             double dw = w / list.Length;
             // Every bar is scaled against this total; a total of zero makes the division
             // non-finite.
-            int max = ((ConnectionHandler)ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.Current).ConnectionCount;
+            int max = ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.Current.ConnectionCount;
 
             Brush barBrush = BarBrush;
             for (int i = 0; i < list.Length; i++)
