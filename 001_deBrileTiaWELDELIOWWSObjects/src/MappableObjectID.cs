@@ -72,8 +72,7 @@ namespace de.BrileTia.WELDELIO.WWS.Objects
         {
             var createBuilder = CreateSelectFromMappable<T>(id);
             // Runs on the current MySQL connection handler.
-            T result = ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.Current.ExecuteMapSingle<T>(createBuilder);
-            return result;
+            return ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.Current.ExecuteMapSingle<T>(createBuilder);
         }
 
         /// <summary>

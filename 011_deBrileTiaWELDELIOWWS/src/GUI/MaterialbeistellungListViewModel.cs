@@ -100,13 +100,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 			// combined with the other filters by AND.
 			if (!string.IsNullOrEmpty(SearchText))
 			{
-				AndWhere and = andWhere;
 				OrWhere orWhere = new OrWhere()
 				{
 					LikeWhereFrontBackWhitespaceBuilder.FromMappableObject<Lieferant>("Name", SearchText),
 					LikeWhereFrontBackWhitespaceBuilder.FromMappableObject<Auftrag>(nameof(Auftrag.AngebotAuftragNummer), SearchText)
 				};
-				and.Add(orWhere);
+				andWhere.Add(orWhere);
 			}
 
 			if (AuftragID != null)

@@ -170,12 +170,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
         {
             // The base condition is always kept as the first part, and every active filter is
             // combined with it by AND.
-            AndWhere cmd = new AndWhere
+            AndWhere additionalWhere = new AndWhere
             {
                 base.GetAdditionalSelectWhere()
             };
-
-            AndWhere additionalWhere = cmd;
 
             if (SelectedStatus != null)
             {

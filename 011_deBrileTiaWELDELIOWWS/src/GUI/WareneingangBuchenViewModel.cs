@@ -202,16 +202,14 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 
                 builder.Where = where;
 
-                SelectBuilder tb = builder;
-
                 // The order of these three calls matters. Each one wraps the current From and
                 // appends to Fields, so they must run after Fields, From and Where have been set
                 // above.
-                AddSupplierJoin<Bestellung>(vm.SelectedSupplier, tb, "LieferantID");
-                AddArtikelJoin<BestellungPosition>(vm.SelectedArtikel, tb, "ArtikelID");
-                AddOrderJoin<Bestellung>(vm.SelectedOrder, tb, "AuftragID");
+                AddSupplierJoin<Bestellung>(vm.SelectedSupplier, builder, "LieferantID");
+                AddArtikelJoin<BestellungPosition>(vm.SelectedArtikel, builder, "ArtikelID");
+                AddOrderJoin<Bestellung>(vm.SelectedOrder, builder, "AuftragID");
 
-                return tb;
+                return builder;
             }
         }
 
@@ -305,15 +303,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     FieldComparer.FromMappableObject<MaterialbeistellungPosition, MaterialbeistellungPosition>("Menge", Operator.GreaterThan, "MengeErhalten")
                 };
 
-                SelectBuilder tb = builder;
-
-                AddSupplierJoin<Materialbeistellung>(vm.SelectedSupplier, tb, "LieferantID");
+                AddSupplierJoin<Materialbeistellung>(vm.SelectedSupplier, builder, "LieferantID");
                 // The article filter goes through the AngebotAuftragPosition, because material
                 // positions are joined to articles through the order position.
-                AddArtikelJoin<AngebotAuftragPosition>(vm.SelectedArtikel, tb, "ArtikelID");
-                AddOrderJoin<Materialbeistellung>(vm.SelectedOrder, tb, "AuftragID");
+                AddArtikelJoin<AngebotAuftragPosition>(vm.SelectedArtikel, builder, "ArtikelID");
+                AddOrderJoin<Materialbeistellung>(vm.SelectedOrder, builder, "AuftragID");
 
-                return tb;
+                return builder;
             }
 
             /// <summary>
@@ -485,14 +481,12 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                     }
                 };
 
-                SelectBuilder tb = builder;
-
                 // No article filter is applied here. SelectedArtikel has no effect on tool rows,
                 // and Bezeichnung comes from Werkzeug.
-                AddSupplierJoin<Materialbeistellung>(vm.SelectedSupplier, tb, "LieferantID");
-                AddOrderJoin<Materialbeistellung>(vm.SelectedOrder, tb, "AuftragID");
+                AddSupplierJoin<Materialbeistellung>(vm.SelectedSupplier, builder, "LieferantID");
+                AddOrderJoin<Materialbeistellung>(vm.SelectedOrder, builder, "AuftragID");
 
-                return tb;
+                return builder;
             }
         }
 
@@ -825,8 +819,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                             // same received amount.
                             newID = ConnectionHandler.SqlExecuteScalar<long?>(GetCreateShowWarenbegleitscheinSelectExistingIDSelectBuilder(p));
                         }).DialogResult;
-                        bool tr = true;
-                        if (result != tr)
+                        if (result != true)
                         {
                             return;
                         }
@@ -850,8 +843,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                                 newID = ConnectionHandler.SqlExecuteNonQuery(bg.ToInsertBuilder(false));
 
                             }).DialogResult;
-                            tr = true;
-                            if (result != tr)
+                            if (result != true)
                             {
                                 return;
                             }

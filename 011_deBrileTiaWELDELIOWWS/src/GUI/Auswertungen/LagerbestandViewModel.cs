@@ -247,7 +247,6 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
                 },
             };
             baseSelect.From = TableName.FromMappableObject<Artikel>();
-            var select = baseSelect;
 
             // Range and non-zero filters go into HAVING, not WHERE, because they compare the
             // aliased subquery columns, which WHERE cannot see.
@@ -263,10 +262,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen
             // generated.
             if (has.Count > 0)
             {
-                select.Having = has;
+                baseSelect.Having = has;
             }
 
-            return select;
+            return baseSelect;
         }
     }
 }

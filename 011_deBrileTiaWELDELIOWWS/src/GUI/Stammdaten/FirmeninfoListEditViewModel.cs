@@ -27,15 +27,13 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         {
             var select = base.GetBaseSelectCommand();
 
-            var s = select;
-
             FieldCollection fields = new FieldCollection();
             fields.Add(select.Fields);
             // Keeps every base column and adds the surcharge's Bezeichnung, read into
             // ZuschlagName.
             fields.Add(Field.FromMappableObject<Kalkulationszuschlag, FirmenInfo>(nameof(Kalkulationszuschlag.Bezeichnung), nameof(FirmenInfo.ZuschlagName) ));
 
-            s.Fields = fields;
+            select.Fields = fields;
 
             // A left join, so a company with no matching surcharge row still appears, with
             // ZuschlagName empty.

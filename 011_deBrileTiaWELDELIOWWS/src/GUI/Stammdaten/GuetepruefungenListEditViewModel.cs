@@ -36,8 +36,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
         /// </summary>
         protected override ItemEditResult UpdateSelectedItem(ref Guetepruefung item)
         {
-            var result = BezeichnungBeschreibungErstellenBearbeiten.Edit(AppEx.CurrentAppEx.FindString("qualityControl"), item);
-            return result;
+            return BezeichnungBeschreibungErstellenBearbeiten.Edit(AppEx.CurrentAppEx.FindString("qualityControl"), item);
         }
     }
 }

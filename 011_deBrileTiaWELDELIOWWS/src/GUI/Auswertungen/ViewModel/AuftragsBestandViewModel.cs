@@ -159,11 +159,10 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Auswertungen.ViewModel {
 
         protected override IOrderByBuilder GetDefaultOrderBy() {
             // Shows the newest orders first and, within an order, the newest positions first.
-            var r = new OrderByCollecion {
+            return new OrderByCollecion {
                 OrderBy.FromMappableObject<AuftragsBestandItem>(nameof(AuftragsBestandItem.AuftragID),sortDirection: SortDirection.Descending),
                 OrderBy.FromMappableObject<AuftragsBestandItem>(nameof(AuftragsBestandItem.ID),sortDirection: SortDirection.Descending)
             };
-            return r;
         }
 
         protected override void OnLoaded(ObservableCollection<AuftragsBestandItem> items) {
