@@ -4,7 +4,6 @@ using de.BrileTia.WELDELIO.WWS.Objects;
 using de.BrileTia.WELDELIO.WWS.Resources;
 using de.BrileTia.Metro.Dialogs;
 using de.BrileTia.UI;
-using de.BrileTia.UI.Dialogs;
 using MySqlConnector;
 using System;
 using System.Collections.Generic;
@@ -85,7 +84,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 							// touching the database.
 							if (p.Kalkulation.Menge != p.MengeErhalten)
 							{
-								if (MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("notAllItemsReceivedSetStorageLocationQuestion"), AppEx.CurrentAppEx.FindString("interimStorage"), System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, null) != System.Windows.MessageBoxResult.Yes)
+								if (MetroMessageBox.Show(AppEx.CurrentAppEx.FindString("notAllItemsReceivedSetStorageLocationQuestion"), AppEx.CurrentAppEx.FindString("interimStorage"), System.Windows.MessageBoxButton.YesNo, null, WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, null) != System.Windows.MessageBoxResult.Yes)
 									return;
 							}
 							try
@@ -192,7 +191,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
 				// The progress dialog is cast to a Window so the question is centred on it rather
 				// than on the main window.
 				Window owner = (Window)progress;
-				if (MetroMessageBox.Show(text, caption, System.Windows.MessageBoxButton.YesNo, new MessageBoxImage?(), WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, owner) == MessageBoxResult.Yes)
+				if (MetroMessageBox.Show(text, caption, System.Windows.MessageBoxButton.YesNo, null, WindowStartupLocation.CenterOwner, true, false, null, null, null, null, null, owner) == MessageBoxResult.Yes)
 				{
 					// Only the in-memory order status changes here; the order itself is not saved
 					// in this method.
