@@ -288,8 +288,8 @@ namespace ODBCImporter
                                 {
                                     // Delivery notes are grouped by this key, so several LFS rows
                                     // that share LSNUM and KUNDNUM collect their positions under
-                                    // one note. The key is the pair (LSNUM, KUNDNUM); for LSNUM 10
-                                    // and KUNDNUM 5 that is (10, 5).
+                                    // one note. The key is the pair (LSNUM, KUNDNUM) itself, so
+                                    // different pairs never share a note.
                                     var compoundKey = (lsnum.Value, kundenNum.Value);
 
 
