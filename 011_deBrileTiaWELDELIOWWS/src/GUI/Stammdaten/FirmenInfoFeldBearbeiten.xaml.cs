@@ -26,8 +26,8 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		public FirmenInfoFeld Feld
 		{
-			// With the parameterless constructor, DataContext is null and so is the result. Any
-			// other DataContext type makes the cast throw.
+			// With the parameterless constructor, DataContext is the new FirmenInfoFeld that the
+			// XAML sets. Any other DataContext type makes the cast throw.
 			get { return (FirmenInfoFeld)DataContext; }
 		}
 
