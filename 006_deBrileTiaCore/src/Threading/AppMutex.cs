@@ -23,7 +23,7 @@ namespace de.BrileTia.Core.Threading
             // One server instance, inbound only; clients connect one at a time and messages are
             // handled in order.
             pipeServer = new NamedPipeServerStream(name, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
-            pipeWaitforConnectionResult = this.pipeServer.BeginWaitForConnection(pipe_Connected, null);
+            this.pipeServer.BeginWaitForConnection(pipe_Connected, null);
         }
 
         internal AppMutex(string name, Mutex m)
@@ -64,8 +64,6 @@ namespace de.BrileTia.Core.Threading
         private readonly Mutex mutex;
         private readonly NamedPipeServerStream pipeServer;
         private bool disposedValue;
-        private IAsyncResult pipeReadResult;
-        private IAsyncResult pipeWaitforConnectionResult;
 
         /// <summary>
         /// Only a client instance may send, since the server has no pipe client of its own.
@@ -122,11 +120,10 @@ namespace de.BrileTia.Core.Threading
                 return;
             }
             this.pipeServer.EndWaitForConnection(ar);
-            this.pipeWaitforConnectionResult = null;
             // Each message is gathered in a fresh MemoryStream, so large messages arrive over
             // several reads.
             ReadState state = new ReadState() { buffer = new byte[4096 - 7], message = new MemoryStream() };
-            this.pipeReadResult = this.pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
+            this.pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
         }
         private struct ReadState
         {
@@ -173,13 +170,13 @@ namespace de.BrileTia.Core.Threading
                 {
                     this.pipeServer.Disconnect();
                 }
-                this.pipeWaitforConnectionResult = this.pipeServer.BeginWaitForConnection(pipe_Connected, null);
+                this.pipeServer.BeginWaitForConnection(pipe_Connected, null);
             }
             // Reading continues with the same state, so bytes after a flush join the previous,
             // already emptied, stream.
             if (this.pipeServer.IsConnected)
             {
-                this.pipeReadResult = this.pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
+                this.pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
             }
         }
     }
