@@ -408,10 +408,6 @@ namespace de.BrileTia.Metro.Dialogs.Printing
 
             Size extent = CalculateExtent(availableSize, itemCount);
 
-            // The offset is clamped against the old extent and viewport, before they are updated
-            // below. A shrink therefore takes effect only on the next pass.
-            RefreshScrollOffset();
-
             if (extent != _extent)
             {
                 _extent = extent;
@@ -423,6 +419,10 @@ namespace de.BrileTia.Metro.Dialogs.Printing
                 _viewport = availableSize;
                 ScrollOwner?.InvalidateScrollInfo();
             }
+
+            // The offset is clamped against the new extent and viewport, so a shrink takes
+            // effect in this pass.
+            RefreshScrollOffset();
         }
     }
 }
