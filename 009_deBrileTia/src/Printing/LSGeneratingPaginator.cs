@@ -217,8 +217,8 @@ namespace de.BrileTia.Printing
         protected override void OnPagePropertyChanged(string propertyName)
         {
             base.OnPagePropertyChanged(propertyName);
-            // A null or empty name means all properties changed, so the thread name is refreshed
-            // then as well.
+            // A null or empty name means all properties changed. The thread keeps the name it
+            // got in the constructor, because .NET Framework lets a thread be named only once.
             if (string.IsNullOrEmpty(propertyName) || propertyName == nameof(Properties.Name))
                 UpdateLayoutThreadName();
         }
@@ -243,7 +243,9 @@ namespace de.BrileTia.Printing
         }
         private void UpdateLayoutThreadName()
         {
-            layoutThread.Name = "LayoutThred - " + this.GetType().Name + " '" + this.Properties.Name + "'";
+            // .NET Framework throws when a thread's name is set a second time.
+            if (layoutThread.Name == null)
+                layoutThread.Name = "LayoutThred - " + this.GetType().Name + " '" + this.Properties.Name + "'";
         }
 
     }
