@@ -124,13 +124,13 @@ using System.Windows.Input;
                                                                               ProgressDialog.Show((dlg, d) =>
                                                                                  {
                                                                                      dlg.Title = CurrentAppEx.FindString("pleaseWait");
-                                                                                     // The company row is left-joined to its surcharge
+                                                                                     // The company row is inner-joined to its surcharge
                                                                                      // set through ZuschlagID and filtered to the default
-                                                                                     // company's ID.
+                                                                                     // company's ID, so a company without one gives no row.
                                                                                      SelectBuilder qb = new SelectBuilder()
                                                                                      {
                                                                                          Fields = TableName.FromMappableObject<Kalkulationszuschlag>(),
-                                                                                         From = JoinBuilder.FromMappableObject<FirmenInfo, Kalkulationszuschlag>(Join.Left, "ZuschlagID", Operator.Equal, "ID"),
+                                                                                         From = JoinBuilder.FromMappableObject<FirmenInfo, Kalkulationszuschlag>(Join.Inner, "ZuschlagID", Operator.Equal, "ID"),
                                                                                          Where = FieldValueComparer.FromMappableObject<FirmenInfo>("ID", Operator.Equal, LocalApplicationSettings.Current.SoftwareUsage.StandartFirma, true)
                                                                                      };
                                                                                      Kalkulationszuschlag kz = ConnectionHandler<MySqlConnection, MySqlCommand, MySqlDataReader, MySqlTransaction, MySqlConnectionStringBuilder>.SqlExecuteMapSingle<Kalkulationszuschlag>(qb);
@@ -275,7 +275,7 @@ using System.Windows.Input;
                                                                                      {
                                                                                          Fields = Field.FromMappableObject<Kunde>("MwStKuerzel", true),
                                                                                          From = TableName.FromMappableObject<Kunde>(),
-                                                                                         Where = FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equal, this.KundeID, true)
+                                                                                         Where = FieldValueComparer.FromMappableObject<Kunde>("ID", Operator.Equal, d.Invoke(() => this.KundeID), true)
                                                                                      };
                                                                                      // Overwrites any VAT code chosen earlier with the
                                                                                      // customer's stored code.
