@@ -24,7 +24,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
 
 		public Kalkulationszuschlag Kalkulationszuschlag
 		{
-			// Returns null when no Kalkulationszuschlag was passed in.
+			// Without a passed-in Kalkulationszuschlag, the XAML gives the dialog a new one.
 			get { return DataContext as Kalkulationszuschlag; }
 		}
 
