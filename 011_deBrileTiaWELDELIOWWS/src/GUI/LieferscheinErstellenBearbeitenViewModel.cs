@@ -153,7 +153,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
                 if (_CreateTeilrechnungCommand == null)
                 {
                     _CreateTeilrechnungCommand = new RelayICommand(
-                        p => Item != null,
+                        p => Item != null && IsItemInsertedIntoDatabase,
                         p => {
                             long? rechnungID = null;
 
@@ -403,7 +403,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
             {
                 if (_SelectKundeCommand == null)
                 {
-                    _SelectKundeCommand = new RelayICommand(p =>
+                    _SelectKundeCommand = new RelayICommand(p => Item != null, p =>
                     {
                         var dlg = new KundeAuswahl();
 

@@ -306,7 +306,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI
       {
         if (_TakeAdressFromKunde == null)
         {
-          _TakeAdressFromKunde = new TakeAdresseFromKundeCommand(p => true, () => Item.KundeID, () => Item);
+          _TakeAdressFromKunde = new TakeAdresseFromKundeCommand(p => Item != null, () => Item.KundeID, () => Item);
         }
 
         return _TakeAdressFromKunde;
