@@ -201,6 +201,15 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Stammdaten
             // path.
             CopyFile(dlg.FileName, destinationfile);
 
+            // A cancelled copy leaves no file, so the drawing keeps its stored file.
+            if (!File.Exists(destinationfile))
+            {
+                if (isPreviewFile)
+                    Item.VorschauDatei = _GespeicherteVorschauDatei;
+                else
+                    Item.Speicherort = _GespeicherterSpeicherort;
+            }
+
             if (isPreviewFile)
             {
                 // Clearing the cached image makes the new preview load on next access.
