@@ -124,9 +124,9 @@ namespace de.BrileTia.Core.Threading
                     this.WorkItem = null;
                     this.CurrentProgress = null;
                     // Disposing the handle returns this worker to the pool and, through
-                    // OnReleased, wakes the coordinator.
-                    this.currentWorkPoolItem?.Dispose();
-                    this.currentWorkPoolItem = null;
+                    // OnReleased, wakes the coordinator. The field is cleared first, so a handle
+                    // that the coordinator's next SetWork stores is kept.
+                    Interlocked.Exchange(ref this.currentWorkPoolItem, null)?.Dispose();
                 }
                 this.Queue.TraceSource.TraceInformation("Done!", this.Name);
             }
