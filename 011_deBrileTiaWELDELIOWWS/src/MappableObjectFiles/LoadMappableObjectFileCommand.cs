@@ -33,7 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.MappableObjectFiles
         {
             var openFileDialog = new OpenFileDialog
             {
-                Filter = AppEx.AppFindString(openFileDialogFilter)
+                Filter = openFileDialogFilter
             };
 
             // ShowDialog returns false or null when the user cancels, and nothing is loaded then.

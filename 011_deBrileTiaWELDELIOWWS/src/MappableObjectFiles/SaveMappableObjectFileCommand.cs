@@ -33,7 +33,7 @@ namespace de.BrileTia.WELDELIO.WWS.MappableObjectFiles
         {
             var saveFileDialog = new SaveFileDialog
             {
-                Filter = AppEx.AppFindString(saveFileDialogFilter)
+                Filter = saveFileDialogFilter
             };
 
             // Nothing is written when the dialog is cancelled, because ShowDialog then returns
