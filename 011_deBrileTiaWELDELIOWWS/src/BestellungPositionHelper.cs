@@ -34,9 +34,9 @@ namespace de.BrileTia.WELDELIO.WWS
         {
             position.MengeErhalten = amount;
 
-            // The delivery date is set only when the received amount exactly matches the ordered
-            // amount, and an existing date is kept.
-            if (position.MengeErhalten == position.Kalkulation.Menge)
+            // The delivery date is set once the received amount reaches the ordered amount, over-
+            // delivery included, and an existing date is kept.
+            if (position.MengeErhalten >= position.Kalkulation.Menge)
                 if (!position.Lieferdatum.HasValue)
                     position.Lieferdatum = System.DateTime.Now;
 
@@ -52,10 +52,11 @@ namespace de.BrileTia.WELDELIO.WWS
             if (!position.AngebotAuftragPositionID.HasValue)
                 return;
 
-            // Anything short of the full ordered quantity leaves the status at Bestellt.
+            // Anything short of the full ordered quantity leaves the status at Bestellt; over-
+            // delivery counts as received, as in CheckReceivedAllPositions.
             var status = AuftragPositonStatus.Bestellt;
 
-            if(position.MengeErhalten == position.Kalkulation.Menge)
+            if(position.MengeErhalten >= position.Kalkulation.Menge)
                 status = AuftragPositonStatus.AufVerarbeitungWarten;
 
             var updateBuilder = new UpdateBuilder()

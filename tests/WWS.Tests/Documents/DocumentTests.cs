@@ -188,6 +188,7 @@ namespace WWS.Tests.Documents
             Assert.False(p1.CheckReceivedAllPositions());
 
             p2.SetRecievedAmount(3);
+            Assert.NotNull(p2.Lieferdatum);
             Assert.True(p2.CheckReceivedAllPositions());
         }
 
