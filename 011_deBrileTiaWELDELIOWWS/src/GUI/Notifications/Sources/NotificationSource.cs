@@ -209,7 +209,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
     }
 
     /// <summary>
-    /// Orders not closed, with accepted positions up to the status Versendet.
+    /// Orders not closed, with accepted positions not yet at the status Versendet.
     /// </summary>
     internal class NotificationSourceOverdueAssignments : NotificationSourceMappableObjectID<Auftrag, AuftragErstellenBearbeiten>
     {
@@ -251,7 +251,7 @@ namespace de.BrileTia.WELDELIO.WWS.GUI.Notifications.Sources
                 Where = new AndWhere()
                 {
                     FieldValueComparer.FromMappableObject<Auftrag>(nameof(Auftrag.Status), Operator.NotEqual, AuftragStatus.Geschlossen),
-                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.SmallerThanOrEqual, AuftragPositonStatus.Versendet),
+                    FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.Produktionsstatus), Operator.LessThan, AuftragPositonStatus.Versendet),
                     FieldValueComparer.FromMappableObject<AngebotAuftragPosition>(nameof(AngebotAuftragPosition.AuftragErhalten), Operator.Is, true),
                 }
             };
