@@ -156,8 +156,9 @@ namespace de.BrileTia.Printing
         }
         /// <summary>
         /// Returns without raising completion if a run is already in progress. Otherwise it queues
-        /// the work at Send priority on the layout thread and reports success or the caught
-        /// exception through OnComputePageCountCompleted.
+        /// the work at Send priority on the layout thread and reports success, cancellation when
+        /// the run left no valid page count (empty page size, or another run came first), or the
+        /// caught exception through OnComputePageCountCompleted.
         /// </summary>
         public override void ComputePageCountAsync(object userState)
         {
@@ -171,7 +172,7 @@ namespace de.BrileTia.Printing
                 try
                 {
                     ComputePageCount();
-                    OnComputePageCountCompleted(new AsyncCompletedEventArgs(null, false, userState));
+                    OnComputePageCountCompleted(new AsyncCompletedEventArgs(null, !IsPageCountValid, userState));
                 }
                 catch (Exception ex)
                 {
